@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CarmeraResolution : MonoBehaviour
+{
+    public Camera mainCamera;
+    void Start()
+    {
+        mainCamera = Camera.mainCamera;
+        mainCamera.aspect = 1;
+    }
+}
