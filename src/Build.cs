@@ -5,11 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 
-public enum BuildMode
-{
-    straightWall,
-    quadrangle
-}
 /// <summary>
 /// 绘制墙体，批量绘制
 /// 
@@ -296,6 +291,7 @@ public class Build : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerU
 
             // The floor's start and end scale both axes by the vertical ratio y /
             // referenceResolution.y, unlike the single-wall save above.
+            {
             float startX = beginAnchoredPosition.x * y / referenceResolution.y + worldPosition_TopLeft.x;
             float startY = beginAnchoredPosition.y * y / referenceResolution.y + worldPosition_TopLeft.y;
 
@@ -307,6 +303,7 @@ public class Build : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerU
 
             PlayerPrefs.SetFloat(currentItemIndex + "_floor" + roomFloor.index + "End.X", endX);
             PlayerPrefs.SetFloat(currentItemIndex + "_floor" + roomFloor.index + "End.Y", endY);
+            }
 
             floorList.Add(roomFloor);
 

@@ -764,6 +764,12 @@ public static void OpenHint(string value, int ID)
     }
 }
 
+// A hint by key alone (ChackUpdate): the yes-only warning window, as the same keys are shown elsewhere.
+public static void OpenHint(string value)
+{
+    OpenHint(value, GeneralHint.YESONLY);
+}
+
 /// <summary>
 /// 打开提示窗口
 /// </summary>

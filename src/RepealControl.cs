@@ -143,7 +143,7 @@ public class RepealControl : MonoBehaviour
 
 
 	//更改贴图的撤销add
-	public static void AddAction(OperationClassify operClassify, GameObject obj, ProductShowStruct productShow,bool isGroup,Vector3 v3UV,Vector3 v3Obj,bool isUndo)
+	public static void AddAction(OperationClassify operClassify, GameObject obj, ProductShowStruct productShow = default(ProductShowStruct), bool isGroup = false, Vector3 v3UV = default(Vector3), Vector3 v3Obj = default(Vector3), bool isUndo = true)
 	{	
 		
 		OperationInfoStruct undoTemp=new OperationInfoStruct();

@@ -9,6 +9,7 @@ using System.IO;
 using DG.Tweening;
 
 public class UserHelper  {
+	public enum ReturnEnum { 返回空数据 = -100 } // status before a reply is parsed: no case of the callers' switches, so it falls to default
 
 	private static UserHelper _userHelper = null;
 	public static UserHelper instance {

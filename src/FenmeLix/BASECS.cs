@@ -284,6 +284,7 @@ public enum ENTRANCE
 {
     MOVE,
     UP,
+    INSIDE,
 }
 public enum BuildMode
 {
@@ -291,5 +292,6 @@ public enum BuildMode
     quadrangle,
     none,
     other,
+    straightWall = wall, // Build.cs's name for the wall tool that ButtonEvent sets
 }
 #endregion

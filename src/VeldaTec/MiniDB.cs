@@ -1,0 +1,5 @@
+// Namespace the first commit imports (using VeldaTec.MiniDB;) and never declares; nothing in it
+// is used.
+namespace VeldaTec.MiniDB
+{
+}

@@ -1,0 +1,89 @@
+// Stand-in for the Unity engine: UnityEngine.Events (UnityEvent with runtime and scene-wired listeners).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+	public abstract class UnityEventBase
+	{
+		/// <summary>Listeners a scene file would hold: a target and a method name. Instantiate copies them; runtime listeners it does not.</summary>
+		internal readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
+
+		public void AddPersistentListener(Object target, string method) { persistent.Add(new KeyValuePair<Object, string>(target, method)); }
+
+		public int GetPersistentEventCount() { return persistent.Count; }
+
+		protected void InvokePersistent(object arg)
+		{
+			foreach (KeyValuePair<Object, string> p in persistent.ToArray())
+			{
+				if (p.Key == null) continue;
+				MethodInfo m = null;
+				foreach (MethodInfo c in p.Key.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					if (c.Name == p.Value && c.GetParameters().Length <= 1) { m = c; if (c.GetParameters().Length == 0) break; }
+				if (m == null) { Debug.LogError("Missing method " + p.Value + " on " + p.Key); continue; }
+				try
+				{
+					m.Invoke(p.Key, m.GetParameters().Length == 0 ? null : new object[] { arg });
+				}
+				catch (TargetInvocationException e)
+				{
+					Engine.LogException(e.InnerException);
+				}
+			}
+		}
+
+		protected static void Guard(Action a)
+		{
+			try
+			{
+				a();
+			}
+			catch (Exception e)
+			{
+				Engine.LogException(e);
+			}
+		}
+
+		internal UnityEventBase CloneFor(Dictionary<object, object> map)
+		{
+			UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+			foreach (KeyValuePair<Object, string> p in persistent)
+				copy.persistent.Add(new KeyValuePair<Object, string>((Object)Engine.Remap(p.Key, map), p.Value));
+			return copy;
+		}
+	}
+
+	public class UnityEvent : UnityEventBase
+	{
+		readonly List<UnityAction> calls = new List<UnityAction>();
+		public void AddListener(UnityAction call) { calls.Add(call); }
+		public void RemoveListener(UnityAction call) { calls.Remove(call); }
+		public void RemoveAllListeners() { calls.Clear(); }
+
+		public void Invoke()
+		{
+			InvokePersistent(null);
+			foreach (UnityAction c in calls.ToArray()) Guard(() => c());
+		}
+	}
+
+	public abstract class UnityEvent<T0> : UnityEventBase
+	{
+		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
+		public void RemoveAllListeners() { calls.Clear(); }
+
+		public void Invoke(T0 arg0)
+		{
+			InvokePersistent(arg0);
+			foreach (UnityAction<T0> c in calls.ToArray()) Guard(() => c(arg0));
+		}
+	}
+}
