@@ -27,6 +27,10 @@ namespace UnityEngine
 		public static string LoadedLevel = "";
 		public static float FrameStep = 1f / 30f;
 		public static int ExceptionCount;
+		/// <summary>Scene stand-in: gives a stub object a component the scripts ask of it (or null).</summary>
+		public static Func<GameObject, Type, Component> MissingComponent;
+		/// <summary>Scene stand-in: gives a stub object a child the scripts look up (or null).</summary>
+		public static Func<Transform, string, Transform> MissingChild;
 
 		class InvokeEntry
 		{
@@ -66,7 +70,7 @@ namespace UnityEngine
 		internal static Component AddComponent(GameObject go, Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (go.GetComponent(r.m_Type0) == null && !r.m_Type0.IsAbstract) AddComponent(go, r.m_Type0);
+				if (go.FindComponent(r.m_Type0) == null && !r.m_Type0.IsAbstract) AddComponent(go, r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = go;
 			go.components.Add(c);
@@ -380,6 +384,7 @@ namespace UnityEngine
 			go.tag = src.tag;
 			go.layer = src.layer;
 			go.activeSelfFlag = src.activeSelfFlag;
+			go.stub = src.stub;
 			map[src.transform] = go.transform;
 			foreach (Component c in src.components)
 			{

@@ -280,7 +280,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				MeshFilter f = GetComponent<MeshFilter>();
+				MeshFilter f = (MeshFilter)gameObject.FindComponent(typeof(MeshFilter));
 				Bounds b = f == null ? new Bounds(Vector3.zero, Vector3.one) : f.mesh.bounds;
 				return new Bounds(transform.TransformPoint(b.center), Vector3.Scale(b.size, transform.lossyScale));
 			}
@@ -292,7 +292,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public virtual Bounds bounds { get { Renderer r = GetComponent<Renderer>(); return r != null ? r.bounds : new Bounds(transform.position, transform.lossyScale); } }
+		public virtual Bounds bounds { get { Renderer r = (Renderer)gameObject.FindComponent(typeof(Renderer)); return r != null ? r.bounds : new Bounds(transform.position, transform.lossyScale); } }
 	}
 
 	public sealed class BoxCollider : Collider

@@ -82,7 +82,7 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.AllObjects())
 				if (go.activeInHierarchy)
 				{
-					Component c = go.GetComponent(type);
+					Component c = go.FindComponent(type);
 					if (c != null) return c;
 				}
 			return null;
@@ -159,10 +159,20 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
-		public Component GetComponent(Type type)
+		/// <summary>Made by the scene stand-in: it gets the components and children the scripts ask of it.</summary>
+		public bool stub;
+
+		internal Component FindComponent(Type type)
 		{
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
+		}
+
+		public Component GetComponent(Type type)
+		{
+			Component found = FindComponent(type);
+			if (found != null) return found;
+			return stub && Engine.MissingComponent != null ? Engine.MissingComponent(this, type) : null;
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -263,16 +273,17 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public Component GetComponentInChildren(Type type) { return (Component)Children(false).Select(t => (object)t.go.GetComponent(type)).FirstOrDefault(c => c != null); }
+		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 
-		public T GetComponentInChildren<T>(bool includeInactive)
+		Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			foreach (Transform t in Children(includeInactive))
 			{
-				Component c = t.go.GetComponent(typeof(T));
-				if (c != null) return (T)(object)c;
+				Component c = t.go.FindComponent(type);
+				if (c != null) return c;
 			}
-			return default(T);
+			return go.stub && (includeInactive || go.activeInHierarchy) ? go.GetComponent(type) : null;
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -295,7 +306,7 @@ namespace UnityEngine
 		{
 			for (Transform t = transform; t != null; t = t.parent)
 			{
-				Component c = t.go.GetComponent(typeof(T));
+				Component c = t.go.FindComponent(typeof(T));
 				if (c != null && t.go.activeInHierarchy) return (T)(object)c;
 			}
 			return default(T);

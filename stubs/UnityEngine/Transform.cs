@@ -52,6 +52,7 @@ namespace UnityEngine
 			{
 				Transform next = null;
 				foreach (Transform c in t.children) if (c.name == part) { next = c; break; }
+				if (next == null && t.go.stub && Engine.MissingChild != null) next = Engine.MissingChild(t, part);
 				if (next == null) return null;
 				t = next;
 			}

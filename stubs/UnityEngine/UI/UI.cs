@@ -118,7 +118,7 @@ namespace UnityEngine.UI
 			if (!inter) return false;
 			for (Transform t = transform; t != null; t = t.parent)
 			{
-				CanvasGroup g = t.GetComponent<CanvasGroup>();
+				CanvasGroup g = (CanvasGroup)t.gameObject.FindComponent(typeof(CanvasGroup));
 				if (g != null && !g.interactable) return false;
 				if (g != null && g.ignoreParentGroups) break;
 			}
