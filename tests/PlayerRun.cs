@@ -1,0 +1,87 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Xml;
+
+/// <summary>Starts the player as the README does (built next to the tests), types commands, returns what it printed.</summary>
+public sealed class PlayerRun : IDisposable
+{
+	public readonly string Data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+	public string Documents { get { return Path.Combine(Data, "Documents"); } }
+	public string ServerData { get { return Path.Combine(Data, "server"); } }
+
+	static string Root
+	{
+		get
+		{
+			string d = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(d, "UnityClient.slnx"))) d = Path.GetDirectoryName(d);
+			return d;
+		}
+	}
+
+	static int FreePort()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		return port;
+	}
+
+	/// <summary>Runs the scene with the commands; withServer starts the server stand-in, else requests find no server.</summary>
+	public string Run(string scene, bool withServer, params string[] commands)
+	{
+		string config = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+		string dll = Path.Combine(Root, "stubs", "Player", "bin", config, "net10.0", "Player.dll");
+		ProcessStartInfo psi = new ProcessStartInfo("dotnet")
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+			UseShellExecute = false,
+		};
+		psi.ArgumentList.Add(dll);
+		psi.ArgumentList.Add(scene);
+		psi.ArgumentList.Add("--data");
+		psi.ArgumentList.Add(Data);
+		int port = FreePort();
+		if (withServer) psi.ArgumentList.Add("--with-server=" + port);
+		else psi.Environment["WWW_PROXY"] = "http://127.0.0.1:" + port;
+		using (Process p = Process.Start(psi))
+		{
+			p.ErrorDataReceived += (s, e) => { };
+			p.BeginErrorReadLine();
+			foreach (string c in commands) p.StandardInput.WriteLine(c);
+			p.StandardInput.WriteLine("quit");
+			p.StandardInput.Close();
+			string output = p.StandardOutput.ReadToEnd();
+			if (!p.WaitForExit(120000)) p.Kill(true);
+			return output;
+		}
+	}
+
+	public string Log { get { return File.ReadAllText(Path.Combine(Data, "player.log")); } }
+
+	/// <summary>A hint's text as the app's Hints.xml gives it.</summary>
+	public static string Hint(string key)
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.Load(Path.Combine(Root, "src", "StreamingAssets", "Hints.xml"));
+		return doc.SelectNodes("Root/*").Cast<XmlElement>().First(e => e.GetAttribute("HintName") == key).GetAttribute("HintContent");
+	}
+
+	public void Dispose()
+	{
+		try
+		{
+			Directory.Delete(Data, true);
+		}
+		catch (IOException)
+		{
+		}
+	}
+}

@@ -1,0 +1,59 @@
+using System.IO;
+using Xunit;
+
+// J1/J2: the showroom starts from MasterControl in scene Main; sign-in online and offline
+public class StartTests
+{
+	const string Login = "MasterControl/loginControl/loginWindow/";
+
+	[Fact]
+	public void Start_WithNoSavedUser_ShowsTheLoginWindow()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", false, "wait 1", "show MasterControl/loginControl");
+			Assert.Contains(Login + "inputFieldUsername  input=\"\"", screen);
+			Assert.Contains(Login + "inputFieldUserPasswork", screen);
+			Assert.Contains(Login + "buttonConfirm  button", screen);
+			Assert.Contains("GainInfo MasterControl GetCheckInfo", File.ReadAllText(Path.Combine(run.Documents, "native.log")));
+		}
+	}
+
+	[Fact]
+	public void SignIn_WithoutServer_NeedsARegisteredDevice()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", false, "wait 1", "type " + Login + "inputFieldUsername 13800000001",
+				"type " + Login + "inputFieldUserPasswork pass1234", "click " + Login + "buttonConfirm", "wait 1", "show MasterControl/objHint");
+			Assert.Contains("text=\"" + PlayerRun.Hint("PLEASE_REGISTER1") + "\"", screen);
+		}
+	}
+
+	[Fact]
+	public void SignIn_WithSeededPhone_StoresCheckTimeAndDownloadsDefaultData()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			run.Run("Main", true, "wait 1", "type " + Login + "inputFieldUsername 13800000001",
+				"type " + Login + "inputFieldUserPasswork pass1234", "click " + Login + "buttonConfirm", "wait 10");
+			string[] keychain = File.ReadAllLines(Path.Combine(run.Documents, "keychain.txt"));
+			Assert.NotEqual("", keychain[2]);
+			Assert.Contains("AlreadyData", File.ReadAllText(Path.Combine(run.Documents, "prefs.txt")));
+			Assert.True(File.Exists(Path.Combine(run.Documents, "CZTC", "CommonScenes.xml")));
+		}
+	}
+
+	[Theory]
+	[InlineData("13812345678", "PLEASE_REGISTER1")]
+	[InlineData("1381234", "PHONE_ERROR")]
+	public void SignIn_UnknownOrMalformedPhone_ShowsItsHint(string phone, string hint)
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, "wait 1", "type " + Login + "inputFieldUsername " + phone,
+				"type " + Login + "inputFieldUserPasswork pass1234", "click " + Login + "buttonConfirm", "wait 1", "show MasterControl/objHint");
+			Assert.Contains("text=\"" + PlayerRun.Hint(hint) + "\"", screen);
+		}
+	}
+}
