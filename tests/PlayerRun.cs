@@ -64,6 +64,16 @@ public sealed class PlayerRun : IDisposable
 		}
 	}
 
+	/// <summary>Signs in with a seeded account from the start screen and waits out the first-run download (needs the server).</summary>
+	public static readonly string[] SignIn =
+	{
+		"wait 1",
+		"type MasterControl/loginControl/loginWindow/inputFieldUsername 13800000001",
+		"type MasterControl/loginControl/loginWindow/inputFieldUserPasswork pass1234",
+		"click MasterControl/loginControl/loginWindow/buttonConfirm",
+		"wait 10",
+	};
+
 	public string Log { get { return File.ReadAllText(Path.Combine(Data, "player.log")); } }
 
 	/// <summary>A hint's text as the app's Hints.xml gives it.</summary>

@@ -35,8 +35,7 @@ public class StartTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			run.Run("Main", true, "wait 1", "type " + Login + "inputFieldUsername 13800000001",
-				"type " + Login + "inputFieldUserPasswork pass1234", "click " + Login + "buttonConfirm", "wait 10");
+			run.Run("Main", true, PlayerRun.SignIn);
 			string[] keychain = File.ReadAllLines(Path.Combine(run.Documents, "keychain.txt"));
 			Assert.NotEqual("", keychain[2]);
 			Assert.Contains("AlreadyData", File.ReadAllText(Path.Combine(run.Documents, "prefs.txt")));

@@ -4,7 +4,7 @@
 // the field); a GameObject field gets a child named after the field; such objects get, when asked, the
 // UI components and named children the scripts look up, and an object made for a script starts hidden,
 // as windows do; art fields get blank placeholders. The table below
-// only places the scripts nothing references, sets the names and tags the scripts look up, and wires
+// (scenes/*.txt) only places the scripts nothing references, sets the names and tags the scripts look up, and wires
 // buttons whose handlers only a scene would wire.
 using System;
 using System.Collections;
@@ -19,30 +19,15 @@ public static class SceneStandIn
 {
 	static readonly Assembly App = typeof(MasterControl).Assembly;
 
-	/// <summary>scene → lines "path: Component, Component [#tag] [!inactive]" and "path -> Type.Method" (a button wired to a handler).</summary>
-	static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]" and
+	/// "path -> Type.Method" (a button wired to a handler); '#' at a line's start is a comment.</summary>
+	static string[] SceneLines(string scene)
 	{
-		{ "Main", new[] {
-			"EventSystem: EventSystem",
-			"MasterControl: MasterControl, SafetyControl, ChackUpdate, MenuControl #MasterControl",
-			"MasterControl/objSceneSelect: SceneManage !inactive",
-			"MasterControl/objSceneExperience: SceneExperience !inactive #sceneExperience",
-			"MasterControl/objHouseCustomize: HouseCustomize !inactive",
-			"MasterControl/objProductShow: ProductShow !inactive",
-			"MasterControl/objTCInformation: TCInformation !inactive",
-			"MasterControl/objCompanyCulture: CompanyCultureControl !inactive",
-			"MasterControl/objCalculator: Calculator !inactive",
-			"MasterControl/objBdcp: LocalProduct !inactive",
-			"MasterControl/objSetting: SettingControl !inactive",
-			"MasterControl/objPhotographPave: PhotographPave !inactive",
-			"MasterControl/launchControl: LaunchControl",
-			"MasterControl/objHint: Hint",
-		} },
-		{ "GameMain", new[] {
-			"EventSystem: EventSystem",
-			"GameMain: GameMain",
-		} },
-	};
+		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
+		string[] files = System.IO.Directory.GetFiles(dir, scene + ".txt").Concat(System.IO.Directory.GetFiles(dir, scene + ".*.txt")).ToArray();
+		if (files.Length == 0) throw new ArgumentException("no scene " + scene);
+		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+	}
 
 	public static void Install()
 	{
@@ -64,8 +49,7 @@ public static class SceneStandIn
 
 	static void Build(string scene)
 	{
-		string[] lines;
-		if (!Scenes.TryGetValue(scene, out lines)) throw new ArgumentException("no scene " + scene);
+		string[] lines = SceneLines(scene);
 		List<Component> created = new List<Component>();
 		foreach (string raw in lines)
 		{
