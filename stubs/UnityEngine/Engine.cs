@@ -181,6 +181,7 @@ namespace UnityEngine
 		internal static bool SendTo(GameObject go, string name, object arg)
 		{
 			bool any = false;
+			if (!go.activeInHierarchy) return false;
 			foreach (Component c in go.components.ToArray())
 				if (c is MonoBehaviour && !c.destroyed) any |= Call((MonoBehaviour)c, name, arg);
 			return any;
