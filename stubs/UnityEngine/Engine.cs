@@ -510,6 +510,9 @@ namespace UnityEngine
 			RunInvokes();
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "LateUpdate");
+			// OnGUI: Unity calls it after LateUpdate for each GUI event; here once a frame
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "OnGUI");
 			RunCoroutines(true);
 			foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray())
 				if (Time.time >= d.Value) { destroyQueue.Remove(d); DestroyNow(d.Key); }
