@@ -20,7 +20,7 @@ public static class SceneStandIn
 	static readonly Assembly App = typeof(MasterControl).Assembly;
 
 	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]" and
-	/// "path -> Type.Method" (a button wired to a handler); '#' at a line's start is a comment.</summary>
+	/// "path -> Type.Method[(value)]" (a button wired to a handler, with a static argument); '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
@@ -56,10 +56,17 @@ public static class SceneStandIn
 			if (raw.Contains("->"))
 			{
 				string[] w = raw.Split(new[] { "->" }, StringSplitOptions.None);
-				string[] tm = w[1].Trim().Split('.');
-				Component target = UnityEngine.Object.FindObjectsOfType(App.GetType(tm[0])).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(App.GetType(tm[0])).FirstOrDefault()).FirstOrDefault(c => c != null);
-				Button b = (Button)Path(w[0].Trim()).AddComponent(typeof(Button));
-				b.onClick.AddPersistentListener(target, tm[1]);
+				string[] tm = w[1].Trim().Split(new[] { '.' }, 2);
+				GameObject button = Path(w[0].Trim());
+				Type tt = App.GetType(tm[0]);
+				// the button's own window (an ancestor) first, else the scene's script of that type
+				Component target = null;
+				for (Transform up = button.transform; up != null && target == null; up = up.parent) target = up.gameObject.GetComponents(tt).FirstOrDefault();
+				target = target ?? UnityEngine.Object.FindObjectsOfType(tt).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(tt).FirstOrDefault()).FirstOrDefault(c => c != null);
+				Button b = (Button)(button.GetComponents(typeof(Button)).FirstOrDefault() ?? button.AddComponent(typeof(Button)));
+				// the same wiring in two tables is one listener
+				if (!Enumerable.Range(0, b.onClick.GetPersistentEventCount()).Any(i => b.onClick.GetPersistentTarget(i) == target && b.onClick.GetPersistentMethodName(i) == tm[1]))
+					b.onClick.AddPersistentListener(target, tm[1]);
 				continue;
 			}
 			string line = raw;
@@ -140,13 +147,14 @@ public static class SceneStandIn
 		if (typeof(Transform).IsAssignableFrom(ft)) return Named(owner.gameObject, name).transform;
 		if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
 		{
+			// a child placed under the field's name is that field's object
+			Transform placed = owner.transform.Cast<Transform>().FirstOrDefault(x => x.name == name);
+			if (placed != null) return placed.GetComponents(ft).FirstOrDefault() ?? placed.gameObject.AddComponent(ft);
 			if (ft.Assembly == App)
 			{
 				Component shared = Engine.AllObjects().Select(g => g.GetComponents(ft).FirstOrDefault()).FirstOrDefault(x => x != null);
 				if (shared != null) return shared;
 			}
-			Transform placed = owner.transform.Cast<Transform>().FirstOrDefault(x => x.name == name);
-			if (placed != null) return placed.GetComponents(ft).FirstOrDefault() ?? placed.gameObject.AddComponent(ft);
 			GameObject child = Child(owner.gameObject, name);
 			// 窗口脚本的物体在场景里默认隐藏, 由代码打开
 			if (ft.Assembly == App) child.SetActive(false);

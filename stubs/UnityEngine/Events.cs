@@ -18,17 +18,26 @@ namespace UnityEngine.Events
 
 		public int GetPersistentEventCount() { return persistent.Count; }
 
+		public Object GetPersistentTarget(int index) { return persistent[index].Key; }
+
+		public string GetPersistentMethodName(int index) { return persistent[index].Value; }
+
 		protected void InvokePersistent(object arg)
 		{
 			foreach (KeyValuePair<Object, string> p in persistent.ToArray())
 			{
 				if (p.Key == null) continue;
+				// "Method(value)": a call with a static argument (the scene's bool/int/float/string argument modes)
+				string name = p.Value, literal = null;
+				int br = name.IndexOf('(');
+				if (br > 0) { literal = name.Substring(br + 1, name.Length - br - 2); name = name.Substring(0, br); }
 				MethodInfo m = null;
 				foreach (MethodInfo c in p.Key.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					if (c.Name == p.Value && c.GetParameters().Length <= 1) { m = c; if (c.GetParameters().Length == 0) break; }
+					if (c.Name == name && c.GetParameters().Length <= 1) { m = c; if (c.GetParameters().Length == (literal == null ? 0 : 1)) break; }
 				if (m == null) { Debug.LogError("Missing method " + p.Value + " on " + p.Key); continue; }
 				try
 				{
+					if (literal != null && m.GetParameters().Length == 1) arg = Convert.ChangeType(literal, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
 					m.Invoke(p.Key, m.GetParameters().Length == 0 ? null : new object[] { arg });
 				}
 				catch (TargetInvocationException e)
