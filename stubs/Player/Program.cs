@@ -154,6 +154,9 @@ public static class Player
 		Vector3 start = target.transform.position;
 		ev.position = ev.pressPosition = new Vector2(start.x, start.y);
 		ev.pointerDrag = target;
+		// Unity 的 pressEventCamera: 画布的相机 (Screen Space - Camera), 覆盖模式为 null
+		Canvas canvas = target.GetComponentInParent<Canvas>();
+		ev.pressEventCamera = canvas == null ? null : canvas.worldCamera;
 		ExecuteEvents.ExecuteHierarchy(target, ev, ExecuteEvents.pointerDownHandler);
 		ExecuteEvents.ExecuteHierarchy(target, ev, ExecuteEvents.initializePotentialDrag);
 		const int steps = 5;

@@ -4,8 +4,9 @@
 // the field); a GameObject field gets a child named after the field; such objects get, when asked, the
 // UI components and named children the scripts look up, and an object made for a script starts hidden,
 // as windows do; art fields get blank placeholders. The table below
-// (scenes/*.txt) only places the scripts nothing references, sets the names and tags the scripts look up, and wires
-// buttons whose handlers only a scene would wire.
+// (scenes/*.txt) only places the scripts nothing references, sets the names and tags the scripts look up and the
+// fields only a scene sets (prefab references, a few values), gives the Resources prefabs their components, and
+// wires buttons whose handlers only a scene would wire.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,8 +20,9 @@ public static class SceneStandIn
 {
 	static readonly Assembly App = typeof(MasterControl).Assembly;
 
-	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]" and
-	/// "path -> Type.Method" (a button wired to a handler); '#' at a line's start is a comment.</summary>
+	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]",
+	/// "path -> Type.Method" (a button wired to a handler), "path field = VALUE" (a field the scene sets, see SetField)
+	/// and "Resources/..." (see Prefab); '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
@@ -43,8 +45,57 @@ public static class SceneStandIn
 			return c;
 		};
 		Engine.MissingChild = (parent, name) => Child(parent.gameObject, name).transform;
-		Resources.PrefabComponents = (path, go) => go.stub = true;
+		Resources.PrefabComponents = (path, go) => { go.stub = true; Prefab(path, go); };
 		AssetBundle.PlaceholderContents = (name, go) => go.stub = true;
+	}
+
+	/// <summary>Lines "Resources/PATTERN[/child]: Component, ...", "Resources/PATTERN -> Type.Method" and
+	/// "Resources/PATTERN field = VALUE" of all scene files: what the Resources prefabs the scripts load carry; '*'
+	/// matches one segment, segments past the loaded path name a child of the prefab.</summary>
+	static void Prefab(string path, GameObject go)
+	{
+		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
+		string[] segs = path.Split('/');
+		foreach (string line in System.IO.Directory.GetFiles(dir, "*.txt").SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.StartsWith("Resources/")))
+		{
+			string rest = line.Substring(10);
+			int end = rest.IndexOfAny(new[] { ':', ' ' });
+			string[] pat = rest.Substring(0, end).Split('/');
+			string tail = rest.Substring(end).TrimStart(':').Trim();
+			if (pat.Length < segs.Length || Enumerable.Range(0, segs.Length).Any(i => pat[i] != "*" && pat[i] != segs[i])) continue;
+			GameObject target = go;
+			foreach (string child in pat.Skip(segs.Length)) target = Named(target, child);
+			if (tail.StartsWith("->"))
+			{
+				string[] tm = tail.Substring(2).Trim().Split('.');
+				Component owner = (Component)UnityEngine.Object.FindObjectOfType(App.GetType(tm[0]));
+				((Button)(target.GetComponent<Button>() ?? target.AddComponent(typeof(Button)))).onClick.AddPersistentListener(owner, tm[1]);
+			}
+			else if (tail.Contains(" = ")) SetField(target, tail);
+			else
+				foreach (string tn in tail.Split(',').Select(x => x.Trim()).Where(x => x.Length > 0))
+				{
+					Type t = App.GetType(tn) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tn);
+					if (target.GetComponents(t).Length == 0) target.AddComponent(t);
+				}
+		}
+	}
+
+	/// <summary>"field = VALUE" (a number, a bool, "x,y", or Resources/PATH for a prefab): a field the scene sets on
+	/// the object's components that have it.</summary>
+	static void SetField(GameObject holder, string assignment)
+	{
+		string[] a = assignment.Split(new[] { " = " }, StringSplitOptions.None);
+		string field = a[0].Trim(), value = a[1].Trim();
+		GameObject prefab = value.StartsWith("Resources/") ? (GameObject)Resources.Load(value.Substring(10)) : null;
+		foreach (Component c in holder.GetComponents(typeof(Component)))
+		{
+			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f == null) continue;
+			float[] n = f.FieldType == typeof(Vector2) ? value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+			if (prefab != null) f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)prefab : prefab.GetComponent(f.FieldType));
+			else f.SetValue(c, n != null ? new Vector2(n[0], n[1]) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+		}
 	}
 
 	static void Build(string scene)
@@ -53,6 +104,14 @@ public static class SceneStandIn
 		List<Component> created = new List<Component>();
 		foreach (string raw in lines)
 		{
+			if (raw.StartsWith("Resources/")) continue;
+			if (raw.Contains(" = "))
+			{
+				// "path field = VALUE"
+				int sp = raw.Substring(0, raw.IndexOf(" = ")).Trim().LastIndexOf(' ');
+				SetField(Path(raw.Substring(0, sp).Trim()), raw.Substring(sp + 1));
+				continue;
+			}
 			if (raw.Contains("->"))
 			{
 				string[] w = raw.Split(new[] { "->" }, StringSplitOptions.None);
@@ -115,7 +174,12 @@ public static class SceneStandIn
 	/// <summary>Gives the script's unset scene fields their objects, as a scene file would.</summary>
 	static void Fill(Component c)
 	{
-		if (c.GetType().Assembly != App || !filled.Add(c)) return;
+		if (!filled.Add(c)) return;
+		if (c.GetType().Assembly != App)
+		{
+			UiParts(c);
+			return;
+		}
 		for (Type type = c.GetType(); type != null && type.Assembly == App; type = type.BaseType)
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
@@ -160,6 +224,31 @@ public static class SceneStandIn
 		if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
 		if (typeof(IList).IsAssignableFrom(ft) && ft.IsGenericType) return Activator.CreateInstance(ft);
 		return null;
+	}
+
+	/// <summary>What a UI component made in the editor holds: an unset reference field takes the child named after
+	/// it where the table placed one; a ScrollRect has its content; a canvas fills the screen (UI world coordinates
+	/// are screen pixels), and a camera it renders through (Screen Space - Camera) sees it as the screen.</summary>
+	static void UiParts(Component c)
+	{
+		if (c.GetType().Namespace != "UnityEngine.UI" && !(c is Canvas)) return;
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (!typeof(Component).IsAssignableFrom(f.FieldType) || (UnityEngine.Object)f.GetValue(c) != null) continue;
+			Transform placed = c.transform.Cast<Transform>().FirstOrDefault(x => x.name == f.Name);
+			if (placed != null) f.SetValue(c, placed.GetComponents(f.FieldType).FirstOrDefault() ?? placed.gameObject.AddComponent(f.FieldType));
+		}
+		ScrollRect s = c as ScrollRect;
+		if (s != null && s.content == null) s.content = (RectTransform)Named(c.gameObject, "content").transform;
+		Canvas cv = c as Canvas;
+		if (cv == null) return;
+		((RectTransform)cv.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+		cv.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		if (cv.worldCamera == null) return;
+		cv.worldCamera.orthographic = true;
+		cv.worldCamera.orthographicSize = Screen.height / 2f;
+		cv.worldCamera.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, -100);
+		cv.worldCamera.transform.rotation = Quaternion.identity;
 	}
 
 	/// <summary>Missing art is a blank placeholder.</summary>

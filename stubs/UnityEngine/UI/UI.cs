@@ -445,7 +445,26 @@ namespace UnityEngine.UI
 		public float spacing;
 	}
 
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+	/// <summary>Lays its active children out from the left edge, one after another; with a ContentSizeFitter its
+	/// width follows them.</summary>
+	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+	{
+		void LateUpdate()
+		{
+			RectTransform rt = (RectTransform)transform;
+			List<RectTransform> items = rt.Cast<Transform>().Where(t => t.gameObject.activeSelf).Cast<RectTransform>().ToList();
+			if (GetComponent<ContentSizeFitter>() != null)
+				rt.sizeDelta = new Vector2(padding.left + padding.right + items.Sum(c => c.sizeDelta.x) + spacing * Math.Max(0, items.Count - 1), rt.sizeDelta.y);
+			float x = -rt.pivot.x * rt.sizeDelta.x + padding.left;
+			foreach (RectTransform c in items)
+			{
+				c.anchoredPosition = new Vector2(x + c.pivot.x * c.sizeDelta.x, c.anchoredPosition.y);
+				x += c.sizeDelta.x + spacing;
+			}
+		}
+	}
+
+	public class ContentSizeFitter : UIBehaviour { }
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
 	public class CanvasScaler : UIBehaviour
