@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// J28-J31: the house modeller (GameMain: gallery ImageSelect, editor BuildHouse, 3D view ShowIn3D) and the switch from the showroom
+public class ModellerTests
+{
+	const string Gallery = "Canvas/Gallery/";
+	const string Plan = "Canvas/ScrollView/content/Image";
+	const string Bed = "Canvas/Menu/Toggle_Styles/Plane_Styles/List/content/bed_1";
+
+	/// <summary>New plan, open it (the chosen page is the gallery item that opens), then the editor's tools.</summary>
+	static readonly string[] OpenNewPlan = { "wait 1", "click " + Gallery + "Button_New", "click " + Gallery + "rect/content/Image(Clone)", "wait 1" };
+
+	static Dictionary<string, string> Prefs(PlayerRun run)
+	{
+		return File.ReadAllLines(Path.Combine(run.Documents, "prefs.txt")).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[2]);
+	}
+
+	static int Count(string screen, string text)
+	{
+		return screen.Split('\n').Count(l => l.Contains(text));
+	}
+
+	[Fact]
+	public void Gallery_NewPageDelete_KeepsTheListAcrossRuns()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("GameMain", false, "wait 1", "click " + Gallery + "Button_New", "click " + Gallery + "Button_New",
+				"click " + Gallery + "Button_New", "wait 1", "drag " + Gallery + "rect 120 0", "wait 1", "show " + Gallery + "Text_ImageNum",
+				"click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1");
+			Assert.Contains("text=\"FloorPlan2\"", screen);
+			Assert.Equal("2", Prefs(run)["count"]);
+			Assert.Equal("2", Prefs(run)["currentItemIndex1"]);
+
+			screen = run.Run("GameMain", false, "wait 1", "show " + Gallery.TrimEnd('/'));
+			Assert.Equal(2, Count(screen, "Image(Clone)"));
+			Assert.Contains(Gallery + "Text_ImageNum  text=\"FloorPlan2\"", screen);
+		}
+	}
+
+	[Fact]
+	public void Editor_WallRoomAndFurniture_AreSavedRestoredAndSnapshotted()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("GameMain", false, OpenNewPlan.Concat(new[]
+			{
+				"click Canvas/Menu/Button_CreateWall", "drag " + Plan + " 200 0",
+				"click Canvas/Menu/Button_CreateQuadrangle", "drag " + Plan + " -150 -100",
+				"click Canvas/Menu/Button_Add", "wait 2", "drag " + Bed + " -300 50",
+				"click Canvas/Menu/Button_Back", "wait 1", "show " + Gallery + "rect",
+				"click " + Gallery + "rect/content/Image(Clone)", "wait 1", "show " + Plan,
+			}).ToArray());
+			Assert.Contains("Image(Clone)  image= button <Item>", screen);
+			Assert.True(File.Exists(Path.Combine(run.Documents, "Image", "Image_0.png")));
+			Assert.Equal(5, Count(screen, Plan + "/wall(Clone)"));
+			Assert.Equal(1, Count(screen, Plan + "/floor(Clone)"));
+			Assert.Equal(1, Count(screen, Plan + "/bed_1(Clone)"));
+			Dictionary<string, string> prefs = Prefs(run);
+			Assert.Equal(new[] { "5", "1", "1", "bed_1" }, new[] { prefs["WallCount_0"], prefs["FloorCount_0"], prefs["FurnitureCount_0"], prefs["0_Furniture0Name"] });
+		}
+	}
+
+	[Fact]
+	public void View3D_PlacesTheSavedWallAndGoesBack()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("GameMain", false, OpenNewPlan.Concat(new[]
+			{
+				"click Canvas/Menu/Button_CreateWall", "drag " + Plan + " 200 0", "click Canvas/Menu/Button_3D", "wait 1", "show",
+				"log 世界锚点", "click Canvas/Button_Back", "wait 1", "show " + Plan,
+			}).ToArray());
+			Assert.Contains("\nwall(Clone)\n", screen);
+			Assert.Contains("世界锚点开始0:(512.0, 0.0, 384.0)", screen);
+			Assert.Contains("世界锚点结束0:(712.0, 0.0, 384.0)", screen);
+			Assert.Contains(Plan + "/wall(Clone)  <Wall>", screen);
+		}
+	}
+
+	[Fact]
+	public void Modeling_SwitchesFromShowroomToModellerAndBack()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", false, "wait 1", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery",
+				"click Canvas/Modeling/Button_Showroom", "wait 1", "show MasterControl/loginControl");
+			Assert.Contains(Gallery + "Button_New  button", screen);
+			Assert.Contains("MasterControl/loginControl/loginWindow", screen);
+		}
+	}
+
+	[Fact]
+	public void Room_WallsRunAlongTheSidesBetweenTheCorners()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			// 从 (512,384) 向左下拖出 150x100 的房间; 墙厚 10: 上下两面墙缩进半个墙厚, 夹在左右两面墙之间
+			run.Run("GameMain", false, OpenNewPlan.Concat(new[] { "click Canvas/Menu/Button_CreateQuadrangle", "drag " + Plan + " -150 -100" }).ToArray());
+			Dictionary<string, string> prefs = Prefs(run);
+			string[] walls = Enumerable.Range(0, 4).Select(i => string.Join(" ", new[] { "Start.X", "Start.Y", "End.X", "End.Y" }.Select(k => prefs["0_wall" + i + k]))).ToArray();
+			Assert.Equal(new[] { "512 384 512 284", "507 289 367 289", "362 284 362 384", "367 379 507 379" }, walls);
+			Assert.Equal(new[] { "150", "100", "362", "284" }, new[] { prefs["0_floor0Width"], prefs["0_floor0Height"], prefs["0_floor0End.X"], prefs["0_floor0End.Y"] });
+		}
+	}
+
+	[Fact]
+	public void DeletePlan_RemovesItsSavedWallsAndSnapshot()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			run.Run("GameMain", false, OpenNewPlan.Concat(new[]
+			{
+				"click Canvas/Menu/Button_CreateWall", "drag " + Plan + " 200 0", "click Canvas/Menu/Button_Back", "wait 1",
+				"click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1",
+			}).ToArray());
+			Dictionary<string, string> prefs = Prefs(run);
+			Assert.DoesNotContain(prefs.Keys, k => k.StartsWith("0_wall") || k == "WallCount_0");
+			Assert.False(File.Exists(Path.Combine(run.Documents, "Image", "Image_0.png")));
+		}
+	}
+}
