@@ -638,14 +638,14 @@ public class SceneManage : MonoBehaviour
     }
 
    
-    CommonScenesStruct deleteCurrent;
+    List<CommonScenesStruct> listDeleteAffirm = new List<CommonScenesStruct>();
     /// <summary>
-    /// Deletion of a single scene. The scene is stored in deleteCurrent, and the confirmation hint
+    /// Deletion of a single scene. The scene is stored in listDeleteAffirm, and the confirmation hint
     /// later calls DeleteSceneAffirm on this object.
     /// </summary>
     public void DeleteSceneOnClick(CommonScenesStruct value)
     {
-        deleteCurrent = value;
+        listDeleteAffirm = new List<CommonScenesStruct> { value };
         DeleteSceneSingle();
     }
     private void DeleteSceneSingle()
@@ -683,19 +683,20 @@ public class SceneManage : MonoBehaviour
         }
         else
         {
+            listDeleteAffirm = new List<CommonScenesStruct>(listSelectDeleteScene);
             MasterControl.OpenHint("SELECT_DELETE_AFFIRM", this.gameObject, "DeleteSceneAffirm");
         }
     }
     /// <summary>
-    /// Acts on deleteCurrent only, not on listSelectDeleteScene. Declining the confirmation does
-    /// nothing.
+    /// Acts on listDeleteAffirm: the single scene or the selected scenes. Declining the confirmation
+    /// does nothing.
     /// </summary>
     public void DeleteSceneAffirm(bool value)
     {
         if (value== true)
         {
             Debug.Log("que ren shang chu ");
-            if (GlobalData.DeleteCommonScenes(deleteCurrent) == false)
+            if (listDeleteAffirm.FindAll(item => !GlobalData.DeleteCommonScenes(item)).Count > 0)
             {
                 MasterControl.OpenHint("DELETE_File_REEOR", 1);
             }

@@ -898,15 +898,15 @@ namespace FenmeLix
         }
 
         /// <summary>
-        /// Deletes the scene's folder, its XML entry and its list entry.
+        /// Deletes the scene's bundle file, its XML entry and its list entry.
         /// </summary>
         public static bool DeleteCommonScenes(CommonScenesStruct value)
         {
             try
             {
-                // The scene folder is removed before the XML entry. A failed delete only shows a
+                // The scene file is removed before the XML entry. A failed delete only shows a
                 // hint and the entry is still removed.
-                if (Directory.Exists(outerWritePath + value.Path))
+                if (File.Exists(outerWritePath + value.Path))
                 {
                     if (!CommFuns.DeleteFile(outerWritePath + value.Path))
                     {

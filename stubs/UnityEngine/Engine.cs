@@ -504,6 +504,14 @@ namespace UnityEngine
 					Call(b, "Start");
 				}
 			}
+			// 不绘制: 激活的渲染器都算在镜头内 (其脚本 Start 之后), 显隐变化时发 OnBecameVisible / OnBecameInvisible
+			foreach (GameObject go in AllObjects().ToArray())
+				foreach (Renderer r in go.components.OfType<Renderer>().ToArray())
+					if (!r.destroyed && r.isVisible != r.wasVisible)
+					{
+						r.wasVisible = !r.wasVisible;
+						SendTo(go, r.wasVisible ? "OnBecameVisible" : "OnBecameInvisible", null);
+					}
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "Update");
 			RunCoroutines(false);
