@@ -149,6 +149,7 @@ public class MyHouseManage : MonoBehaviour
         {
             listBuildStrs.Add(item.Name);
         }
+        SetBuildList();
     }
 
     /// <summary>

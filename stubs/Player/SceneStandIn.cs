@@ -85,7 +85,7 @@ public static class SceneStandIn
 				int sp = w[0].LastIndexOf(' ');
 				string[] tf = w[0].Substring(sp + 1).Split('.');
 				GameObject at = Path(w[0].Substring(0, sp).Trim());
-				Component c = at.GetComponents(App.GetType(tf[0])).First();
+				Component c = at.GetComponents(App.GetType(tf[0]) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tf[0])).First();
 				FieldInfo f = c.GetType().GetField(tf[1]);
 				string v = w[1].Trim();
 				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
@@ -188,6 +188,7 @@ public static class SceneStandIn
 		if (ft == typeof(Texture2D) || ft == typeof(Texture)) return Blank(name);
 		if (ft == typeof(Sprite)) { Texture2D t = Blank(name); return Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f)); }
 		if (ft == typeof(Material)) return new Material((Shader)null) { name = name };
+		if (ft == typeof(AnimationCurve)) return new AnimationCurve();
 		if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
 		if (typeof(IList).IsAssignableFrom(ft) && ft.IsGenericType) return Activator.CreateInstance(ft);
 		return null;
