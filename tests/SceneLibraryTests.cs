@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FenmeLix;
+using Xunit;
+
+// J10/J11/J16: the scene library (browse, filter, open), its management (download queue, delete) and the house library
+public class SceneLibraryTests
+{
+	const string Scenes = "Canvas/SceneSelect/";
+	const string Houses = "MasterControl/objHouseCustomize/objMyHouse/";
+
+	static string[] After(params string[] commands)
+	{
+		return PlayerRun.SignIn.Concat(commands).ToArray();
+	}
+
+	[Fact]
+	public void SceneLibrary_FiltersTilesAndOpensASceneIntoTheExperience()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, After(
+				"show " + Scenes + "objSpriteSceneParent",
+				"toggle " + Scenes + "objIndustrySelectParent/卫浴 on", "wait 0.5", "show " + Scenes + "objSpriteSceneParent",
+				"toggle " + Scenes + "objStyleSelectParent/现代 on", "wait 0.5", "show MasterControl/objHint",
+				"toggle " + Scenes + "objIndustrySelectParent/全部 on", "wait 0.5",
+				"click " + Scenes + "objSpriteSceneParent/1/productPic", "wait 2", "show MasterControl/objSceneExperience", "log path="));
+			string[] shows = screen.Split(Scenes + "objSpriteSceneParent\n");
+			// 全部: 本地场景 1、2 带删除, 服务器的场景 3 带下载、遮罩和 "new" 角标; 缩略图已载入
+			Assert.Contains(Scenes + "objSpriteSceneParent/1/Text  text=\"现代客厅\"", shows[1]);
+			Assert.Contains(Scenes + "objSpriteSceneParent/1/productPic  <ImageLoadVisible> image=", shows[1]);
+			Assert.Contains(Scenes + "objSpriteSceneParent/2/Delete", shows[1]);
+			Assert.Contains(Scenes + "objSpriteSceneParent/3/Grid/new", shows[1]);
+			Assert.Contains(Scenes + "objSpriteSceneParent/3/Mask", shows[1]);
+			// 行业 卫浴: 只剩场景 2; 再加风格 现代: 一个不剩
+			Assert.Contains(Scenes + "objSpriteSceneParent/2/Text", shows[2]);
+			Assert.DoesNotContain(Scenes + "objSpriteSceneParent/1/", shows[2]);
+			Assert.Contains("text=\"" + PlayerRun.Hint("FILTERSCENE_IS_ZERO") + "\"", shows[2]);
+			Assert.Contains("MasterControl/objSceneExperience  <SceneExperience>", screen);
+			Assert.Contains("path=file://" + run.Documents + "/CommonScenes/1/scene.unity3d", screen);
+		}
+	}
+
+	[Fact]
+	public void SceneManagement_DownloadsAQueuedSceneAndDeletesASelectedOne()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, After(
+				"click MasterControl/objMenu/OpenSceneManage", "wait 0.5",
+				"toggle " + Scenes + "DownloadScene on", "wait 0.5",
+				"toggle " + Scenes + "objSpriteSceneParent/3/Down on", "wait 0.1", "show DataManage/sceneDownControl", "wait 4",
+				"toggle " + Scenes + "LocalSceneManage on", "wait 0.5",
+				"toggle " + Scenes + "objSpriteSceneParent/1/Select on", "click " + Scenes + "DeleteScene", "wait 0.1",
+				"show MasterControl/objHint", "click MasterControl/objHint/affirmWindow/buttonYes", "wait 0.5", "show MasterControl/objHint"));
+			Assert.Contains("objSpriteDown(Clone)/name  text=\"简约厨房\"", screen);
+			Assert.Contains("text=\"" + PlayerRun.Hint("SELECT_DELETE_AFFIRM") + "\"", screen);
+			Assert.Contains("text=\"" + PlayerRun.Hint("DELETE_File_SUCCESS") + "\"", screen);
+			string scenes = File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CommonScenes.xml"));
+			Assert.Contains("ID=\"3\"", scenes);
+			Assert.DoesNotContain("ID=\"1\"", scenes);
+			Assert.DoesNotContain("<Node", File.ReadAllText(Path.Combine(run.Documents, "SceneDownFile.xml")));
+			Assert.True(File.Exists(Path.Combine(run.Documents, "CommonScenes", "3", "scene.unity3d")));
+			Assert.False(File.Exists(Path.Combine(run.Documents, "CommonScenes", "1", "scene.unity3d")));
+		}
+	}
+
+	[Fact]
+	public void HouseLibrary_FiltersDownloadsDeletesAndOpensAScenePoint()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, After(
+				"toggle MasterControl/togHouseCustomiz on", "wait 0.5",
+				"toggle " + Houses + "objBuildSelectParent/滨江一号 on", "wait 0.5", "show " + Houses + "carousel",
+				"toggle " + Houses + "carousel/objSpriteParent/2_1/Down on", "wait 0.1", "show DataManage/myHouseDownControl", "wait 4",
+				"toggle " + Houses + "objBuildSelectParent/全部 on", "wait 0.5",
+				"click " + Houses + "carousel/objSpriteParent/1_1/Delete", "wait 0.1", "click MasterControl/objHint/affirmWindow/buttonYes", "wait 0.5",
+				"click " + Houses + "carousel/objSpriteParent/2_1/picture", "wait 1", "show " + Houses + "objHousePicWindow",
+				"click " + Houses + "objHousePicWindow/imagePic/餐厅", "wait 2", "show MasterControl/objSceneExperience", "log value.Path="));
+			string[] shows = screen.Split(Houses + "carousel  <EnhanceProManager>\n");
+			Assert.Contains(Houses + "carousel/objSpriteParent/2_1/name  text=\"B户型\"", shows[1]);
+			Assert.DoesNotContain(Houses + "carousel/objSpriteParent/1_1", shows[1]);
+			Assert.Contains("objSpriteDown(Clone)/name  text=\"滨江一号-B户型\"", screen);
+			Assert.Contains(Houses + "objHousePicWindow/imagePic  image=", screen);
+			Assert.Contains(Houses + "objHousePicWindow/imagePic/卫生间/name  text=\"卫生间\"", screen);
+			Assert.Contains("MasterControl/objSceneExperience  <SceneExperience>", screen);
+			Assert.Contains("value.Path=Houses/2/1/dining.unity3d", screen);
+			string houses = File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CustomizeScenes.xml"));
+			Assert.Contains("<Building ID=\"2\"", houses);
+			Assert.DoesNotContain("<Building ID=\"1\"", houses);
+			Assert.True(File.Exists(Path.Combine(run.Documents, "Houses", "2", "1", "bath.unity3d")));
+			Assert.False(File.Exists(Path.Combine(run.Documents, "Houses", "1", "1", "living.unity3d")));
+		}
+	}
+
+	static string DataFolder(string commonScenes)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "scene-rules-" + System.Guid.NewGuid().ToString("N")) + "/";
+		Directory.CreateDirectory(dir + "CZTC");
+		File.WriteAllText(dir + "CZTC/CommonScenes.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><Root>" + commonScenes + "</Root>");
+		GlobalData.outerWritePath = dir;
+		return dir;
+	}
+
+	[Fact]
+	public void DeleteCommonScenes_DeletesTheBundleFile_AndASceneWithoutPathLeavesTheDataFolder()
+	{
+		string dir = DataFolder("<Node ID=\"1\" Path=\"CommonScenes/1/scene.unity3d\"/><Node ID=\"2\" Path=\"CommonScenes/2/scene.unity3d\"/>");
+		Directory.CreateDirectory(dir + "CommonScenes/1");
+		File.WriteAllText(dir + "CommonScenes/1/scene.unity3d", "bundle");
+		GlobalData.listCommonScenes = new List<CommonScenesStruct>();
+		Assert.True(GlobalData.DeleteCommonScenes(new CommonScenesStruct { ID = 1, Path = "CommonScenes/1/scene.unity3d" }));
+		Assert.False(File.Exists(dir + "CommonScenes/1/scene.unity3d"));
+		Assert.True(GlobalData.DeleteCommonScenes(new CommonScenesStruct()));
+		Assert.Contains("ID=\"2\"", File.ReadAllText(dir + "CZTC/CommonScenes.xml"));
+		Assert.DoesNotContain("ID=\"1\"", File.ReadAllText(dir + "CZTC/CommonScenes.xml"));
+		Directory.Delete(dir, true);
+	}
+
+	[Fact]
+	public void SceneQueue_RefusesAQueuedScene_AndDeleteLeavesTheOthersQueued()
+	{
+		string dir = DataFolder("");
+		File.WriteAllText(dir + "SceneDownFile.xml", "<?xml version=\"1.0\" encoding=\"utf-8\"?><Root>"
+			+ "<Node ID=\"2\" Name=\"b\" ScreenType=\"0\" ShowType=\"0\" IsNew=\"0\" Ver=\"1\"/><Node ID=\"3\" Name=\"c\" ScreenType=\"0\" ShowType=\"0\" IsNew=\"1\" Ver=\"1\"/></Root>");
+		GlobalData.listDownCommonScene = new List<CommonScenesStruct>();
+		DataManage.ReadSceneData();
+		Assert.Equal(new[] { 2, 3 }, GlobalData.listDownCommonScene.Select(s => s.ID));
+		Assert.False(DataManage.AddSceneDownData(GlobalData.listDownCommonScene[1]));
+		Assert.True(DataManage.DeleteSceneData(GlobalData.listDownCommonScene[0]));
+		DataManage.ReadSceneData();
+		Assert.Equal(new[] { 3 }, GlobalData.listDownCommonScene.Select(s => s.ID));
+		Directory.Delete(dir, true);
+	}
+}
