@@ -72,7 +72,7 @@ public class SceneLibraryTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			string screen = run.Run("Main", true, After(
-				"toggle MasterControl/togHouseCustomiz on", "wait 0.5",
+				"toggle MasterControl/objMenu/togHouseCustomiz on", "wait 0.5",
 				"toggle " + Houses + "objBuildSelectParent/滨江一号 on", "wait 0.5", "show " + Houses + "carousel",
 				"toggle " + Houses + "carousel/objSpriteParent/2_1/Down on", "wait 0.1", "show DataManage/myHouseDownControl", "wait 4",
 				"toggle " + Houses + "objBuildSelectParent/全部 on", "wait 0.5",
