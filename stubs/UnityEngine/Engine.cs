@@ -409,7 +409,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.Name == "go" || f.Name == "children" || f.Name == "awoken" || f.Name == "started") continue;
+					if (f.Name == "go" || f.Name == "children" || f.Name == "awoken" || f.Name == "started" || f.Name == "wasVisible") continue;
 					if (f.IsInitOnly) continue;
 					bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false) || f.DeclaringType.Assembly == typeof(Engine).Assembly;
 					if (!serialized) continue;
