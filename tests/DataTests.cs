@@ -9,7 +9,7 @@ using Xunit;
 public class DataTests
 {
 	const string Setting = "MasterControl/objSetting/";
-	const string Tiles = "MasterControl/objSceneSelect/objSpriteSceneParent/";
+	const string Tiles = "Canvas/SceneSelect/objSpriteSceneParent/";
 
 	/// <summary>The log lines of the latest player run in the data folder.</summary>
 	static string LastRunLog(PlayerRun run)
@@ -31,7 +31,7 @@ public class DataTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			run.Run("Main", true, PlayerRun.SignIn);
-			string screen = run.Run("Main", true, "wait 3", "show MasterControl/objSceneSelect/objSpriteSceneParent");
+			string screen = run.Run("Main", true, "wait 3", "show Canvas/SceneSelect/objSpriteSceneParent");
 			Assert.Contains(Tiles + "1/Text  text=\"现代客厅\"", screen);
 			Assert.Contains(Tiles + "2/Text  text=\"欧式卫生间\"", screen);
 			string log = LastRunLog(run);
@@ -47,11 +47,11 @@ public class DataTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			string screen = run.Run("Main", true, PlayerRun.SignIn[0], PlayerRun.SignIn[1], PlayerRun.SignIn[2], PlayerRun.SignIn[3], PlayerRun.SignIn[4],
-				"toggle MasterControl/butSetting on", "click " + Setting + "buttonRJGX", "wait 1", "show MasterControl/objHint/warnInfo");
+				"toggle MasterControl/objMenu/butSetting on", "click " + Setting + "buttonRJGX", "wait 1", "show MasterControl/objHint/warnInfo");
 			Assert.Contains("text=\"" + PlayerRun.Hint("SOFTWARE_IS_NEWEST") + "\"", screen);
 
 			Edit(Path.Combine(run.ServerData, "settings.xml"), "ver=\"1\" updateType=\"1\"", "ver=\"2\" updateType=\"2\"");
-			screen = run.Run("Main", true, "wait 3", "show MasterControl/objUpdateSoftwareHint", "toggle MasterControl/butSetting on",
+			screen = run.Run("Main", true, "wait 3", "show MasterControl/objUpdateSoftwareHint", "toggle MasterControl/objMenu/butSetting on",
 				"click " + Setting + "buttonRJGX", "wait 1", "show MasterControl/objHint", "click MasterControl/objHint/ForceUpdateSoftware/buttonConfirm");
 			Assert.Contains("MasterControl/objUpdateSoftwareHint\n", screen);
 			Assert.Contains("MasterControl/objHint/ForceUpdateSoftware  <HintAffirm>", screen);
@@ -66,7 +66,7 @@ public class DataTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			string screen = run.Run("Main", true, PlayerRun.SignIn[0], PlayerRun.SignIn[1], PlayerRun.SignIn[2], PlayerRun.SignIn[3], PlayerRun.SignIn[4],
-				"toggle MasterControl/butSetting on", "click " + Setting + "buttonZYGX", "wait 2", "show MasterControl/objHint/warnInfo");
+				"toggle MasterControl/objMenu/butSetting on", "click " + Setting + "buttonZYGX", "wait 2", "show MasterControl/objHint/warnInfo");
 			Assert.Contains("text=\"" + PlayerRun.Hint("RESOURCE_IS_NEWEST") + "\"", screen);
 
 			string res = Path.Combine(run.ServerData, "res");
@@ -74,7 +74,7 @@ public class DataTests
 			Edit(Path.Combine(res, "CZTC", "AllCommonScenesSXZSXTAD.xml"), "Name=\"现代客厅\" FunctionType=\"客厅\" IndustryType=\"瓷砖\" StyleType=\"现代\" ShowType=\"0\" ScreenType=\"0\" ScenePic=\"CommonScenes/1/pic.png\" Path=\"CommonScenes/1/scene.unity3d\" IsNew=\"0\" Ver=\"1\"",
 				"Name=\"现代客厅二\" FunctionType=\"客厅\" IndustryType=\"瓷砖\" StyleType=\"现代\" ShowType=\"0\" ScreenType=\"0\" ScenePic=\"CommonScenes/1/pic.png\" Path=\"CommonScenes/1/scene.unity3d\" IsNew=\"0\" Ver=\"2\"");
 			Edit(Path.Combine(res, "Paves.xml"), "<Root ver=\"1\"", "<Root ver=\"2\"");
-			screen = run.Run("Main", true, "wait 3", "show MasterControl/objUpdateResourceHint", "toggle MasterControl/butSetting on",
+			screen = run.Run("Main", true, "wait 3", "show MasterControl/objUpdateResourceHint", "toggle MasterControl/objMenu/butSetting on",
 				"click " + Setting + "buttonZYGX", "wait 2", "show MasterControl/objHint/UpdateResourcesInfo",
 				"click MasterControl/objHint/UpdateResources/buttonConfirm", "wait 6", "show " + Tiles + "1/Text");
 			Assert.Contains("MasterControl/objUpdateResourceHint\n", screen);
@@ -92,7 +92,7 @@ public class DataTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			string screen = run.Run("Main", true, PlayerRun.SignIn[0], PlayerRun.SignIn[1], PlayerRun.SignIn[2], PlayerRun.SignIn[3], PlayerRun.SignIn[4],
-				"toggle MasterControl/Calculator on",
+				"toggle MasterControl/objMenu/Calculator on",
 				"click " + Calc + "Num4", "click " + Calc + "Num0", "click " + Calc + "Num0",
 				"click " + Calc + "BtsceneHigh", "click " + Calc + "Num3", "click " + Calc + "Num0", "click " + Calc + "Num0",
 				"click " + Calc + "BtczWide", "click " + Calc + "Num6", "click " + Calc + "Num0",

@@ -13,7 +13,7 @@ public class SettingsTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			run.Run("Main", true, PlayerRun.SignIn);
-			string screen = run.Run("Main", true, "wait 3", "toggle MasterControl/butSetting on", "show " + Setting + "SYXXHint",
+			string screen = run.Run("Main", true, "wait 3", "toggle MasterControl/objMenu/butSetting on", "show " + Setting + "SYXXHint",
 				"click " + Setting + "buttonSYXX", "wait 0.1", "type " + Card + "inputName 张三", "type " + Card + "inputMobile 13800000001",
 				"type " + Card + "inputEmail zs@example.com", "type " + Card + "inputAddress 北京路1号", "type " + Card + "inputRemark 瓷砖专卖",
 				"click " + Card + "buttonSave", "show MasterControl/objHint/affirmInfo", "click MasterControl/objHint/affirmWindow/buttonConfirm",
@@ -24,7 +24,7 @@ public class SettingsTests
 			Assert.Contains("<Node Name=\"张三\" Mobile=\"13800000001\" Email=\"zs@example.com\" Address=\"北京路1号\" Remark=\"瓷砖专卖\"",
 				File.ReadAllText(Path.Combine(run.Documents, "UserShareInfo.xml")));
 
-			screen = run.Run("Main", true, "wait 3", "toggle MasterControl/butSetting on", "show " + Setting.TrimEnd('/'), "click " + Setting + "buttonSYXX", "wait 0.1", "show " + Card.TrimEnd('/'));
+			screen = run.Run("Main", true, "wait 3", "toggle MasterControl/objMenu/butSetting on", "show " + Setting.TrimEnd('/'), "click " + Setting + "buttonSYXX", "wait 0.1", "show " + Card.TrimEnd('/'));
 			Assert.DoesNotContain("SYXXHint", screen);
 			Assert.Contains(Card + "inputName  input=\"张三\"", screen);
 			Assert.Contains(Card + "inputEmail  input=\"zs@example.com\"", screen);
@@ -42,10 +42,10 @@ public class SettingsTests
 			Directory.CreateDirectory(Path.GetDirectoryName(cached));
 			File.WriteAllBytes(cached, new byte[] { 1, 2, 3 });
 			string screen = run.Run("Main", true, PlayerRun.SignIn[0], PlayerRun.SignIn[1], PlayerRun.SignIn[2], PlayerRun.SignIn[3], PlayerRun.SignIn[4],
-				"toggle MasterControl/butSetting on", "click " + Setting + "buttonBZZX", "wait 0.1", "click " + Setting + "objBZZXWindow/buttonHelpVideo",
+				"toggle MasterControl/objMenu/butSetting on", "click " + Setting + "buttonBZZX", "wait 0.1", "click " + Setting + "objBZZXWindow/buttonHelpVideo",
 				"click " + Setting + "buttonQLHC", "show MasterControl/objHint/warnInfo",
 				"click " + Setting + "buttonFX", "wait 0.5",
-				"click MasterControl/objSceneSelect/objSpriteSceneParent/1", "wait 2", "toggle MasterControl/objSceneExperience/toggleSaveFuntion on", "wait 1",
+				"click Canvas/SceneSelect/objSpriteSceneParent/1", "wait 2", "toggle MasterControl/objSceneExperience/toggleSaveFuntion on", "wait 1",
 				"show MasterControl/objSceneExperience/toggleSaveFuntion");
 			Assert.Contains("[engine] OpenURL http://203.0.113.10:8080/oaserver/upload/res/Help/intro.mp4", run.Log);
 			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("CLEAR_DATA") + "\"", screen);

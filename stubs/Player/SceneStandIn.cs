@@ -21,8 +21,10 @@ public static class SceneStandIn
 	static readonly Assembly App = typeof(MasterControl).Assembly;
 
 	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]",
-	/// "path -> Type.Method[(value)]" (a button wired to a handler, with a static argument), "path field = VALUE"
-	/// (a field the scene sets, see SetField) and "Resources/..." (see Prefab); '#' at a line's start is a comment.</summary>
+	/// "path -> Type.Method[(value)]" (a button, or the object's toggle, wired to a handler, with a static argument;
+	/// the script on the object or its parents first), "path field = VALUE" (a field the scene sets, see SetField),
+	/// "path Type.field = value" (a text, or the child at that relative path) and "Resources/..." (see Prefab);
+	/// '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
@@ -105,6 +107,19 @@ public static class SceneStandIn
 		foreach (string raw in lines)
 		{
 			if (raw.StartsWith("Resources/")) continue;
+			if (raw.Contains(" = ") && raw.Substring(0, raw.IndexOf(" = ")).Trim().Split(' ').Last().Contains("."))
+			{
+				// "path Type.field = value": a value the scene file holds (a text, or a child at that path under the object)
+				string[] w = raw.Split(new[] { " = " }, 2, StringSplitOptions.None);
+				int sp = w[0].LastIndexOf(' ');
+				string[] tf = w[0].Substring(sp + 1).Split('.');
+				GameObject at = Path(w[0].Substring(0, sp).Trim());
+				Component c = at.GetComponents(App.GetType(tf[0]) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tf[0])).First();
+				FieldInfo f = c.GetType().GetField(tf[1]);
+				string v = w[1].Trim();
+				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
+				continue;
+			}
 			if (raw.Contains(" = "))
 			{
 				// "path field = VALUE"
@@ -122,10 +137,12 @@ public static class SceneStandIn
 				Component target = null;
 				for (Transform up = button.transform; up != null && target == null; up = up.parent) target = up.gameObject.GetComponents(tt).FirstOrDefault();
 				target = target ?? UnityEngine.Object.FindObjectsOfType(tt).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(tt).FirstOrDefault()).FirstOrDefault(c => c != null);
-				Button b = (Button)(button.GetComponents(typeof(Button)).FirstOrDefault() ?? button.AddComponent(typeof(Button)));
+				Toggle toggle = button.GetComponents(typeof(Toggle)).Cast<Toggle>().FirstOrDefault();
+				UnityEngine.Events.UnityEventBase ev = toggle != null ? (UnityEngine.Events.UnityEventBase)toggle.onValueChanged
+					: ((Button)(button.GetComponents(typeof(Button)).FirstOrDefault() ?? button.AddComponent(typeof(Button)))).onClick;
 				// the same wiring in two tables is one listener
-				if (!Enumerable.Range(0, b.onClick.GetPersistentEventCount()).Any(i => b.onClick.GetPersistentTarget(i) == target && b.onClick.GetPersistentMethodName(i) == tm[1]))
-					b.onClick.AddPersistentListener(target, tm[1]);
+				if (!Enumerable.Range(0, ev.GetPersistentEventCount()).Any(i => ev.GetPersistentTarget(i) == target && ev.GetPersistentMethodName(i) == tm[1]))
+					ev.AddPersistentListener(target, tm[1]);
 				continue;
 			}
 			string line = raw;
@@ -193,6 +210,8 @@ public static class SceneStandIn
 				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 				if (f.IsNotSerialized || f.IsInitOnly) continue;
 				object v = f.GetValue(c);
+				// Unity 不序列化 null 字符串: 场景里的字符串数组元素是 ""
+				if (v is string[]) { string[] a = (string[])v; for (int i = 0; i < a.Length; i++) if (a[i] == null) a[i] = ""; }
 				if (v is UnityEngine.Object ? (UnityEngine.Object)v != null : v != null) continue;
 				object made = Make(c, f.Name, f.FieldType);
 				if (made != null) f.SetValue(c, made);
@@ -229,6 +248,7 @@ public static class SceneStandIn
 		if (ft == typeof(Texture2D) || ft == typeof(Texture)) return Blank(name);
 		if (ft == typeof(Sprite)) { Texture2D t = Blank(name); return Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f)); }
 		if (ft == typeof(Material)) return new Material((Shader)null) { name = name };
+		if (ft == typeof(AnimationCurve)) return new AnimationCurve();
 		if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
 		if (typeof(IList).IsAssignableFrom(ft) && ft.IsGenericType) return Activator.CreateInstance(ft);
 		return null;

@@ -410,7 +410,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.Name == "go" || f.Name == "children" || f.Name == "awoken" || f.Name == "started") continue;
+					if (f.Name == "go" || f.Name == "children" || f.Name == "awoken" || f.Name == "started" || f.Name == "wasVisible") continue;
 					if (f.IsInitOnly) continue;
 					bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false) || f.DeclaringType.Assembly == typeof(Engine).Assembly;
 					if (!serialized) continue;
@@ -505,6 +505,14 @@ namespace UnityEngine
 					Call(b, "Start");
 				}
 			}
+			// 不绘制: 激活的渲染器都算在镜头内 (其脚本 Start 之后), 显隐变化时发 OnBecameVisible / OnBecameInvisible
+			foreach (GameObject go in AllObjects().ToArray())
+				foreach (Renderer r in go.components.OfType<Renderer>().ToArray())
+					if (!r.destroyed && r.isVisible != r.wasVisible)
+					{
+						r.wasVisible = !r.wasVisible;
+						SendTo(go, r.wasVisible ? "OnBecameVisible" : "OnBecameInvisible", null);
+					}
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "Update");
 			RunCoroutines(false);
