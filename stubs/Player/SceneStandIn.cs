@@ -21,7 +21,8 @@ public static class SceneStandIn
 	static readonly Assembly App = typeof(MasterControl).Assembly;
 
 	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]",
-	/// "path -> Type.Method[(value)]" (a button wired to a handler, with a static argument), "path field = VALUE"
+	/// "path -> Type.Method[(value)]" (a button, or the input or toggle placed there, wired to a handler, with a static
+	/// argument), "path field = VALUE"
 	/// (a field the scene sets, see SetField) and "Resources/..." (see Prefab); '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
@@ -122,10 +123,13 @@ public static class SceneStandIn
 				Component target = null;
 				for (Transform up = button.transform; up != null && target == null; up = up.parent) target = up.gameObject.GetComponents(tt).FirstOrDefault();
 				target = target ?? UnityEngine.Object.FindObjectsOfType(tt).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(tt).FirstOrDefault()).FirstOrDefault(c => c != null);
-				Button b = (Button)(button.GetComponents(typeof(Button)).FirstOrDefault() ?? button.AddComponent(typeof(Button)));
+				// an input's or a toggle's value event where an earlier line placed one, else a button's click
+				Component ui = button.GetComponents(typeof(InputField)).FirstOrDefault() ?? button.GetComponents(typeof(Toggle)).FirstOrDefault();
+				UnityEngine.Events.UnityEventBase e = ui is InputField ? ((InputField)ui).onValueChange : ui is Toggle ? ((Toggle)ui).onValueChanged
+					: ((Button)(button.GetComponents(typeof(Button)).FirstOrDefault() ?? button.AddComponent(typeof(Button)))).onClick;
 				// the same wiring in two tables is one listener
-				if (!Enumerable.Range(0, b.onClick.GetPersistentEventCount()).Any(i => b.onClick.GetPersistentTarget(i) == target && b.onClick.GetPersistentMethodName(i) == tm[1]))
-					b.onClick.AddPersistentListener(target, tm[1]);
+				if (!Enumerable.Range(0, e.GetPersistentEventCount()).Any(i => e.GetPersistentTarget(i) == target && e.GetPersistentMethodName(i) == tm[1]))
+					e.AddPersistentListener(target, tm[1]);
 				continue;
 			}
 			string line = raw;
