@@ -57,6 +57,8 @@ public class AccountTests
 			string screen = run.Run("Main", false, "wait 2", "show");
 			Assert.Contains(Warn(hint), screen);
 			Assert.Equal(loginWindow, screen.Contains(Login + "loginWindow/buttonConfirm"));
+			// within the time the start goes on to the home page (OpenHomePage, here to its first-run download)
+			Assert.Equal(!loginWindow, run.Log.Contains("PlayerPrefs.HasKey-AlreadyData"));
 		}
 	}
 
@@ -156,7 +158,8 @@ public class AccountTests
 				"toggle MasterControl/butSetting on", "click MasterControl/objSetting/buttonGRZX", "click " + Centre + "buttonYXBD",
 				"click " + Centre + "yxbdControl/buttonChangEmail", "type " + Mail + "inputEmail lisi@example.com", "wait 1",
 			};
-			run.Run("Main", true, PlayerRun.SignIn.Concat(open).Concat(new[] { "show " + Mail + "objTrueEmail", "toggle " + Mail + "toggleNewGainCode on", "wait 1" }).ToArray());
+			string asked = run.Run("Main", true, PlayerRun.SignIn.Concat(open).Concat(new[] { "show " + Mail + "objTrueEmail", "toggle " + Mail + "toggleNewGainCode on", "wait 1" }).ToArray());
+			Assert.Contains(Mail + "objTrueEmail", asked);
 			// the saved user signs in again at the start
 			string screen = run.Run("Main", true, new[] { "wait 10" }.Concat(open).Concat(new[]
 			{
