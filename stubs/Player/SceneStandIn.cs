@@ -22,8 +22,8 @@ public static class SceneStandIn
 
 	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]",
 	/// "path -> Type.Method[(value)]" (a button, or the input or toggle placed there, wired to a handler, with a static
-	/// argument), "path field = VALUE"
-	/// (a field the scene sets, see SetField) and "Resources/..." (see Prefab); '#' at a line's start is a comment.</summary>
+	/// argument), "path field = VALUE" (a field the scene sets, see SetField) and "Resources/..." (see Prefab); '#' at a
+	/// line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
