@@ -21,10 +21,10 @@ public static class SceneStandIn
 	static readonly Assembly App = typeof(MasterControl).Assembly;
 
 	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]",
-	/// "path -> Type.Method[(value)]" (a button, or the object's toggle, wired to a handler, with a static argument;
-	/// the script on the object or its parents first), "path field = VALUE" (a field the scene sets, see SetField),
-	/// "path Type.field = value" (a text, or the child at that relative path) and "Resources/..." (see Prefab);
-	/// '#' at a line's start is a comment.</summary>
+	/// "path -> Type.Method[(value)]" (a button, or the input or toggle placed there, wired to a handler, with a static
+	/// argument; the script on the object or its parents first), "path field = VALUE" (a field the scene sets, see
+	/// SetField), "path Type.field = value" (a text, or the child at that relative path) and "Resources/..." (see
+	/// Prefab); '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
@@ -137,12 +137,13 @@ public static class SceneStandIn
 				Component target = null;
 				for (Transform up = button.transform; up != null && target == null; up = up.parent) target = up.gameObject.GetComponents(tt).FirstOrDefault();
 				target = target ?? UnityEngine.Object.FindObjectsOfType(tt).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(tt).FirstOrDefault()).FirstOrDefault(c => c != null);
-				Toggle toggle = button.GetComponents(typeof(Toggle)).Cast<Toggle>().FirstOrDefault();
-				UnityEngine.Events.UnityEventBase ev = toggle != null ? (UnityEngine.Events.UnityEventBase)toggle.onValueChanged
+				// an input's or a toggle's value event where an earlier line placed one, else a button's click
+				Component ui = button.GetComponents(typeof(InputField)).FirstOrDefault() ?? button.GetComponents(typeof(Toggle)).FirstOrDefault();
+				UnityEngine.Events.UnityEventBase e = ui is InputField ? ((InputField)ui).onValueChange : ui is Toggle ? ((Toggle)ui).onValueChanged
 					: ((Button)(button.GetComponents(typeof(Button)).FirstOrDefault() ?? button.AddComponent(typeof(Button)))).onClick;
 				// the same wiring in two tables is one listener
-				if (!Enumerable.Range(0, ev.GetPersistentEventCount()).Any(i => ev.GetPersistentTarget(i) == target && ev.GetPersistentMethodName(i) == tm[1]))
-					ev.AddPersistentListener(target, tm[1]);
+				if (!Enumerable.Range(0, e.GetPersistentEventCount()).Any(i => e.GetPersistentTarget(i) == target && e.GetPersistentMethodName(i) == tm[1]))
+					e.AddPersistentListener(target, tm[1]);
 				continue;
 			}
 			string line = raw;
