@@ -38,11 +38,9 @@ public class EffectShow : MonoBehaviour
             aSprite.transform.SetAsLastSibling();
 
             UGUICenterOnClick ugScript;
-            // This reads and adds on the prefab effectSprite, not on the clone. After the first
-            // call the prefab carries the component, and every later clone inherits it.
-            if ((ugScript = effectSprite.GetComponent<UGUICenterOnClick>()) == null)
+            if ((ugScript = aSprite.GetComponent<UGUICenterOnClick>()) == null)
             {
-                ugScript = effectSprite.AddComponent<UGUICenterOnClick>();
+                ugScript = aSprite.AddComponent<UGUICenterOnClick>();
             }
 
             ImageLoadVisible imageLoadVisible;

@@ -511,6 +511,14 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in behaviours.ToArray())
 				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "LateUpdate");
 			RunCoroutines(true);
+			// 不绘制: 激活的渲染器都算在镜头内, 显隐变化时发 OnBecameVisible / OnBecameInvisible
+			foreach (GameObject go in AllObjects().ToArray())
+				foreach (Renderer r in go.components.OfType<Renderer>().ToArray())
+					if (!r.destroyed && r.isVisible != r.wasVisible)
+					{
+						r.wasVisible = !r.wasVisible;
+						SendTo(go, r.wasVisible ? "OnBecameVisible" : "OnBecameInvisible", null);
+					}
 			foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray())
 				if (Time.time >= d.Value) { destroyQueue.Remove(d); DestroyNow(d.Key); }
 			if (pendingLevel != null)

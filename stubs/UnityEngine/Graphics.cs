@@ -276,6 +276,7 @@ namespace UnityEngine
 		public Material[] materials { get { return mats; } set { mats = value; } }
 		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+		internal bool wasVisible;
 		public Bounds bounds
 		{
 			get
