@@ -12,6 +12,8 @@ public sealed class PlayerRun : IDisposable
 	public readonly string Data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
 	public string Documents { get { return Path.Combine(Data, "Documents"); } }
 	public string ServerData { get { return Path.Combine(Data, "server"); } }
+	/// <summary>Environment variables for the player (e.g. NATIVE_PHOTO, the picture the photo picker returns).</summary>
+	public readonly System.Collections.Generic.Dictionary<string, string> Env = new System.Collections.Generic.Dictionary<string, string>();
 
 	static string Root
 	{
@@ -49,6 +51,7 @@ public sealed class PlayerRun : IDisposable
 		psi.ArgumentList.Add("--data");
 		psi.ArgumentList.Add(Data);
 		int port = FreePort();
+		foreach (System.Collections.Generic.KeyValuePair<string, string> e in Env) psi.Environment[e.Key] = e.Value;
 		if (withServer) psi.ArgumentList.Add("--with-server=" + port);
 		else psi.Environment["WWW_PROXY"] = "http://127.0.0.1:" + port;
 		using (Process p = Process.Start(psi))

@@ -22,7 +22,7 @@ public static class SceneStandIn
 	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]" and
 	/// "path -> Type.Method[(value)]" (a button, or the object's toggle, wired to a handler; the script on the object
 	/// or its parents first)
-	/// and "path Type.field = value" (a text, or the child at that relative path); '#' at a line's start is a comment.</summary>
+	/// and "path Type.field = value" (a text, or the child at that relative path, or none); '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
@@ -92,6 +92,8 @@ public static class SceneStandIn
 				Component c = at.GetComponents(App.GetType(tf[0])).First();
 				FieldInfo f = c.GetType().GetField(tf[1]);
 				string v = w[1].Trim();
+				// "none": the scene leaves the field empty (no placeholder)
+				if (v == "none") { empty.Add(new KeyValuePair<Component, string>(c, f.Name)); continue; }
 				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
 				continue;
 			}
@@ -144,6 +146,7 @@ public static class SceneStandIn
 	}
 
 	static readonly HashSet<Component> filled = new HashSet<Component>();
+	static readonly HashSet<KeyValuePair<Component, string>> empty = new HashSet<KeyValuePair<Component, string>>();
 
 	/// <summary>Gives the script's unset scene fields their objects, as a scene file would.</summary>
 	static void Fill(Component c)
@@ -153,7 +156,7 @@ public static class SceneStandIn
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-				if (f.IsNotSerialized || f.IsInitOnly) continue;
+				if (f.IsNotSerialized || f.IsInitOnly || empty.Contains(new KeyValuePair<Component, string>(c, f.Name))) continue;
 				object v = f.GetValue(c);
 				// Unity 不序列化 null 字符串: 场景里的字符串数组元素是 ""
 				if (v is string[]) { string[] a = (string[])v; for (int i = 0; i < a.Length; i++) if (a[i] == null) a[i] = ""; }

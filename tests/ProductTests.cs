@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using FenmeLix;
+using Xunit;
+
+// J17 product show, J18 product libraries, J26 local product; the catalogue reader they rest on
+public class ProductTests
+{
+	const string Show = "MasterControl/objProductShow/";
+	const string Manage = "MasterControl/dataManage/productManage/";
+	const string Search = Show + "productManager/";
+	const string Bdcp = "MasterControl/objBdcp/";
+
+	static string[] After(params string[] commands)
+	{
+		return PlayerRun.SignIn.Concat(commands).ToArray();
+	}
+
+	[Fact]
+	public void ProductShow_ListsTheTypeTreeThumbnailsBigPictureAndEffectPictures()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, After("toggle MasterControl/togProductShow on", "wait 1",
+				"toggle " + Show + "objSpriteTreeParent/墙砖 on", "wait 1", "show " + Show + "objThumbProductShowInterface",
+				"toggle " + Show + "objSpriteTreeParent/地砖 on", "wait 1",
+				"click " + Show + "objThumbProductShowInterface/objSpriteNewProductShowParent/米白大理石", "wait 1",
+				"toggle " + Show + "objBigProductShowInterface/toggleShowInfo on",
+				"click " + Show + "objBigProductShowInterface/objEffectMiniPictureShow", "wait 1", "show MasterControl/objProductShow"));
+			string thumbs = Show + "objThumbProductShowInterface/objSpriteNewProductShowParent/";
+			// 墙砖 lists its one product with its thumbnail (16x16 mini picture)
+			Assert.Contains(thumbs + "白色墙砖/Text  text=\"白色墙砖\\nP003\"", screen);
+			Assert.Contains(thumbs + "白色墙砖/productPic  <ImageLoadVisible> image= 16x16", screen);
+			// the tree: the company, its two leaves, 地砖 selected again
+			Assert.Contains(Show + "objSpriteTreeParent/YJNC  [on]", screen);
+			Assert.Contains(Show + "objSpriteTreeParent/地砖  [on]", screen);
+			Assert.Contains(Show + "objSpriteTreeParent/墙砖  [off]", screen);
+			// the big picture (64x64), its information and two effect pictures, each a page of the effect grid
+			Assert.Contains(Show + "objBigProductShowInterface/objBigProductShow  image= 64x64", screen);
+			Assert.Contains(Show + "objBigProductShowInterface/textProductName  text=\"米白大理石\"", screen);
+			Assert.Contains("objInfoShow  text=\"品牌：YJNC\\n名称：米白大理石\\n型号：P001\\n分类：地砖\"", screen);
+			string grid = Show + "effectShow/scroll/effectSpriteGrid/effectSprite(Clone)";
+			Assert.Equal(2, screen.Split('\n').Count(l => l.Trim() == grid + "  <UGUICenterOnClick>"));
+			Assert.Equal(2, screen.Split('\n').Count(l => l.Trim() == grid + "/Pic  <ImageLoadVisible> image= 16x16"));
+		}
+	}
+
+	[Fact]
+	public void ProductLibraries_DeleteDownloadWithAndWithoutPasswordAndSearch()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string password = Manage + "objPasswordWindow/";
+			string screen = run.Run("Main", true, After("click MasterControl/objMenu/OpenProductManage", "wait 1",
+				"toggle " + Manage + "objSpriteCompanyParent/1/Select on", "click " + Manage + "buttonDelete", "wait 1",
+				"click MasterControl/objHint/affirmWindow/buttonYes", "wait 1", "show " + Manage + "objSpriteCompanyParent",
+				"toggle " + Manage + "tabs/toggleDownloadProductManage on", "wait 1",
+				"toggle " + Manage + "objSpriteCompanyParent/1/Down on",
+				"toggle " + Manage + "objSpriteCompanyParent/2/Down on",
+				"type " + password + "inputPassword wrong", "click " + password + "buttonConfirmPassword", "show MasterControl/objHint",
+				"type " + password + "inputPassword kk123456", "click " + password + "buttonConfirmPassword", "wait 8",
+				"toggle MasterControl/togProductShow on", "wait 1", "click " + Search + "buttonOpen", "wait 1",
+				"type " + Search + "searchInput 凯凯", "click " + Search + "buttonSearch", "wait 1",
+				"show " + Search + "productSerachWindowObject/objSpriteCompanyParent"));
+			string[] rows = screen.Split('\n');
+			Assert.Contains(Manage + "objSpriteCompanyParent", rows.Select(r => r.Trim()));
+			Assert.DoesNotContain(Manage + "objSpriteCompanyParent/1", screen);
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("COMPANY_PASSWORD_ERROR") + "\"", screen);
+			string found = Search + "productSerachWindowObject/objSpriteCompanyParent/";
+			Assert.Contains(found + "2/Text  text=\"凯凯陶瓷\"", screen);
+			Assert.DoesNotContain(found + "1/", screen);
+			// both companies downloaded with their files and added to the local list; the new logo cached
+			string companies = File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CompanyInfo.xml"));
+			Assert.Contains("CompanyNum=\"YJNC\"", companies);
+			Assert.Contains("CompanyNum=\"KKTC\"", companies);
+			Assert.True(File.Exists(Path.Combine(run.Documents, "products", "KKTC", "KKTC_Product.xml")));
+			Assert.True(File.Exists(Path.Combine(run.Documents, "products", "KKTC", "effect", "K001", "0.jpg")));
+			Assert.True(File.Exists(Path.Combine(run.Documents, "products", "YJNC", "mini", "P003.png")));
+			Assert.True(File.Exists(Path.Combine(run.Documents, "CZTC", "Logo", "KKTC.png")));
+			Assert.DoesNotContain("<Node", File.ReadAllText(Path.Combine(run.Documents, "CompanyInfoDownFile.xml")));
+		}
+	}
+
+	[Fact]
+	public void LocalProduct_NeedsNameAndPicture_SavesBigAndMiniAndAddsTheProduct()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			run.Env["NATIVE_PHOTO"] = Path.Combine(run.Documents, "products", "YJNC", "floorShow", "P001.png");
+			string screen = run.Run("Main", true, After("toggle MasterControl/Bdcp on", "wait 1",
+				"click " + Bdcp + "buttonSubmit", "show MasterControl/objHint/warnInfo",
+				"type " + Bdcp + "cpName 我的瓷砖", "click " + Bdcp + "buttonSubmit", "show MasterControl/objHint/warnInfo",
+				"click " + Bdcp + "buttonSelectPhoto", "wait 1", "show " + Bdcp + "Texture2Diamge",
+				"type " + Bdcp + "wide 800", "type " + Bdcp + "high 600", "click " + Bdcp + "buttonSubmit", "wait 1",
+				"show MasterControl/objHint/warnInfo"));
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("BDCP_WMM") + "\"", screen);
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("BDCP_HWTJTP") + "\"", screen);
+			Assert.Contains("Texture2Diamge  rawimage= 64x64", screen);
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("BDCP_SCCG") + "\"", screen);
+			// the catalogue reader takes the product, whose big and mini pictures (256 wide) were saved
+			List<ProductShowStruct> products = new List<ProductShowStruct>();
+			Assert.True(DataManage.ReadProductProfile(Path.Combine(run.Documents, "products", "WDCP", "WDCP_Product.xml"), ref products));
+			ProductShowStruct p = Assert.Single(products);
+			Assert.Equal("我的瓷砖", p.ProID);
+			Assert.Equal(800, p.PicSizeW);
+			Assert.Equal("WDCP_0", p.TypeID);
+			Assert.Equal(64, StbImageSharp.ImageResult.FromMemory(File.ReadAllBytes(run.Documents + p.ProductPath)).Width);
+			Assert.Equal(256, StbImageSharp.ImageResult.FromMemory(File.ReadAllBytes(run.Documents + p.MiniPath)).Width);
+		}
+	}
+
+	[Fact]
+	public void ReadProductProfile_ExpandsTheEffectCountAndDropsPathsAppearLeavesOut()
+	{
+		string file = Path.Combine(Path.GetTempPath(), "product-profile-" + System.Guid.NewGuid().ToString("N") + ".xml");
+		File.WriteAllText(file, "<Root><Product>"
+			+ "<Node ID='A' ProductPath='products/C/floorShow/A.png' TexturePath='products/C/texture/A.png' EffectPicturePath='2' Classify='101' Appear='1'/>"
+			+ "<Node ID='B' ProductPath='products/C/floorShow/B.png' EffectPicturePath='' Classify='11111111' Appear='3'/>"
+			+ "</Product></Root>");
+		try
+		{
+			List<ProductShowStruct> products = new List<ProductShowStruct>();
+			Assert.True(DataManage.ReadProductProfile(file, ref products));
+			Assert.Equal(new[] { "products/C/effect/A/0.jpg", "products/C/effect/A/1.jpg" }, products[0].EffectPicturePath);
+			Assert.Equal((byte)5, products[0].Classify);
+			Assert.Equal("", products[0].ProductPath);
+			Assert.Equal("products/C/texture/A.png", products[0].TexturePath);
+			Assert.Empty(products[1].EffectPicturePath);
+			Assert.Equal("products/C/floorShow/B.png", products[1].ProductPath);
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+	}
+}
