@@ -28,7 +28,8 @@ public static class SceneStandIn
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
 		string[] files = System.IO.Directory.GetFiles(dir, scene + ".txt").Concat(System.IO.Directory.GetFiles(dir, scene + ".*.txt")).ToArray();
 		if (files.Length == 0) throw new ArgumentException("no scene " + scene);
-		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+		// a line that several area files share is applied once
+		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).Distinct().ToArray();
 	}
 
 	public static void Install()
@@ -44,8 +45,6 @@ public static class SceneStandIn
 			Fill(c);
 			// 输入框显示文字的是其子物体 Text
 			if (c is InputField) ((InputField)c).textComponent = (Text)Named(go, "Text").GetComponent(typeof(Text));
-			// 开关进入父物体上的开关组 (页签)
-			if (c is Toggle && go.transform.parent != null) ((Toggle)c).group = go.transform.parent.GetComponents(typeof(ToggleGroup)).Cast<ToggleGroup>().FirstOrDefault();
 			return c;
 		};
 		Engine.MissingChild = (parent, name) => Child(parent.gameObject, name).transform;
@@ -110,7 +109,10 @@ public static class SceneStandIn
 				foreach (string tn in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 				{
 					Type t = App.GetType(tn) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tn);
-					created.Add(go.GetComponents(t).FirstOrDefault() ?? go.AddComponent(t));
+					Component added = go.GetComponents(t).FirstOrDefault() ?? go.AddComponent(t);
+					created.Add(added);
+					// a toggle the table places under an object with a ToggleGroup belongs to that group
+					if (added is Toggle && go.transform.parent != null) ((Toggle)added).group = (ToggleGroup)go.transform.parent.gameObject.GetComponents(typeof(ToggleGroup)).FirstOrDefault();
 				}
 			if (inactive) go.SetActive(false);
 		}
