@@ -27,7 +27,11 @@ public class ProductTests
 				"toggle " + Show + "objSpriteTreeParent/地砖 on", "wait 1",
 				"click " + Show + "objThumbProductShowInterface/objSpriteNewProductShowParent/米白大理石", "wait 1",
 				"toggle " + Show + "objBigProductShowInterface/toggleShowInfo on",
-				"click " + Show + "objBigProductShowInterface/objEffectMiniPictureShow", "wait 1", "show MasterControl/objProductShow"));
+				"click " + Show + "objBigProductShowInterface/objEffectMiniPictureShow", "wait 1", "show MasterControl/objProductShow",
+				"drag " + Show + "effectShow/scroll/effectSpriteGrid/effectSprite(Clone)/Pic -300 0", "wait 1",
+				"drag " + Show + "effectShow/scroll/effectSpriteGrid/effectSprite(Clone)[1]/Pic 300 0", "wait 1",
+				"click " + Show + "effectShow/buttonClose", "click " + Show + "objBigProductShowInterface/buttonNext", "wait 1",
+				"show " + Show + "objBigProductShowInterface/textProductName"));
 			string thumbs = Show + "objThumbProductShowInterface/objSpriteNewProductShowParent/";
 			// 墙砖 lists its one product with its thumbnail (16x16 mini picture)
 			Assert.Contains(thumbs + "白色墙砖/Text  text=\"白色墙砖\\nP003\"", screen);
@@ -43,6 +47,9 @@ public class ProductTests
 			string grid = Show + "effectShow/scroll/effectSpriteGrid/effectSprite(Clone)";
 			Assert.Equal(2, screen.Split('\n').Count(l => l.Trim() == grid + "  <UGUICenterOnClick>"));
 			Assert.Equal(2, screen.Split('\n').Count(l => l.Trim() == grid + "/Pic  <ImageLoadVisible> image= 16x16"));
+			// a swipe left pages to the second effect picture, a swipe right back to the first; next shows the next product
+			Assert.Contains("当前=1\n当前=0", run.Log);
+			Assert.Contains(Show + "objBigProductShowInterface/textProductName  text=\"灰色木纹\"", screen);
 		}
 	}
 
