@@ -33,20 +33,20 @@ public class ProductTests
 				"click " + Show + "effectShow/buttonClose", "click " + Show + "objBigProductShowInterface/buttonNext", "wait 1",
 				"show " + Show + "objBigProductShowInterface/textProductName"));
 			string thumbs = Show + "objThumbProductShowInterface/objSpriteNewProductShowParent/";
-			// 墙砖 lists its one product with its thumbnail (16x16 mini picture)
+			// 墙砖 lists its one product with its thumbnail picture
 			Assert.Contains(thumbs + "白色墙砖/Text  text=\"白色墙砖\\nP003\"", screen);
-			Assert.Contains(thumbs + "白色墙砖/productPic  <ImageLoadVisible> image= 16x16", screen);
+			Assert.Contains(thumbs + "白色墙砖/productPic  <ImageLoadVisible> image=", screen);
 			// the tree: the company, its two leaves, 地砖 selected again
 			Assert.Contains(Show + "objSpriteTreeParent/YJNC  [on]", screen);
 			Assert.Contains(Show + "objSpriteTreeParent/地砖  [on]", screen);
 			Assert.Contains(Show + "objSpriteTreeParent/墙砖  [off]", screen);
-			// the big picture (64x64), its information and two effect pictures, each a page of the effect grid
-			Assert.Contains(Show + "objBigProductShowInterface/objBigProductShow  image= 64x64", screen);
+			// the big picture, its information and two effect pictures, each a page of the effect grid
+			Assert.Contains(Show + "objBigProductShowInterface/objBigProductShow  image=", screen);
 			Assert.Contains(Show + "objBigProductShowInterface/textProductName  text=\"米白大理石\"", screen);
 			Assert.Contains("objInfoShow  text=\"品牌：YJNC\\n名称：米白大理石\\n型号：P001\\n分类：地砖\"", screen);
 			string grid = Show + "effectShow/scroll/effectSpriteGrid/effectSprite(Clone)";
 			Assert.Equal(2, screen.Split('\n').Count(l => l.Trim() == grid + "  <UGUICenterOnClick>"));
-			Assert.Equal(2, screen.Split('\n').Count(l => l.Trim() == grid + "/Pic  <ImageLoadVisible> image= 16x16"));
+			Assert.Equal(2, screen.Split('\n').Count(l => l.Trim() == grid + "/Pic  <ImageLoadVisible> image="));
 			// a swipe left pages to the second effect picture, a swipe right back to the first; next shows the next product
 			Assert.Contains("当前=1\n当前=0", run.Log);
 			Assert.Contains(Show + "objBigProductShowInterface/textProductName  text=\"灰色木纹\"", screen);

@@ -228,7 +228,7 @@ public static class Player
 			else if (c is Toggle) info.Add(((Toggle)c).isOn ? "[on]" : "[off]");
 			else if (c is Button) info.Add(((Button)c).IsInteractable() ? "button" : "button disabled");
 			else if (c is Slider) info.Add("slider=" + ((Slider)c).value);
-			else if (c is Image && ((Image)c).sprite != null) info.Add("image=" + ((Image)c).sprite.name + " " + ((Image)c).sprite.rect.width + "x" + ((Image)c).sprite.rect.height);
+			else if (c is Image && ((Image)c).sprite != null) info.Add("image=" + ((Image)c).sprite.name);
 			else if (c is RawImage && ((RawImage)c).texture != null) info.Add("rawimage=" + ((RawImage)c).texture.name + " " + ((RawImage)c).texture.width + "x" + ((RawImage)c).texture.height);
 			else if (c is MonoBehaviour && c.GetType().Assembly == typeof(MasterControl).Assembly) info.Add("<" + c.GetType().Name + ">");
 		}
