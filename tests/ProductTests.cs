@@ -73,6 +73,7 @@ public class ProductTests
 			string[] rows = screen.Split('\n');
 			Assert.Contains(Manage + "objSpriteCompanyParent", rows.Select(r => r.Trim()));
 			Assert.DoesNotContain(Manage + "objSpriteCompanyParent/1", screen);
+			Assert.Contains("Delete in " + Path.Combine(run.Documents, "products", "YJNC"), run.Log);
 			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("COMPANY_PASSWORD_ERROR") + "\"", screen);
 			string found = Search + "productSerachWindowObject/objSpriteCompanyParent/";
 			Assert.Contains(found + "2/Text  text=\"凯凯陶瓷\"", screen);
