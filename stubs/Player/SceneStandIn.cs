@@ -23,14 +23,15 @@ public static class SceneStandIn
 	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]",
 	/// "path -> Type.Method[(value)]" (a button, or the input or toggle placed there, wired to a handler, with a static
 	/// argument; the script on the object or its parents first), "path field = VALUE" (a field the scene sets, see
-	/// SetField), "path Type.field = value" (a text, or the child at that relative path) and "Resources/..." (see
+	/// SetField), "path Type.field = value" (a text, a number or enum value, a child at that relative path, or none) and "Resources/..." (see
 	/// Prefab); '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
 		string[] files = System.IO.Directory.GetFiles(dir, scene + ".txt").Concat(System.IO.Directory.GetFiles(dir, scene + ".*.txt")).ToArray();
 		if (files.Length == 0) throw new ArgumentException("no scene " + scene);
-		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+		// a line that several area files share is applied once
+		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).Distinct().ToArray();
 	}
 
 	public static void Install()
@@ -44,6 +45,8 @@ public static class SceneStandIn
 			if (type.IsAbstract || type.Namespace != "UnityEngine.UI") return null;
 			Component c = go.AddComponent(type);
 			Fill(c);
+			// 输入框显示文字的是其子物体 Text
+			if (c is InputField) ((InputField)c).textComponent = (Text)Named(go, "Text").GetComponent(typeof(Text));
 			return c;
 		};
 		Engine.MissingChild = (parent, name) => Child(parent.gameObject, name).transform;
@@ -117,7 +120,9 @@ public static class SceneStandIn
 				Component c = at.GetComponents(App.GetType(tf[0]) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tf[0])).First();
 				FieldInfo f = c.GetType().GetField(tf[1]);
 				string v = w[1].Trim();
-				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
+				// "none": the scene leaves the field empty (no placeholder)
+				if (v == "none") { empty.Add(new KeyValuePair<Component, string>(c, f.Name)); continue; }
+				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : f.FieldType.IsPrimitive ? Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture) : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
 				continue;
 			}
 			if (raw.Contains(" = "))
@@ -159,7 +164,10 @@ public static class SceneStandIn
 				foreach (string tn in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 				{
 					Type t = App.GetType(tn) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tn);
-					created.Add(go.GetComponents(t).FirstOrDefault() ?? go.AddComponent(t));
+					Component added = go.GetComponents(t).FirstOrDefault() ?? go.AddComponent(t);
+					created.Add(added);
+					// a toggle the table places under an object with a ToggleGroup belongs to that group
+					if (added is Toggle && go.transform.parent != null) ((Toggle)added).group = (ToggleGroup)go.transform.parent.gameObject.GetComponents(typeof(ToggleGroup)).FirstOrDefault();
 				}
 			if (inactive) go.SetActive(false);
 		}
@@ -195,6 +203,7 @@ public static class SceneStandIn
 	}
 
 	static readonly HashSet<Component> filled = new HashSet<Component>();
+	static readonly HashSet<KeyValuePair<Component, string>> empty = new HashSet<KeyValuePair<Component, string>>();
 
 	/// <summary>Gives the script's unset scene fields their objects, as a scene file would.</summary>
 	static void Fill(Component c)
@@ -209,7 +218,7 @@ public static class SceneStandIn
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-				if (f.IsNotSerialized || f.IsInitOnly) continue;
+				if (f.IsNotSerialized || f.IsInitOnly || empty.Contains(new KeyValuePair<Component, string>(c, f.Name))) continue;
 				object v = f.GetValue(c);
 				// Unity 不序列化 null 字符串: 场景里的字符串数组元素是 ""
 				if (v is string[]) { string[] a = (string[])v; for (int i = 0; i < a.Length; i++) if (a[i] == null) a[i] = ""; }
