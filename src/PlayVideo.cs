@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Button that holds a video path; a click only logs it.
+/// Button that holds a video path; a click plays the downloaded video full screen.
 /// </summary>
 public class PlayVideo : MonoBehaviour {
 		public string videoPath;
@@ -15,5 +15,6 @@ public class PlayVideo : MonoBehaviour {
 		private void OnClick(){
 				Resources.UnloadUnusedAssets();
 				Debug.Log("播放视频!" + videoPath);
+				Handheld.PlayFullScreenMovie("file://" + FenmeLix.GlobalData.outerWritePath + videoPath);
 		}
 }

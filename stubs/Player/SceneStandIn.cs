@@ -20,13 +20,16 @@ public static class SceneStandIn
 	static readonly Assembly App = typeof(MasterControl).Assembly;
 
 	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]" and
-	/// "path -> Type.Method" (a button wired to a handler); '#' at a line's start is a comment.</summary>
+	/// "path -> Type.Method[(value)]" (a button, or the object's toggle, wired to a handler; the script on the object
+	/// or its parents first)
+	/// and "path Type.field = value" (a text, or the child at that relative path); '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
 		string[] files = System.IO.Directory.GetFiles(dir, scene + ".txt").Concat(System.IO.Directory.GetFiles(dir, scene + ".*.txt")).ToArray();
 		if (files.Length == 0) throw new ArgumentException("no scene " + scene);
-		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+		// a line that several area files share is applied once
+		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).Distinct().ToArray();
 	}
 
 	public static void Install()
@@ -57,9 +60,36 @@ public static class SceneStandIn
 			{
 				string[] w = raw.Split(new[] { "->" }, StringSplitOptions.None);
 				string[] tm = w[1].Trim().Split('.');
-				Component target = UnityEngine.Object.FindObjectsOfType(App.GetType(tm[0])).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(App.GetType(tm[0])).FirstOrDefault()).FirstOrDefault(c => c != null);
-				Button b = (Button)Path(w[0].Trim()).AddComponent(typeof(Button));
-				b.onClick.AddPersistentListener(target, tm[1]);
+				GameObject at = Path(w[0].Trim());
+				// 处理方法先找物体自己及其父物体上的脚本 (列表项模板), 再找场景里的
+				Type tt = App.GetType(tm[0]);
+				Component target = null;
+				for (Transform p = at.transform; p != null && target == null; p = p.parent) target = p.GetComponents(tt).FirstOrDefault();
+				target = target ?? UnityEngine.Object.FindObjectsOfType(tt).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(tt).FirstOrDefault()).FirstOrDefault(c => c != null);
+				Toggle toggle = at.GetComponents(typeof(Toggle)).Cast<Toggle>().FirstOrDefault();
+				int paren = tm[1].IndexOf('(');
+				if (paren >= 0)
+				{
+					// "Method(value)": the fixed argument a scene gives the handler
+					MethodInfo m = tt.GetMethod(tm[1].Substring(0, paren));
+					object arg = Convert.ChangeType(tm[1].Substring(paren + 1).TrimEnd(')'), m.GetParameters()[0].ParameterType);
+					((Button)at.AddComponent(typeof(Button))).onClick.AddListener(() => m.Invoke(target, new[] { arg }));
+				}
+				else if (toggle != null) toggle.onValueChanged.AddPersistentListener(target, tm[1]);
+				else ((Button)at.AddComponent(typeof(Button))).onClick.AddPersistentListener(target, tm[1]);
+				continue;
+			}
+			if (raw.Contains(" = "))
+			{
+				// "path Type.field = value": a value the scene file holds (a text, or a child at that path under the object)
+				string[] w = raw.Split(new[] { " = " }, 2, StringSplitOptions.None);
+				int sp = w[0].LastIndexOf(' ');
+				string[] tf = w[0].Substring(sp + 1).Split('.');
+				GameObject at = Path(w[0].Substring(0, sp).Trim());
+				Component c = at.GetComponents(App.GetType(tf[0])).First();
+				FieldInfo f = c.GetType().GetField(tf[1]);
+				string v = w[1].Trim();
+				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
 				continue;
 			}
 			string line = raw;
@@ -75,7 +105,10 @@ public static class SceneStandIn
 				foreach (string tn in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 				{
 					Type t = App.GetType(tn) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tn);
-					created.Add(go.GetComponents(t).FirstOrDefault() ?? go.AddComponent(t));
+					Component added = go.GetComponents(t).FirstOrDefault() ?? go.AddComponent(t);
+					created.Add(added);
+					// a toggle the table places under an object with a ToggleGroup belongs to that group
+					if (added is Toggle && go.transform.parent != null) ((Toggle)added).group = (ToggleGroup)go.transform.parent.gameObject.GetComponents(typeof(ToggleGroup)).FirstOrDefault();
 				}
 			if (inactive) go.SetActive(false);
 		}
@@ -122,6 +155,8 @@ public static class SceneStandIn
 				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 				if (f.IsNotSerialized || f.IsInitOnly) continue;
 				object v = f.GetValue(c);
+				// Unity 不序列化 null 字符串: 场景里的字符串数组元素是 ""
+				if (v is string[]) { string[] a = (string[])v; for (int i = 0; i < a.Length; i++) if (a[i] == null) a[i] = ""; }
 				if (v is UnityEngine.Object ? (UnityEngine.Object)v != null : v != null) continue;
 				object made = Make(c, f.Name, f.FieldType);
 				if (made != null) f.SetValue(c, made);

@@ -1,0 +1,118 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// J19 company culture, J20 culture libraries (download, delete), J21 TC information
+public class CultureTests
+{
+	const string Manage = "MasterControl/dataManage/companyCultureManage/";
+	const string Culture = "MasterControl/objCompanyCulture/";
+	const string Grid = Culture + "objGridColumn/";
+
+	/// <summary>Opens the culture library's download tab and downloads the server's album.</summary>
+	static readonly string[] DownloadAlbum =
+	{
+		"click MasterControl/objMenu/OpenCompanyCultureManage",
+		"toggle " + Manage + "toggleDownloadCompanyCultureManage on",
+		"toggle " + Manage + "objSpriteCompanyParent/1/Down on",
+		"wait 0.3",
+		"show DataManage/CompanyCultureDownControl",
+		"wait 5",
+	};
+
+	[Fact]
+	public void CultureLibrary_DownloadsTheAlbumWithProgress_ThenDeletesItAfterTheConfirm()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(DownloadAlbum).Concat(new[]
+			{
+				"toggle " + Manage + "toggleLocalCompanyCultureManage on",
+				"show " + Manage + "objSpriteCompanyParent",
+				"toggle " + Manage + "objSpriteCompanyParent/1/Select on",
+				"click " + Manage + "buttonDelete",
+				"show MasterControl/objHint/affirmInfo",
+				"click MasterControl/objHint/affirmWindow/buttonYes",
+				"wait 0.5",
+				"show MasterControl/objHint/warnInfo",
+			}).ToArray());
+			Assert.Contains("objGrid/objSpriteDown(Clone)/name  text=\"一佳企业文化\"", screen);
+			Assert.Contains(Manage + "objSpriteCompanyParent/1/Text  text=\"一佳企业文化\"", screen);
+			Assert.Contains("text=\"" + PlayerRun.Hint("SELECT_DELETE_AFFIRM") + "\"", screen);
+			Assert.Contains("text=\"" + PlayerRun.Hint("DELETE_File_SUCCESS") + "\"", screen);
+			// 下载时相册及其图片已存在, 加入过 CompanyCulture.xml, 删除后两者都没了
+			Assert.Contains("保存" + run.Documents + "/CompanyCulture/YJNC/home/2.png", run.Log);
+			Assert.DoesNotContain("CompanyNum=\"YJNC\"", File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CompanyCulture.xml")));
+			Assert.False(Directory.Exists(Path.Combine(run.Documents, "CompanyCulture", "YJNC")));
+			Assert.DoesNotContain("YJNC", File.ReadAllText(Path.Combine(run.Documents, "CompanyCultureDownFile.xml")));
+		}
+	}
+
+	[Fact]
+	public void CompanyCulture_ShowsBannersAndAlbumMenu_EachLeafDoesItsAction()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(DownloadAlbum).Concat(new[]
+			{
+				"toggle MasterControl/togCompanyCulture on",
+				"wait 1",
+				"show MasterControl/objCompanyCulture",
+				"click " + Culture + "image1",
+				"wait 5",
+				"show " + Culture + "objGridAdvertise",
+				"click " + Grid + "企业介绍",
+				"wait 0.1",
+				"show " + Grid + "企业画册",
+				"click " + Grid + "企业画册",
+				"click " + Grid + "宣传视频",
+				"click " + Grid + "objReturnColumnSprite(Clone)",
+				"wait 0.1",
+				"click " + Grid + "官方网站",
+				"click " + Grid + "全景展厅",
+				"wait 1",
+				"toggle ChangeRoom/gridFloor/objSpriteFloor(Clone)[1] on",
+				"wait 0.5",
+				"toggle ChangeRoom/gridPoint/objSpritePoint(Clone) on",
+				"wait 1",
+				"show ChangeRoom",
+				"show 3(Clone)",
+			}).ToArray());
+			Assert.Contains(Culture + "texTitle  text=\"一佳企业文化\"", screen);
+			Assert.Contains(Culture + "image0  image=", screen);
+			Assert.Contains(Grid + "全景展厅  <Play360Scene>", screen);
+			Assert.Contains(Culture + "objGridAdvertise/objAdvertiseTog(Clone)  [off]", screen);
+			Assert.Contains(Culture + "objGridAdvertise/objAdvertiseTog(Clone)  [on]", screen);
+			Assert.Contains(Grid + "企业画册  <TurnPage>", screen);
+			Assert.Contains("ChangeRoom/gridFloor/objSpriteFloor(Clone)/name  text=\"二楼\"", screen);
+			Assert.Contains("ChangeRoom/objUI/plan/guidanceImage  image=", screen);
+			Assert.Contains("3(Clone)", screen);
+			Assert.Contains("gotoPageCurve xmlPath=CompanyCulture/YJNC/YJNCAlbum.xml pathType=1 showID=2", File.ReadAllText(Path.Combine(run.Documents, "native.log")));
+			Assert.Contains("[engine] PlayFullScreenMovie file://" + run.Documents + "/CompanyCulture/YJNC/video/1.mp4", run.Log);
+			// 首个横幅和官方网站各打开一次网址
+			Assert.Equal(2, run.Log.Split('\n').Count(l => l.StartsWith("[engine] OpenURL http://www.tileshare.example/")));
+		}
+	}
+
+	[Fact]
+	public void CompanyCulture_WithNoAlbum_ShowsThePlaceholder()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(new[] { "toggle MasterControl/togCompanyCulture on", "show MasterControl/objCompanyCulture" }).ToArray());
+			Assert.Contains(Culture + "objNotHaveCulture", screen);
+			Assert.DoesNotContain(Culture + "objHaveCulture", screen);
+		}
+	}
+
+	[Fact]
+	public void TCInformation_ListsAndShowsThePromotionPictures()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(new[] { "toggle MasterControl/togTCInformation on", "wait 1", "show MasterControl/objTCInformation" }).ToArray());
+			Assert.Contains("objTCPromotion/objGrid/1  image=", screen);
+			Assert.Contains("objTCPromotion/objGrid/2  image=", screen);
+		}
+	}
+}
