@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // J19 company culture, J20 culture libraries (download, delete), J21 TC information
@@ -8,6 +9,7 @@ public class CultureTests
 	const string Manage = "MasterControl/dataManage/companyCultureManage/";
 	const string Culture = "MasterControl/objCompanyCulture/";
 	const string Grid = Culture + "objGridColumn/";
+	const string Row = "DataManage/CompanyCultureDownControl/objGrid/objSpriteDown(Clone)";
 
 	/// <summary>Opens the culture library's download tab and downloads the server's album.</summary>
 	static readonly string[] DownloadAlbum =
@@ -15,9 +17,13 @@ public class CultureTests
 		"click MasterControl/objMenu/OpenCompanyCultureManage",
 		"toggle " + Manage + "toggleDownloadCompanyCultureManage on",
 		"toggle " + Manage + "objSpriteCompanyParent/1/Down on",
-		"wait 0.3",
-		"show DataManage/CompanyCultureDownControl",
-		"wait 5",
+		"wait 1",
+		"show " + Row,
+		"wait 1",
+		"show " + Row,
+		"wait 1",
+		"show " + Row,
+		"wait 2",
 	};
 
 	[Fact]
@@ -36,7 +42,8 @@ public class CultureTests
 				"wait 0.5",
 				"show MasterControl/objHint/warnInfo",
 			}).ToArray());
-			Assert.Contains("objGrid/objSpriteDown(Clone)/name  text=\"一佳企业文化\"", screen);
+			Assert.Contains(Row + "/name  text=\"一佳企业文化\"", screen);
+			Assert.Matches(Regex.Escape(Row) + @"/Info  text=""[1-9][0-9]?\.[0-9]+%""", screen);
 			Assert.Contains(Manage + "objSpriteCompanyParent/1/Text  text=\"一佳企业文化\"", screen);
 			Assert.Contains("text=\"" + PlayerRun.Hint("SELECT_DELETE_AFFIRM") + "\"", screen);
 			Assert.Contains("text=\"" + PlayerRun.Hint("DELETE_File_SUCCESS") + "\"", screen);
@@ -49,12 +56,15 @@ public class CultureTests
 	}
 
 	[Fact]
-	public void CompanyCulture_ShowsBannersAndAlbumMenu_EachLeafDoesItsAction()
+	public void CompanyCulture_WithoutAlbumShowsPlaceholder_WithAlbumShowsBannersMenuAndEachLeafsAction()
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(DownloadAlbum).Concat(new[]
+			// 先看没有相册时的占位, 再下载相册
+			string[] empty = { "toggle MasterControl/togCompanyCulture on", "show MasterControl/objCompanyCulture" };
+			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(empty).Concat(DownloadAlbum).Concat(new[]
 			{
+				"toggle MasterControl/togCompanyCulture off",
 				"toggle MasterControl/togCompanyCulture on",
 				"wait 1",
 				"show MasterControl/objCompanyCulture",
@@ -77,7 +87,11 @@ public class CultureTests
 				"wait 1",
 				"show ChangeRoom",
 				"show 3(Clone)",
+				"click ChangeRoom/closeButton",
+				"wait 0.5",
+				"show 3(Clone)",
 			}).ToArray());
+			Assert.Contains(Culture + "objNotHaveCulture", screen);
 			Assert.Contains(Culture + "texTitle  text=\"一佳企业文化\"", screen);
 			Assert.Contains(Culture + "image0  image=", screen);
 			Assert.Contains(Grid + "全景展厅  <Play360Scene>", screen);
@@ -86,22 +100,13 @@ public class CultureTests
 			Assert.Contains(Grid + "企业画册  <TurnPage>", screen);
 			Assert.Contains("ChangeRoom/gridFloor/objSpriteFloor(Clone)/name  text=\"二楼\"", screen);
 			Assert.Contains("ChangeRoom/objUI/plan/guidanceImage  image=", screen);
-			Assert.Contains("3(Clone)", screen);
+			// 二楼视点的房间 (空白占位包) 已载入, 关闭后销毁
+			Assert.Contains("3(Clone)", screen.Split('\n'));
+			Assert.Contains("! no active object 3(Clone)", screen);
 			Assert.Contains("gotoPageCurve xmlPath=CompanyCulture/YJNC/YJNCAlbum.xml pathType=1 showID=2", File.ReadAllText(Path.Combine(run.Documents, "native.log")));
 			Assert.Contains("[engine] PlayFullScreenMovie file://" + run.Documents + "/CompanyCulture/YJNC/video/1.mp4", run.Log);
 			// 首个横幅和官方网站各打开一次网址
 			Assert.Equal(2, run.Log.Split('\n').Count(l => l.StartsWith("[engine] OpenURL http://www.tileshare.example/")));
-		}
-	}
-
-	[Fact]
-	public void CompanyCulture_WithNoAlbum_ShowsThePlaceholder()
-	{
-		using (PlayerRun run = new PlayerRun())
-		{
-			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(new[] { "toggle MasterControl/togCompanyCulture on", "show MasterControl/objCompanyCulture" }).ToArray());
-			Assert.Contains(Culture + "objNotHaveCulture", screen);
-			Assert.DoesNotContain(Culture + "objHaveCulture", screen);
 		}
 	}
 

@@ -81,15 +81,15 @@ public static class SceneStandIn
 			}
 			if (raw.Contains(" = "))
 			{
-				// "path Type.field = value": a value the scene file holds (a text, or a child at that path under the object)
+				// "path Type.field = value": a value the scene file holds (a text, a number, or a child at that path under the object)
 				string[] w = raw.Split(new[] { " = " }, 2, StringSplitOptions.None);
 				int sp = w[0].LastIndexOf(' ');
 				string[] tf = w[0].Substring(sp + 1).Split('.');
 				GameObject at = Path(w[0].Substring(0, sp).Trim());
-				Component c = at.GetComponents(App.GetType(tf[0])).First();
+				Component c = at.GetComponents(App.GetType(tf[0]) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tf[0])).First();
 				FieldInfo f = c.GetType().GetField(tf[1]);
 				string v = w[1].Trim();
-				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
+				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType.IsPrimitive ? Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture) : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
 				continue;
 			}
 			string line = raw;
