@@ -9,7 +9,7 @@ public class CultureTests
 	const string Manage = "MasterControl/dataManage/companyCultureManage/";
 	const string Culture = "MasterControl/objCompanyCulture/";
 	const string Grid = Culture + "objGridColumn/";
-	const string Row = "DataManage/CompanyCultureDownControl/objGrid/objSpriteDown(Clone)";
+	const string Row = "MasterControl/CompanyCultureDownControl/objGrid/objSpriteDown(Clone)";
 
 	/// <summary>Opens the culture library's download tab and downloads the server's album.</summary>
 	static readonly string[] DownloadAlbum =
@@ -38,7 +38,7 @@ public class CultureTests
 				"toggle " + Manage + "objSpriteCompanyParent/1/Select on",
 				"click " + Manage + "buttonDelete",
 				"show MasterControl/objHint/affirmInfo",
-				"click MasterControl/objHint/affirmWindow/buttonYes",
+				"click MasterControl/objHint/affirmWindow/buttonConfirm",
 				"wait 0.5",
 				"show MasterControl/objHint/warnInfo",
 			}).ToArray());
