@@ -218,7 +218,7 @@ public static class SceneStandIn
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
-				if (f.IsNotSerialized || f.IsInitOnly || empty.Contains(new KeyValuePair<Component, string>(c, f.Name))) continue;
+				if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || empty.Contains(new KeyValuePair<Component, string>(c, f.Name))) continue;
 				object v = f.GetValue(c);
 				// Unity 不序列化 null 字符串: 场景里的字符串数组元素是 ""
 				if (v is string[]) { string[] a = (string[])v; for (int i = 0; i < a.Length; i++) if (a[i] == null) a[i] = ""; }
