@@ -83,6 +83,8 @@ public static class Player
 			}
 			screen.Flush();
 		}
+		// Unity sends OnApplicationQuit to the active objects as the player quits
+		foreach (GameObject g in Engine.AllObjects().ToArray()) g.SendMessage("OnApplicationQuit", SendMessageOptions.DontRequireReceiver);
 		if (server != null) server.StopAsync().Wait();
 		return 0;
 	}

@@ -20,15 +20,15 @@ public static class SceneStandIn
 {
 	static readonly Assembly App = typeof(MasterControl).Assembly;
 
-	/// <summary>scenes/SCENE*.txt beside the player: lines "path: Component, Component [#tag] [!inactive]",
+	/// <summary>scenes/SCENE.txt, then scenes/SCENE.*.txt by name, beside the player: lines "path: Component, Component [#tag] [!inactive]",
 	/// "path -> Type.Method[(value)]" (a button, or the input or toggle placed there, wired to a handler, with a static
 	/// argument; the script on the object or its parents first), "path field = VALUE" (a field the scene sets, see
-	/// SetField), "path Type.field = value" (a text, a number or enum value, a child at that relative path, or none) and "Resources/..." (see
+	/// SetField), "path Type.field = value" (a text, a number or enum value, a child at that relative path, children "a, b" for a GameObject array, or none) and "Resources/..." (see
 	/// Prefab); '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
-		string[] files = System.IO.Directory.GetFiles(dir, scene + ".txt").Concat(System.IO.Directory.GetFiles(dir, scene + ".*.txt")).ToArray();
+		string[] files = System.IO.Directory.GetFiles(dir, scene + ".txt").Concat(System.IO.Directory.GetFiles(dir, scene + ".*.txt").OrderBy(f => f, StringComparer.Ordinal)).ToArray();
 		if (files.Length == 0) throw new ArgumentException("no scene " + scene);
 		// a line that several area files share is applied once
 		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).Distinct().ToArray();
@@ -122,6 +122,8 @@ public static class SceneStandIn
 				string v = w[1].Trim();
 				// "none": the scene leaves the field empty (no placeholder)
 				if (v == "none") { empty.Add(new KeyValuePair<Component, string>(c, f.Name)); continue; }
+				// "a, b, c": a GameObject array, the children at those relative paths
+				if (f.FieldType == typeof(GameObject[])) { f.SetValue(c, v.Split(',').Select(x => Path(w[0].Substring(0, sp).Trim() + "/" + x.Trim())).ToArray()); continue; }
 				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : f.FieldType.IsPrimitive ? Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture) : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
 				continue;
 			}
