@@ -162,8 +162,7 @@ public class PaveSpellingFuntion : MonoBehaviour
 	public void ApplyPic()
 	{
 		//拼贴的宽高和长宽等参数
-		GlobalData.curentProductStruct.PicSizeW = intTemplateHeight;
-		// Both size fields take the template height.
+		GlobalData.curentProductStruct.PicSizeW = intTemplateWidth;
 		GlobalData.curentProductStruct.PicSizeH = intTemplateHeight;
 		GlobalData.texCurrentProduct = new Texture2D(texNewTemplateBig.width, texNewTemplateBig.height,
 			TextureFormat.RGBA32,true)

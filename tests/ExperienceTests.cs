@@ -1,6 +1,9 @@
 using System.IO;
 using System.Linq;
+using FenmeLix;
 using StbImageSharp;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // J12 scene experience, J13 cut, J14 paving templates, J15 photo paving; the pixel rules they rest on
@@ -81,5 +84,99 @@ public class ExperienceTests
 			Assert.Equal(border, Pixel(cut, 20, 0));
 			Assert.Equal(new byte[] { 115, 112, 105, 255 }, Pixel(cut, 1, 1));
 		}
+	}
+	[Fact]
+	public void Paving_CubeSpellingAndShopTemplates_FillSlotsWithProductPixels_SavedAsUndoPngs()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string list = Products + "objSpriteNewProductParent/";
+			System.Func<string, string, string, string, string, string[]> pave = (toggle, window, first, second, seam) => new[]
+			{
+				"click " + Exp + "toggleCutPaveFuntion", "wait 0.5", "toggle " + Tools + toggle + " on", "wait 0.5", "click " + Tools + "objContent/0", "wait 0.5",
+				"click " + Tools + window + "/material0", "click " + list + first, "wait 1", "click " + Tools + window + "/material1", "click " + list + second, "wait 1",
+				"toggle " + Tools + "toggleAddZF " + seam, "click " + Tools + window + "/apply", "wait 1",
+			};
+			run.Run("Main", true, InScene(pave("togglePaveCube", "objCubeWindow", "米白大理石YJNC_P001", "灰色木纹YJNC_P002", "off")
+				.Concat(pave("togglePaveSpelling", "objSpellingWindow", "灰色木纹YJNC_P002", "米白大理石YJNC_P001", "on"))
+				.Concat(new[] { "click " + Products + "objSpriteTreeParent/墙砖", "wait 0.5" })
+				.Concat(pave("toggleTheShopIsStuckSpelling", "objTheShopIsStuckWindow", "米黄腰线YJNC_P004", "白色墙砖YJNC_P003", "off")).ToArray()));
+			byte[] p1 = { 115, 112, 105, 255 }, p2 = { 65, 55, 45, 255 };
+			// cube: template blue 0 is slot 0 (P001), blue 51 slot 1 (P002), tiled at 1:1
+			ImageResult cube = Png(Path.Combine(run.Documents, "Undo", "0.png"));
+			Assert.Equal(p2, Pixel(cube, 5, 5));
+			Assert.Equal(p1, Pixel(cube, 21, 5));
+			// spelling, with the seam: its lines drawn over the pattern, which is turned 180°
+			ImageResult spelling = Png(Path.Combine(run.Documents, "Undo", "1.png"));
+			Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(spelling, 47, 5));
+			Assert.Equal(p1, Pixel(spelling, 5, 5));
+			Assert.Equal(p2, Pixel(spelling, 21, 5));
+			// the shop's first template: a 2:1 tile (scaled to 300 x 150) and a square one (150 x 150), blue 0 and 25
+			ImageResult shop = Png(Path.Combine(run.Documents, "Undo", "2.png"));
+			Assert.Equal(new byte[] { 122, 122, 122, 255 }, Pixel(shop, 5, 5));
+			Assert.Equal(new byte[] { 100, 85, 60, 255 }, Pixel(shop, 21, 5));
+		}
+	}
+
+	[Fact]
+	public void Bilinear_ResizesInPlace_BlendingTheNearestPixels()
+	{
+		Texture2D tex = new Texture2D(2, 1);
+		tex.SetPixels(new[] { Color.black, Color.white });
+		TextureScale.Bilinear(tex, 4, 1);
+		Assert.Equal(4, tex.width);
+		Assert.Equal(new[] { 0f, 0.25f, 0.75f, 1f }, tex.GetPixels().Select(c => c.r));
+	}
+
+	[Fact]
+	public void Repeal_UndoesTheNewestActionFirst_RedoRedoesTheLastUndone()
+	{
+		GlobalData.outerWritePath = Path.Combine(Path.GetTempPath(), "repeal-" + System.Guid.NewGuid().ToString("N")) + "/";
+		GameObject exp = new GameObject("exp") { tag = "sceneExperience" };
+		SceneExperience scene = exp.AddComponent<SceneExperience>();
+		scene.objHPWindow = new GameObject("hp");
+		HPFuntion hp = scene.objHPWindow.AddComponent<HPFuntion>();
+		hp.toggleScaleConstraint = new GameObject().AddComponent<Toggle>();
+		hp.toggleStretch = new GameObject().AddComponent<Toggle>();
+		hp.toggleTiled = new GameObject().AddComponent<Toggle>();
+		hp.sliderWidth = new GameObject().AddComponent<Slider>();
+		hp.sliderLong = new GameObject().AddComponent<Slider>();
+		hp.inputFieldWidth = new GameObject().AddComponent<InputField>();
+		hp.inputFieldLong = new GameObject().AddComponent<InputField>();
+		RepealControl repeal = new GameObject("repeal").AddComponent<RepealControl>();
+		repeal.transform.SetParent(exp.transform);
+		repeal.buttonUndo = new GameObject().AddComponent<Button>();
+		repeal.buttonRedo = new GameObject().AddComponent<Button>();
+		repeal.Start();
+		System.Func<string, GameObject> panel = n =>
+		{
+			GameObject g = new GameObject(n);
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<InfoRecord>();
+			g.AddComponent<MaterialOperation>().classify_model = Classify_Model.huapian;
+			return g;
+		};
+		GameObject a = panel("a"), b = panel("b");
+		RepealControl.AddAction(OperationClassify.CreatHP, a);
+		RepealControl.AddAction(OperationClassify.CreatHP, b);
+		repeal.Undo();
+		Assert.False(b.activeSelf);
+		Assert.True(a.activeSelf);
+		repeal.Undo();
+		Assert.False(a.activeSelf);
+		Assert.False(repeal.buttonUndo.interactable);
+		Assert.Equal(new[] { a, b }, repeal.listRedo.Select(o => o.targetObj));
+		Assert.All(repeal.listRedo, o => Assert.Equal(OperationClassify.DeleteHP, o.operationClassify));
+		// redo brings back the panel undone last and puts its creation back on the undo stack
+		repeal.Redo();
+		Assert.True(a.activeSelf);
+		Assert.False(b.activeSelf);
+		Assert.Same(a, GlobalData.objHPGameObject);
+		Assert.True(scene.objHPWindow.activeSelf);
+		OperationInfoStruct undo = Assert.Single(repeal.listUndo);
+		Assert.Equal(OperationClassify.CreatHP, undo.operationClassify);
+		Assert.Same(a, undo.targetObj);
+		Assert.Same(b, Assert.Single(repeal.listRedo).targetObj);
+		Assert.True(repeal.buttonUndo.interactable && repeal.buttonRedo.interactable);
 	}
 }
