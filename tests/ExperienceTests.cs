@@ -119,6 +119,23 @@ public class ExperienceTests
 	}
 
 	[Fact]
+	public void PhotoPaving_ThePickedPhotoIsSavedAsUndoPngAndBecomesTheProduct()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string photo = Path.Combine(run.Documents, "products", "YJNC", "texture", "P004.png");
+			run.Env["NATIVE_PHOTO"] = photo;
+			string screen = run.Run("Main", true, InScene("click " + Exp + "toggleShootingFuntion", "wait 1", "show " + Exp + "objPhotographPave"));
+			Assert.Contains("SelectPhotoImg ph1", File.ReadAllText(Path.Combine(run.Documents, "native.log")));
+			// the picker's photo (ph1.jpg) is the new product, saved as Undo/0.png; the window closed itself
+			ImageResult saved = Png(Path.Combine(run.Documents, "Undo", "0.png")), picked = Png(photo);
+			Assert.Equal(new[] { picked.Width, picked.Height }, new[] { saved.Width, saved.Height });
+			Assert.Equal(picked.Data, saved.Data);
+			Assert.Contains("! no active object " + Exp + "objPhotographPave", screen);
+		}
+	}
+
+	[Fact]
 	public void Bilinear_ResizesInPlace_BlendingTheNearestPixels()
 	{
 		Texture2D tex = new Texture2D(2, 1);
