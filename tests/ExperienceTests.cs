@@ -40,6 +40,7 @@ public class ExperienceTests
 				"click " + Products + "objSpriteTreeParent/墙砖", "wait 1", "show " + Products + "objSpriteNewProductParent",
 				"type " + Products + "inputSearch 灰", "click " + Products + "buttonSearch", "wait 1", "show " + Products + "objSpriteNewProductParent",
 				"click " + Products + "objSpriteNewProductParent/灰色木纹YJNC_P002", "wait 1", "show " + Products + "objTextInfo", "log texCurrentProduct=",
+				"toggle " + Exp + "fenXiang on", "wait 1", "type " + Exp + "txt 13900000002", "click " + Exp + "buttonFxqr", "wait 1", "show MasterControl/objHint/warnInfo",
 				"click " + Exp + "buttonReturn", "wait 1", "show Canvas/SceneSelect/objSpriteSceneParent/1/Text"));
 			string[] lists = screen.Split(Products + "objSpriteNewProductParent\n");
 			// the tree: the company and its two leaves, 地砖 (the first product's type) selected
@@ -53,6 +54,9 @@ public class ExperienceTests
 			// the chosen product is the current texture, its information shown
 			Assert.Contains("objTextInfo  text=\"品牌：YJNC\\n名称：灰色木纹\\n型号：P002\\n分类：地砖\"", screen);
 			Assert.Contains("texCurrentProduct=file://" + run.Documents + "/products/YJNC/texture/P002.png", screen);
+			// sharing: the link's SMS goes to the number typed, through the gateway
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("BCTP_CG") + "\"", screen);
+			Assert.Contains("提示你上传的图片位置为：", File.ReadAllText(Path.Combine(run.ServerData, "phones", "13900000002.txt")));
 			// closing goes back to the library; the usage log holds the product and the scene
 			Assert.Contains("objSpriteSceneParent/1/Text  text=\"现代客厅\"", screen);
 			string log = File.ReadAllText(Path.Combine(run.Documents, "UeserLog.xml"));
