@@ -67,7 +67,7 @@ public class ExperienceTests
 	}
 
 	[Fact]
-	public void Cut_CropsTheProductTiledWithBorders_SavedAsUndoPngAndCurrentProduct()
+	public void Cut_CropsTheProductTiledWithBorders_SavedAsUndoPng()
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
@@ -123,7 +123,7 @@ public class ExperienceTests
 	}
 
 	[Fact]
-	public void PhotoPaving_ThePickedPhotoIsSavedAsUndoPngAndBecomesTheProduct()
+	public void PhotoPaving_ThePickedPhotoIsSavedAsUndoPng_TheWindowCloses()
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
