@@ -89,6 +89,7 @@ public class ExperienceTests
 			Assert.Equal(new byte[] { 115, 112, 105, 255 }, Pixel(cut, 1, 1));
 		}
 	}
+
 	[Fact]
 	public void Paving_CubeSpellingAndShopTemplates_FillSlotsWithProductPixels_SavedAsUndoPngs()
 	{
