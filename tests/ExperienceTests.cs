@@ -1,0 +1,204 @@
+using System.IO;
+using System.Linq;
+using FenmeLix;
+using StbImageSharp;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// J12 scene experience, J13 cut, J14 paving templates, J15 photo paving; the pixel rules they rest on
+public class ExperienceTests
+{
+	const string Exp = "MasterControl/objSceneExperience/";
+	const string Products = Exp + "objProductWindow/";
+	const string Tools = Exp + "objCutPaveWindow/";
+
+	/// <summary>Signs in, opens the first scene of the library (a blank bundle) and runs the commands.</summary>
+	static string[] InScene(params string[] commands)
+	{
+		return PlayerRun.SignIn.Concat(new[] { "click Canvas/SceneSelect/objSpriteSceneParent/1/productPic", "wait 2" }).Concat(commands).ToArray();
+	}
+
+	static ImageResult Png(string file)
+	{
+		return ImageResult.FromMemory(File.ReadAllBytes(file), ColorComponents.RedGreenBlueAlpha);
+	}
+
+	/// <summary>The pixel at Unity's (x, y): rows count from the bottom.</summary>
+	static byte[] Pixel(ImageResult img, int x, int y)
+	{
+		int i = ((img.Height - 1 - y) * img.Width + x) * 4;
+		return img.Data.Skip(i).Take(4).ToArray();
+	}
+
+	[Fact]
+	public void Experience_ProductPanelTreeSearchAndSelection_ClosingRecordsTheUse()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, InScene("show " + Products + "objSpriteTreeParent",
+				"click " + Products + "objSpriteTreeParent/墙砖", "wait 1", "show " + Products + "objSpriteNewProductParent",
+				"type " + Products + "inputSearch 灰", "click " + Products + "buttonSearch", "wait 1", "show " + Products + "objSpriteNewProductParent",
+				"click " + Products + "objSpriteNewProductParent/灰色木纹YJNC_P002", "wait 1", "show " + Products + "objTextInfo", "log texCurrentProduct=",
+				"toggle " + Exp + "fenXiang on", "wait 1", "type " + Exp + "txt 13900000002", "click " + Exp + "buttonFxqr", "wait 1", "show MasterControl/objHint/warnInfo",
+				"click " + Exp + "buttonReturn", "wait 1", "show Canvas/SceneSelect/objSpriteSceneParent/1/Text"));
+			string[] lists = screen.Split(Products + "objSpriteNewProductParent\n");
+			// the tree: the company and its two leaves, 地砖 (the first product's type) selected
+			Assert.Contains(Products + "objSpriteTreeParent/地砖  [on]", lists[0]);
+			Assert.Contains(Products + "objSpriteTreeParent/墙砖/Text  text=\"  墙砖\"", lists[0]);
+			// 墙砖 lists its one product; the search 灰 finds 灰色木纹
+			Assert.Contains("白色墙砖YJNC_P003/Text  text=\"白色墙砖\\nP003\"", lists[1]);
+			Assert.DoesNotContain("米白大理石", lists[1]);
+			Assert.Contains("灰色木纹YJNC_P002/productPic  <DragMe> <ImageLoadVisible> image=", lists[2]);
+			Assert.DoesNotContain("白色墙砖", lists[2]);
+			// the chosen product is the current texture, its information shown
+			Assert.Contains("objTextInfo  text=\"品牌：YJNC\\n名称：灰色木纹\\n型号：P002\\n分类：地砖\"", screen);
+			Assert.Contains("texCurrentProduct=file://" + run.Documents + "/products/YJNC/texture/P002.png", screen);
+			// sharing: the link's SMS goes to the number typed, through the gateway
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("BCTP_CG") + "\"", screen);
+			Assert.Contains("提示你上传的图片位置为：", File.ReadAllText(Path.Combine(run.ServerData, "phones", "13900000002.txt")));
+			// closing goes back to the library; the usage log holds the product and the scene
+			Assert.Contains("objSpriteSceneParent/1/Text  text=\"现代客厅\"", screen);
+			string log = File.ReadAllText(Path.Combine(run.Documents, "UeserLog.xml"));
+			Assert.Contains("<Product ID=\"灰色木纹\"", log);
+			Assert.Contains("<Scene ID=\"1\"", log);
+			Assert.False(Directory.Exists(Path.Combine(run.Documents, "Undo")));
+		}
+	}
+
+	[Fact]
+	public void Cut_CropsTheProductTiledWithBorders_SavedAsUndoPng()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string screen = run.Run("Main", true, InScene("click " + Exp + "toggleCutPaveFuntion", "wait 0.5",
+				"click " + Tools + "addProduct", "click " + Products + "objSpriteNewProductParent/米白大理石YJNC_P001", "wait 1",
+				"show " + Tools + "objProductPic",
+				"type " + Tools + "inputLength 300", "type " + Tools + "inputWidth 450", "toggle " + Tools + "toggleMoreSlise on",
+				"click " + Tools + "zfSize6", "click " + Tools + "zfType0", "click " + Tools + "zfAnyway2", "click " + Tools + "zfColor4",
+				"click " + Tools + "applyCut", "wait 0.5", "show MasterControl/objSceneExperience"));
+			Assert.Contains(Tools + "objProductPic  rawimage= 64x64", screen);
+			Assert.DoesNotContain(Tools, screen.Substring(screen.IndexOf("MasterControl/objSceneExperience  <SceneExperience>")));
+			// 600 units = 64 px: tiles of 300 x 450 (one whole 450 fits 600) cut 64 x 48; a border of 6 units is 1 px, colour 4
+			ImageResult cut = Png(Path.Combine(run.Documents, "Undo", "0.png"));
+			Assert.Equal(new[] { 64, 48 }, new[] { cut.Width, cut.Height });
+			byte[] border = { 50, 50, 50, 255 };
+			Assert.Equal(border, Pixel(cut, 0, 20));
+			Assert.Equal(border, Pixel(cut, 32, 20));
+			Assert.Equal(border, Pixel(cut, 20, 0));
+			Assert.Equal(new byte[] { 115, 112, 105, 255 }, Pixel(cut, 1, 1));
+		}
+	}
+
+	[Fact]
+	public void Paving_CubeSpellingAndShopTemplates_FillSlotsWithProductPixels_SavedAsUndoPngs()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string list = Products + "objSpriteNewProductParent/";
+			System.Func<string, string, string, string, string, string[]> pave = (toggle, window, first, second, seam) => new[]
+			{
+				"click " + Exp + "toggleCutPaveFuntion", "wait 0.5", "toggle " + Tools + toggle + " on", "wait 0.5", "click " + Tools + "objContent/0", "wait 0.5",
+				"click " + Tools + window + "/material0", "click " + list + first, "wait 1", "click " + Tools + window + "/material1", "click " + list + second, "wait 1",
+				"toggle " + Tools + "toggleAddZF " + seam, "click " + Tools + window + "/apply", "wait 1",
+			};
+			run.Run("Main", true, InScene(pave("togglePaveCube", "objCubeWindow", "米白大理石YJNC_P001", "灰色木纹YJNC_P002", "off")
+				.Concat(pave("togglePaveSpelling", "objSpellingWindow", "灰色木纹YJNC_P002", "米白大理石YJNC_P001", "on"))
+				.Concat(new[] { "click " + Products + "objSpriteTreeParent/墙砖", "wait 0.5" })
+				.Concat(pave("toggleTheShopIsStuckSpelling", "objTheShopIsStuckWindow", "米黄腰线YJNC_P004", "白色墙砖YJNC_P003", "off")).ToArray()));
+			byte[] p1 = { 115, 112, 105, 255 }, p2 = { 65, 55, 45, 255 };
+			// cube: template blue 0 is slot 0 (P001), blue 51 slot 1 (P002), tiled at 1:1
+			ImageResult cube = Png(Path.Combine(run.Documents, "Undo", "0.png"));
+			Assert.Equal(p2, Pixel(cube, 5, 5));
+			Assert.Equal(p1, Pixel(cube, 21, 5));
+			// spelling, with the seam: its lines drawn over the pattern, which is turned 180°
+			ImageResult spelling = Png(Path.Combine(run.Documents, "Undo", "1.png"));
+			Assert.Equal(new byte[] { 255, 255, 255, 255 }, Pixel(spelling, 47, 5));
+			Assert.Equal(p1, Pixel(spelling, 5, 5));
+			Assert.Equal(p2, Pixel(spelling, 21, 5));
+			// the shop's first template: a 2:1 tile (scaled to 300 x 150) and a square one (150 x 150), blue 0 and 25
+			ImageResult shop = Png(Path.Combine(run.Documents, "Undo", "2.png"));
+			Assert.Equal(new byte[] { 122, 122, 122, 255 }, Pixel(shop, 5, 5));
+			Assert.Equal(new byte[] { 100, 85, 60, 255 }, Pixel(shop, 21, 5));
+		}
+	}
+
+	[Fact]
+	public void PhotoPaving_ThePickedPhotoIsSavedAsUndoPng_TheWindowCloses()
+	{
+		using (PlayerRun run = new PlayerRun())
+		{
+			string photo = Path.Combine(run.Documents, "products", "YJNC", "texture", "P004.png");
+			run.Env["NATIVE_PHOTO"] = photo;
+			string screen = run.Run("Main", true, InScene("click " + Exp + "toggleShootingFuntion", "wait 1", "show " + Exp + "objPhotographPave"));
+			Assert.Contains("SelectPhotoImg ph1", File.ReadAllText(Path.Combine(run.Documents, "native.log")));
+			// the picker's photo (ph1.jpg) is the new product, saved as Undo/0.png; the window closed itself
+			ImageResult saved = Png(Path.Combine(run.Documents, "Undo", "0.png")), picked = Png(photo);
+			Assert.Equal(new[] { picked.Width, picked.Height }, new[] { saved.Width, saved.Height });
+			Assert.Equal(picked.Data, saved.Data);
+			Assert.Contains("! no active object " + Exp + "objPhotographPave", screen);
+		}
+	}
+
+	[Fact]
+	public void Bilinear_ResizesInPlace_BlendingTheNearestPixels()
+	{
+		Texture2D tex = new Texture2D(2, 1);
+		tex.SetPixels(new[] { Color.black, Color.white });
+		TextureScale.Bilinear(tex, 4, 1);
+		Assert.Equal(4, tex.width);
+		Assert.Equal(new[] { 0f, 0.25f, 0.75f, 1f }, tex.GetPixels().Select(c => c.r));
+	}
+
+	[Fact]
+	public void Repeal_UndoesTheNewestActionFirst_RedoRedoesTheLastUndone()
+	{
+		GlobalData.outerWritePath = Path.Combine(Path.GetTempPath(), "repeal-" + System.Guid.NewGuid().ToString("N")) + "/";
+		GameObject exp = new GameObject("exp") { tag = "sceneExperience" };
+		SceneExperience scene = exp.AddComponent<SceneExperience>();
+		scene.objHPWindow = new GameObject("hp");
+		HPFuntion hp = scene.objHPWindow.AddComponent<HPFuntion>();
+		hp.toggleScaleConstraint = new GameObject().AddComponent<Toggle>();
+		hp.toggleStretch = new GameObject().AddComponent<Toggle>();
+		hp.toggleTiled = new GameObject().AddComponent<Toggle>();
+		hp.sliderWidth = new GameObject().AddComponent<Slider>();
+		hp.sliderLong = new GameObject().AddComponent<Slider>();
+		hp.inputFieldWidth = new GameObject().AddComponent<InputField>();
+		hp.inputFieldLong = new GameObject().AddComponent<InputField>();
+		RepealControl repeal = new GameObject("repeal").AddComponent<RepealControl>();
+		repeal.transform.SetParent(exp.transform);
+		repeal.buttonUndo = new GameObject().AddComponent<Button>();
+		repeal.buttonRedo = new GameObject().AddComponent<Button>();
+		repeal.Start();
+		System.Func<string, GameObject> panel = n =>
+		{
+			GameObject g = new GameObject(n);
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<InfoRecord>();
+			g.AddComponent<MaterialOperation>().classify_model = Classify_Model.huapian;
+			return g;
+		};
+		GameObject a = panel("a"), b = panel("b");
+		RepealControl.AddAction(OperationClassify.CreatHP, a);
+		RepealControl.AddAction(OperationClassify.CreatHP, b);
+		repeal.Undo();
+		Assert.False(b.activeSelf);
+		Assert.True(a.activeSelf);
+		repeal.Undo();
+		Assert.False(a.activeSelf);
+		Assert.False(repeal.buttonUndo.interactable);
+		Assert.Equal(new[] { a, b }, repeal.listRedo.Select(o => o.targetObj));
+		Assert.All(repeal.listRedo, o => Assert.Equal(OperationClassify.DeleteHP, o.operationClassify));
+		// redo brings back the panel undone last and puts its creation back on the undo stack
+		repeal.Redo();
+		Assert.True(a.activeSelf);
+		Assert.False(b.activeSelf);
+		Assert.Same(a, GlobalData.objHPGameObject);
+		Assert.True(scene.objHPWindow.activeSelf);
+		OperationInfoStruct undo = Assert.Single(repeal.listUndo);
+		Assert.Equal(OperationClassify.CreatHP, undo.operationClassify);
+		Assert.Same(a, undo.targetObj);
+		Assert.Same(b, Assert.Single(repeal.listRedo).targetObj);
+		Assert.True(repeal.buttonUndo.interactable && repeal.buttonRedo.interactable);
+	}
+}
