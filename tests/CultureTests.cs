@@ -115,7 +115,7 @@ public class CultureTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(new[] { "toggle MasterControl/objMenu/togTCInformation on", "wait 1", "show MasterControl/objTCInformation" }).ToArray());
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("toggle MasterControl/objMenu/togTCInformation on", "wait 1", "show MasterControl/objTCInformation"));
 			Assert.Contains("objTCPromotion/objGrid/1  image=", screen);
 			Assert.Contains("objTCPromotion/objGrid/2  image=", screen);
 		}

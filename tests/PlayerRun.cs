@@ -77,6 +77,12 @@ public sealed class PlayerRun : IDisposable
 		"wait 10",
 	};
 
+	/// <summary>The sign-in steps, then the commands.</summary>
+	public static string[] AfterSignIn(params string[] commands)
+	{
+		return SignIn.Concat(commands).ToArray();
+	}
+
 	public string Log { get { return File.ReadAllText(Path.Combine(Data, "player.log")); } }
 
 	/// <summary>A hint's text as the app's Hints.xml gives it.</summary>

@@ -12,17 +12,12 @@ public class ProductTests
 	const string Search = Show + "productManager/";
 	const string Bdcp = "MasterControl/objBdcp/";
 
-	static string[] After(params string[] commands)
-	{
-		return PlayerRun.SignIn.Concat(commands).ToArray();
-	}
-
 	[Fact]
 	public void ProductShow_ListsTheTypeTreeThumbnailsBigPictureAndEffectPictures()
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, After("toggle MasterControl/objMenu/togProductShow on", "wait 1",
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("toggle MasterControl/objMenu/togProductShow on", "wait 1",
 				"toggle " + Show + "objSpriteTreeParent/墙砖 on", "wait 1", "show " + Show + "objThumbProductShowInterface",
 				"toggle " + Show + "objSpriteTreeParent/地砖 on", "wait 1",
 				"click " + Show + "objThumbProductShowInterface/objSpriteNewProductShowParent/米白大理石", "wait 1",
@@ -59,7 +54,7 @@ public class ProductTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			string password = Manage + "objPasswordWindow/";
-			string screen = run.Run("Main", true, After("click MasterControl/objMenu/OpenProductManage", "wait 1",
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("click MasterControl/objMenu/OpenProductManage", "wait 1",
 				"toggle " + Manage + "objSpriteCompanyParent/1/Select on", "click " + Manage + "buttonDelete", "wait 1",
 				"click MasterControl/objHint/affirmWindow/buttonYes", "wait 1", "show " + Manage + "objSpriteCompanyParent",
 				"toggle " + Manage + "tabs/toggleDownloadProductManage on", "wait 1",
@@ -96,7 +91,7 @@ public class ProductTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			run.Env["NATIVE_PHOTO"] = Path.Combine(run.Documents, "products", "YJNC", "floorShow", "P001.png");
-			string screen = run.Run("Main", true, After("toggle MasterControl/objMenu/Bdcp on", "wait 1",
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("toggle MasterControl/objMenu/Bdcp on", "wait 1",
 				"click " + Bdcp + "buttonSubmit", "show MasterControl/objHint/warnInfo",
 				"type " + Bdcp + "cpName 我的瓷砖", "click " + Bdcp + "buttonSubmit", "show MasterControl/objHint/warnInfo",
 				"click " + Bdcp + "buttonSelectPhoto", "wait 1", "show " + Bdcp + "Texture2Diamge",

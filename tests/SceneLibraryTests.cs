@@ -10,17 +10,12 @@ public class SceneLibraryTests
 	const string Scenes = "Canvas/SceneSelect/";
 	const string Houses = "MasterControl/objHouseCustomize/objMyHouse/";
 
-	static string[] After(params string[] commands)
-	{
-		return PlayerRun.SignIn.Concat(commands).ToArray();
-	}
-
 	[Fact]
 	public void SceneLibrary_FiltersTilesAndOpensASceneIntoTheExperience()
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, After(
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"show " + Scenes + "objSpriteSceneParent",
 				"toggle " + Scenes + "objIndustrySelectParent/卫浴 on", "wait 0.5", "show " + Scenes + "objSpriteSceneParent",
 				"toggle " + Scenes + "objStyleSelectParent/现代 on", "wait 0.5", "show MasterControl/objHint",
@@ -47,7 +42,7 @@ public class SceneLibraryTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, After(
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"click MasterControl/objMenu/OpenSceneManage", "wait 0.5",
 				"toggle " + Scenes + "DownloadScene on", "wait 0.5",
 				"toggle " + Scenes + "objSpriteSceneParent/3/Down on", "wait 0.1", "show DataManage/sceneDownControl", "wait 4",
@@ -71,7 +66,7 @@ public class SceneLibraryTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, After(
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/togHouseCustomiz on", "wait 0.5",
 				"toggle " + Houses + "objBuildSelectParent/滨江一号 on", "wait 0.5", "show " + Houses + "carousel",
 				"toggle " + Houses + "carousel/objSpriteParent/2_1/Down on", "wait 0.1", "show DataManage/myHouseDownControl", "wait 4",
