@@ -20,11 +20,9 @@ public static class SceneStandIn
 {
 	static readonly Assembly App = typeof(MasterControl).Assembly;
 
-	/// <summary>scenes/SCENE.txt, then scenes/SCENE.*.txt by name, beside the player: lines "path: Component, Component [#tag] [!inactive]",
-	/// "path -> Type.Method[(value)]" (a button, or the input or toggle placed there, wired to a handler, with a static
-	/// argument; the script on the object or its parents first), "path field = VALUE" (a field the scene sets, see
-	/// SetField), "path Type.field = value" (a text, a number or enum value, a child at that relative path, children "a, b" for a GameObject array, or none) and "Resources/..." (see
-	/// Prefab); '#' at a line's start is a comment.</summary>
+	/// <summary>scenes/SCENE.txt, then scenes/SCENE.*.txt by name, beside the player: lines
+	/// "path: Component, Component [#tag] [!inactive]", "path -> Type.Method[(value)]" (see Wire),
+	/// "path [Type.]field = VALUE" (see SetField) and "Resources/..." (see Prefab); '#' at a line's start is a comment.</summary>
 	static string[] SceneLines(string scene)
 	{
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
@@ -70,37 +68,74 @@ public static class SceneStandIn
 			if (pat.Length < segs.Length || Enumerable.Range(0, segs.Length).Any(i => pat[i] != "*" && pat[i] != segs[i])) continue;
 			GameObject target = go;
 			foreach (string child in pat.Skip(segs.Length)) target = Named(target, child);
-			if (tail.StartsWith("->"))
-			{
-				string[] tm = tail.Substring(2).Trim().Split('.');
-				Component owner = (Component)UnityEngine.Object.FindObjectOfType(App.GetType(tm[0]));
-				((Button)(target.GetComponent<Button>() ?? target.AddComponent(typeof(Button)))).onClick.AddPersistentListener(owner, tm[1]);
-			}
-			else if (tail.Contains(" = ")) SetField(target, tail);
+			if (tail.StartsWith("->")) Wire(target, tail.Substring(2).Trim());
+			else if (tail.Contains(" = ")) SetField(target, null, tail);
 			else
 				foreach (string tn in tail.Split(',').Select(x => x.Trim()).Where(x => x.Length > 0))
 				{
-					Type t = App.GetType(tn) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tn);
+					Type t = TypeNamed(tn);
 					if (target.GetComponents(t).Length == 0) target.AddComponent(t);
 				}
 		}
 	}
 
-	/// <summary>"field = VALUE" (a number, a bool, "x,y", or Resources/PATH for a prefab): a field the scene sets on
-	/// the object's components that have it.</summary>
-	static void SetField(GameObject holder, string assignment)
+	/// <summary>"[Type.]field = VALUE" on the object at holderPath (on its components that have the field, or on
+	/// those of that type): a text, a number, bool or enum value, "x,y" for a Vector2, Resources/PATH for a prefab,
+	/// "a, b" for a GameObject array (the children at those relative paths), the child at that relative path for a
+	/// GameObject or component field, or "none" (the scene leaves the field empty, with no placeholder).</summary>
+	static void SetField(GameObject holder, string holderPath, string assignment)
 	{
-		string[] a = assignment.Split(new[] { " = " }, StringSplitOptions.None);
+		string[] a = assignment.Split(new[] { " = " }, 2, StringSplitOptions.None);
 		string field = a[0].Trim(), value = a[1].Trim();
-		GameObject prefab = value.StartsWith("Resources/") ? (GameObject)Resources.Load(value.Substring(10)) : null;
-		foreach (Component c in holder.GetComponents(typeof(Component)))
+		Type only = typeof(Component);
+		int dot = field.IndexOf('.');
+		if (dot >= 0) { only = TypeNamed(field.Substring(0, dot)); field = field.Substring(dot + 1); }
+		foreach (Component c in holder.GetComponents(only))
 		{
 			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (f == null) continue;
-			float[] n = f.FieldType == typeof(Vector2) ? value.Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
-			if (prefab != null) f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)prefab : prefab.GetComponent(f.FieldType));
-			else f.SetValue(c, n != null ? new Vector2(n[0], n[1]) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			if (value == "none") empty.Add(new KeyValuePair<Component, string>(c, f.Name));
+			else f.SetValue(c, Value(f.FieldType, value, holderPath));
 		}
+	}
+
+	static object Value(Type t, string v, string holderPath)
+	{
+		System.Globalization.CultureInfo inv = System.Globalization.CultureInfo.InvariantCulture;
+		if (v.StartsWith("Resources/"))
+		{
+			GameObject prefab = (GameObject)Resources.Load(v.Substring(10));
+			return t == typeof(GameObject) ? (object)prefab : prefab.GetComponent(t);
+		}
+		if (t == typeof(string)) return v;
+		if (t.IsEnum) return Enum.Parse(t, v);
+		if (t.IsPrimitive) return Convert.ChangeType(v, t, inv);
+		if (t == typeof(Vector2)) { float[] n = v.Split(',').Select(x => float.Parse(x, inv)).ToArray(); return new Vector2(n[0], n[1]); }
+		if (t == typeof(GameObject[])) return v.Split(',').Select(x => Path(holderPath + "/" + x.Trim())).ToArray();
+		GameObject child = Path(holderPath + "/" + v);
+		return t == typeof(GameObject) ? (object)child : child.GetComponent(t);
+	}
+
+	static Type TypeNamed(string name)
+	{
+		return App.GetType(name) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == name);
+	}
+
+	/// <summary>"Type.Method[(value)]" wired to the object's input or toggle value event where a line placed one, else to
+	/// its button's click; the handler's script on the object or its parents first (a window, a list item), else the
+	/// scene's. The same wiring in two tables is one listener.</summary>
+	static void Wire(GameObject at, string handler)
+	{
+		string[] tm = handler.Split(new[] { '.' }, 2);
+		Type tt = App.GetType(tm[0]);
+		Component target = null;
+		for (Transform up = at.transform; up != null && target == null; up = up.parent) target = up.gameObject.GetComponents(tt).FirstOrDefault();
+		target = target ?? UnityEngine.Object.FindObjectsOfType(tt).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(tt).FirstOrDefault()).FirstOrDefault(c => c != null);
+		Component ui = at.GetComponents(typeof(InputField)).FirstOrDefault() ?? at.GetComponents(typeof(Toggle)).FirstOrDefault();
+		UnityEngine.Events.UnityEventBase e = ui is InputField ? ((InputField)ui).onValueChange : ui is Toggle ? ((Toggle)ui).onValueChanged
+			: ((Button)(at.GetComponents(typeof(Button)).FirstOrDefault() ?? at.AddComponent(typeof(Button)))).onClick;
+		if (!Enumerable.Range(0, e.GetPersistentEventCount()).Any(i => e.GetPersistentTarget(i) == target && e.GetPersistentMethodName(i) == tm[1]))
+			e.AddPersistentListener(target, tm[1]);
 	}
 
 	static void Build(string scene)
@@ -110,47 +145,18 @@ public static class SceneStandIn
 		foreach (string raw in lines)
 		{
 			if (raw.StartsWith("Resources/")) continue;
-			if (raw.Contains(" = ") && raw.Substring(0, raw.IndexOf(" = ")).Trim().Split(' ').Last().Contains("."))
-			{
-				// "path Type.field = value": a value the scene file holds (a text, or a child at that path under the object)
-				string[] w = raw.Split(new[] { " = " }, 2, StringSplitOptions.None);
-				int sp = w[0].LastIndexOf(' ');
-				string[] tf = w[0].Substring(sp + 1).Split('.');
-				GameObject at = Path(w[0].Substring(0, sp).Trim());
-				Component c = at.GetComponents(App.GetType(tf[0]) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tf[0])).First();
-				FieldInfo f = c.GetType().GetField(tf[1]);
-				string v = w[1].Trim();
-				// "none": the scene leaves the field empty (no placeholder)
-				if (v == "none") { empty.Add(new KeyValuePair<Component, string>(c, f.Name)); continue; }
-				// "a, b, c": a GameObject array, the children at those relative paths
-				if (f.FieldType == typeof(GameObject[])) { f.SetValue(c, v.Split(',').Select(x => Path(w[0].Substring(0, sp).Trim() + "/" + x.Trim())).ToArray()); continue; }
-				f.SetValue(c, f.FieldType == typeof(string) ? v : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : f.FieldType.IsPrimitive ? Convert.ChangeType(v, f.FieldType, System.Globalization.CultureInfo.InvariantCulture) : f.FieldType == typeof(GameObject) ? (object)Path(w[0].Substring(0, sp).Trim() + "/" + v) : Path(w[0].Substring(0, sp).Trim() + "/" + v).GetComponent(f.FieldType));
-				continue;
-			}
 			if (raw.Contains(" = "))
 			{
-				// "path field = VALUE"
+				// "path [Type.]field = VALUE"
 				int sp = raw.Substring(0, raw.IndexOf(" = ")).Trim().LastIndexOf(' ');
-				SetField(Path(raw.Substring(0, sp).Trim()), raw.Substring(sp + 1));
+				string holderPath = raw.Substring(0, sp).Trim();
+				SetField(Path(holderPath), holderPath, raw.Substring(sp + 1));
 				continue;
 			}
 			if (raw.Contains("->"))
 			{
 				string[] w = raw.Split(new[] { "->" }, StringSplitOptions.None);
-				string[] tm = w[1].Trim().Split(new[] { '.' }, 2);
-				GameObject button = Path(w[0].Trim());
-				Type tt = App.GetType(tm[0]);
-				// the button's own window (an ancestor) first, else the scene's script of that type
-				Component target = null;
-				for (Transform up = button.transform; up != null && target == null; up = up.parent) target = up.gameObject.GetComponents(tt).FirstOrDefault();
-				target = target ?? UnityEngine.Object.FindObjectsOfType(tt).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(tt).FirstOrDefault()).FirstOrDefault(c => c != null);
-				// an input's or a toggle's value event where an earlier line placed one, else a button's click
-				Component ui = button.GetComponents(typeof(InputField)).FirstOrDefault() ?? button.GetComponents(typeof(Toggle)).FirstOrDefault();
-				UnityEngine.Events.UnityEventBase e = ui is InputField ? ((InputField)ui).onValueChange : ui is Toggle ? ((Toggle)ui).onValueChanged
-					: ((Button)(button.GetComponents(typeof(Button)).FirstOrDefault() ?? button.AddComponent(typeof(Button)))).onClick;
-				// the same wiring in two tables is one listener
-				if (!Enumerable.Range(0, e.GetPersistentEventCount()).Any(i => e.GetPersistentTarget(i) == target && e.GetPersistentMethodName(i) == tm[1]))
-					e.AddPersistentListener(target, tm[1]);
+				Wire(Path(w[0].Trim()), w[1].Trim());
 				continue;
 			}
 			string line = raw;
@@ -165,7 +171,7 @@ public static class SceneStandIn
 			if (parts.Length > 1)
 				foreach (string tn in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 				{
-					Type t = App.GetType(tn) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == tn);
+					Type t = TypeNamed(tn);
 					Component added = go.GetComponents(t).FirstOrDefault() ?? go.AddComponent(t);
 					created.Add(added);
 					// a toggle the table places under an object with a ToggleGroup belongs to that group
