@@ -478,6 +478,12 @@ namespace UnityEngine
 
 		// ---------- 帧循环 ----------
 
+		static void CallStarted(string message)
+		{
+			foreach (MonoBehaviour b in behaviours.ToArray())
+				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, message);
+		}
+
 		/// <summary>Runs one frame and advances Time by FrameStep.</summary>
 		public static void Frame()
 		{
@@ -513,15 +519,12 @@ namespace UnityEngine
 						r.wasVisible = !r.wasVisible;
 						SendTo(go, r.wasVisible ? "OnBecameVisible" : "OnBecameInvisible", null);
 					}
-			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "Update");
+			CallStarted("Update");
 			RunCoroutines(false);
 			RunInvokes();
-			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "LateUpdate");
+			CallStarted("LateUpdate");
 			// OnGUI: Unity calls it after LateUpdate for each GUI event; here once a frame
-			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.started && !b.destroyed && b.isActiveAndEnabled) Call(b, "OnGUI");
+			CallStarted("OnGUI");
 			RunCoroutines(true);
 			foreach (KeyValuePair<Object, float> d in destroyQueue.ToArray())
 				if (Time.time >= d.Value) { destroyQueue.Remove(d); DestroyNow(d.Key); }
