@@ -33,6 +33,14 @@ public class AccountTests
 		File.WriteAllText(Path.Combine(run.Documents, "keychain.txt"), "\n\n" + checkTime.ToString() + "\n");
 	}
 
+	/// <summary>The new password's MD5 is in the server's user store and in the app's UserInfo.xml.</summary>
+	static void AssertPasswordStored(PlayerRun run, string password)
+	{
+		string md5 = Crypt.MD5Hash(password);
+		Assert.Contains("\"Password\": \"" + md5 + "\"", File.ReadAllText(Path.Combine(run.ServerData, "accounts.json")));
+		Assert.Contains("PSW=\"" + md5 + "\"", File.ReadAllText(Path.Combine(run.Documents, "UserInfo.xml")));
+	}
+
 	[Fact]
 	public void Start_WithSavedUser_SignsInOnlineAndOpensTheHomePage()
 	{
@@ -100,9 +108,7 @@ public class AccountTests
 			Assert.Contains(Warn("CODE_LENTH_ERROR"), screen);
 			Assert.Contains(Warn("PASSWORK_AMEND_SUCESS"), screen);
 			Assert.Contains(Login + "loginWindow/buttonConfirm", screen);
-			string md5 = Crypt.MD5Hash("newpass99");
-			Assert.Contains("\"Password\": \"" + md5 + "\"", File.ReadAllText(Path.Combine(run.ServerData, "accounts.json")));
-			Assert.Contains("PSW=\"" + md5 + "\"", File.ReadAllText(Path.Combine(run.Documents, "UserInfo.xml")));
+			AssertPasswordStored(run, "newpass99");
 		}
 	}
 
@@ -111,22 +117,19 @@ public class AccountTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(new[]
-			{
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/butSetting on", "click MasterControl/objSetting/buttonGRZX", "click " + Centre + "buttonXGMM",
 				"type " + Password + "inputOldPassword wrong999", "type " + Password + "inputFieldNewPassword newpass77",
 				"type " + Password + "inputFieldNewPasswordAffirm newpass78", "click " + Password + "buttonAffirmCode", "show MasterControl/objHint/warnInfo",
 				"type " + Password + "inputFieldNewPasswordAffirm newpass77", "click " + Password + "buttonAffirmCode", "wait 1", "show MasterControl/objHint/warnInfo",
 				"type " + Password + "inputOldPassword pass1234", "click " + Password + "buttonAffirmCode", "wait 1", "show MasterControl/objHint/affirmInfo",
-				"click MasterControl/objHint/affirmWindow/buttonConfirm", "show " + Centre + "objGRZXWin",
-			}).ToArray());
+				"click MasterControl/objHint/affirmWindow/buttonConfirm", "show " + Centre + "objGRZXWin"
+			));
 			Assert.Contains(Warn("PASSWORK_ERROR1"), screen);
 			Assert.Contains(Warn("REGISTER_ERROR"), screen);
 			Assert.Contains("affirmInfo  text=\"" + PlayerRun.Hint("PASSWORK_AMEND_SUCESS1") + "\"", screen);
 			Assert.Contains(Centre + "objGRZXWin/buttonQuitLogin", screen);
-			string md5 = Crypt.MD5Hash("newpass77");
-			Assert.Contains("\"Password\": \"" + md5 + "\"", File.ReadAllText(Path.Combine(run.ServerData, "accounts.json")));
-			Assert.Contains("PSW=\"" + md5 + "\"", File.ReadAllText(Path.Combine(run.Documents, "UserInfo.xml")));
+			AssertPasswordStored(run, "newpass77");
 		}
 	}
 
@@ -135,11 +138,10 @@ public class AccountTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(new[]
-			{
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/butSetting on", "click MasterControl/objSetting/buttonGRZX", "click " + Centre + "objGRZXWin/buttonQuitLogin",
-				"show MasterControl/objHint/affirmInfo", "click MasterControl/objHint/affirmWindow/buttonConfirm", "show",
-			}).ToArray());
+				"show MasterControl/objHint/affirmInfo", "click MasterControl/objHint/affirmWindow/buttonConfirm", "show"
+			));
 			Assert.Contains("affirmInfo  text=\"" + PlayerRun.Hint("QUIT_AFFIRM") + "\"", screen);
 			Assert.Contains(Login + "loginWindow/buttonConfirm", screen);
 			string prefs = File.ReadAllText(Path.Combine(run.Documents, "prefs.txt"));
@@ -176,12 +178,11 @@ public class AccountTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			const string Feedback = "MasterControl/objSetting/objXXFKWindow/";
-			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(new[]
-			{
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/butSetting on", "click MasterControl/objSetting/buttonXXFK", "click " + Feedback + "buttonSend",
 				"show MasterControl/objHint/warnInfo", "type " + Feedback + "inputText 希望多一些木纹砖", "click " + Feedback + "buttonSend", "wait 1",
-				"show MasterControl/objHint/warnInfo", "click MasterControl/objSetting/buttonGYRJ", "wait 1", "show MasterControl/objSetting/objGYRJWindow",
-			}).ToArray());
+				"show MasterControl/objHint/warnInfo", "click MasterControl/objSetting/buttonGYRJ", "wait 1", "show MasterControl/objSetting/objGYRJWindow"
+			));
 			Assert.Contains(Warn("INPUT_INFO_NULL_ERROR"), screen);
 			Assert.Contains(Warn("ADVICE_SUCESS"), screen);
 			Assert.Contains("textCompanyPhone  text=\"400-800-1234\"", screen);

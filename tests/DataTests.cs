@@ -46,8 +46,8 @@ public class DataTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, PlayerRun.SignIn[0], PlayerRun.SignIn[1], PlayerRun.SignIn[2], PlayerRun.SignIn[3], PlayerRun.SignIn[4],
-				"toggle MasterControl/objMenu/butSetting on", "click " + Setting + "buttonRJGX", "wait 1", "show MasterControl/objHint/warnInfo");
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
+				"toggle MasterControl/objMenu/butSetting on", "click " + Setting + "buttonRJGX", "wait 1", "show MasterControl/objHint/warnInfo"));
 			Assert.Contains("text=\"" + PlayerRun.Hint("SOFTWARE_IS_NEWEST") + "\"", screen);
 
 			Edit(Path.Combine(run.ServerData, "settings.xml"), "ver=\"1\" updateType=\"1\"", "ver=\"2\" updateType=\"2\"");
@@ -65,8 +65,8 @@ public class DataTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, PlayerRun.SignIn[0], PlayerRun.SignIn[1], PlayerRun.SignIn[2], PlayerRun.SignIn[3], PlayerRun.SignIn[4],
-				"toggle MasterControl/objMenu/butSetting on", "click " + Setting + "buttonZYGX", "wait 2", "show MasterControl/objHint/warnInfo");
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
+				"toggle MasterControl/objMenu/butSetting on", "click " + Setting + "buttonZYGX", "wait 2", "show MasterControl/objHint/warnInfo"));
 			Assert.Contains("text=\"" + PlayerRun.Hint("RESOURCE_IS_NEWEST") + "\"", screen);
 
 			string res = Path.Combine(run.ServerData, "res");
@@ -91,14 +91,14 @@ public class DataTests
 		const string Calc = "MasterControl/objCalculator/";
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, PlayerRun.SignIn[0], PlayerRun.SignIn[1], PlayerRun.SignIn[2], PlayerRun.SignIn[3], PlayerRun.SignIn[4],
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/Calculator on",
 				"click " + Calc + "Num4", "click " + Calc + "Num0", "click " + Calc + "Num0",
 				"click " + Calc + "BtsceneHigh", "click " + Calc + "Num3", "click " + Calc + "Num0", "click " + Calc + "Num0",
 				"click " + Calc + "BtczWide", "click " + Calc + "Num6", "click " + Calc + "Num0",
 				"click " + Calc + "BtczHigh", "click " + Calc + "Num6", "click " + Calc + "Num0",
 				"click " + Calc + "BtlossRate", "show " + Calc + "mConfirm",
-				"click " + Calc + "Num1", "click " + Calc + "Num0", "wait 0.1", "click " + Calc + "mConfirm", "show MasterControl/objCalculator");
+				"click " + Calc + "Num1", "click " + Calc + "Num0", "wait 0.1", "click " + Calc + "mConfirm", "show MasterControl/objCalculator"));
 			Assert.Contains(Calc + "mConfirm  button disabled", screen);
 			Assert.Contains(Calc + "mConfirm  button\n", screen);
 			Assert.Contains(Calc + "sceneWide  text=\"400\"", screen);

@@ -41,12 +41,12 @@ public class SettingsTests
 			string cached = Path.Combine(run.Documents, "CommonScenes", "3", "pic.png");
 			Directory.CreateDirectory(Path.GetDirectoryName(cached));
 			File.WriteAllBytes(cached, new byte[] { 1, 2, 3 });
-			string screen = run.Run("Main", true, PlayerRun.SignIn[0], PlayerRun.SignIn[1], PlayerRun.SignIn[2], PlayerRun.SignIn[3], PlayerRun.SignIn[4],
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/butSetting on", "click " + Setting + "buttonBZZX", "wait 0.1", "click " + Setting + "objBZZXWindow/buttonHelpVideo",
 				"click " + Setting + "buttonQLHC", "show MasterControl/objHint/warnInfo",
 				"click " + Setting + "buttonFX", "wait 0.5",
 				"click Canvas/SceneSelect/objSpriteSceneParent/1", "wait 2", "toggle MasterControl/objSceneExperience/toggleSaveFuntion on", "wait 1",
-				"show MasterControl/objSceneExperience/toggleSaveFuntion");
+				"show MasterControl/objSceneExperience/toggleSaveFuntion"));
 			Assert.Contains("[engine] OpenURL http://203.0.113.10:8080/oaserver/upload/res/Help/intro.mp4", run.Log);
 			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("CLEAR_DATA") + "\"", screen);
 			Assert.False(File.Exists(cached));
