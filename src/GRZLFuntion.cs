@@ -66,7 +66,7 @@ public class GRZLFuntion : MonoBehaviour
         MasterControl.StartLoading();
 		Debug.Log("修改提交参数  "+inputNameEdit.text+"    "+inputAddrEdit.text);
 
-		if (string.IsNullOrEmpty (UserHelper.instance.sessionID)) 
+		if (UserHelper.instance.sessionID == string.Empty) 
 		{
 			StartCoroutine (UserHelper.instance.LogInLimit (PlayerPrefs.GetString ("UserName"), PlayerPrefs.GetString ("UserPasswork"), delegate(string data) {
 				MasterControl.LoadingFinish();

@@ -111,6 +111,7 @@ public class LoginFun : MonoBehaviour
                     }
                     PlayerPrefs.SetString("qy", qy);
                     Debug.Log(qy + "======jiushizheli");
+                    UserHelper.instance.curUser.strPhone = inputFieldUsername.text;
                     UserHelper.instance.SaveLoacalUser();
                     //登陆正确，跳转到主界面
                     Debug.Log(inputFieldUsername.text);

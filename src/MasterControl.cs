@@ -592,6 +592,7 @@ public class MasterControl : MonoBehaviour
                 }
                 PlayerPrefs.SetString("qy", qy);
                 Debug.Log(qy + "======jiushizheli");
+                UserHelper.instance.curUser.strPhone = PlayerPrefs.GetString("UserName");
                         UserHelper.instance.SaveLoacalUser();
                 UserHelper.instance.SaveLoacalUser();
 

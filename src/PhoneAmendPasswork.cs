@@ -141,6 +141,7 @@ public class PhoneAmendPasswork : MonoBehaviour {
                 {
                     case 0:
                         MasterControl.OpenHint("PASSWORK_AMEND_SUCESS", 1);
+                        UserHelper.instance.curUser.strPhone = inputFieldPhone.text;
                         UserHelper.instance.curUser.strPSWMD5 = Crypt.MD5Hash(inputFieldPassword.text);
                         UserHelper.instance.SaveLoacalUser();
                         CommFuns.SetCurUser(UserHelper.instance.curUser.strPhone, UserHelper.instance.curUser.strPSWMD5);

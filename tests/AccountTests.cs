@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml;
+using FenmeLix;
 using VeldaTec.Common;
 using Xunit;
 
-// J1 saved-user start, J3 register, J4 reset password, J5 change password, J6 sign out, J22 personal centre, J24 feedback and about
+// J1 saved-user start, J3 register, J4 reset password, J5 change password, J6 sign out, J22 personal centre (e-mail, profile, phone), J24 feedback and about
 public class AccountTests
 {
 	const string Login = "MasterControl/loginControl/";
@@ -13,6 +15,8 @@ public class AccountTests
 	const string Centre = "MasterControl/objSetting/objGRZXWindow/";
 	const string Password = "MasterControl/objSetting/objGRZXWindow/passworkAmendPasswork/";
 	const string Mail = "MasterControl/objSetting/objGRZXWindow/yxbdControl/yxbdNew/";
+	const string Profile = "MasterControl/objSetting/objGRZXWindow/grzlFuntion/";
+	const string Rebind = "MasterControl/objSetting/objGRZXWindow/zhbdControl/";
 
 	static string Warn(string key)
 	{
@@ -33,12 +37,23 @@ public class AccountTests
 		File.WriteAllText(Path.Combine(run.Documents, "keychain.txt"), "\n\n" + checkTime.ToString() + "\n");
 	}
 
-	/// <summary>The new password's MD5 is in the server's user store and in the app's UserInfo.xml.</summary>
-	static void AssertPasswordStored(PlayerRun run, string password)
+	/// <summary>The one user row of the app's UserInfo.xml, read as UserHelper reads it.</summary>
+	static XmlElement UserRow(PlayerRun run)
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml(CommFuns.DecryptXML(Path.Combine(run.Documents, "UserInfo.xml"), GlobalData.privateKey));
+		return Assert.Single(doc.SelectNodes("Root/UserInfo").Cast<XmlElement>());
+	}
+
+	/// <summary>The new password's MD5 is in the server's user store and, with the phone, in the app's UserInfo.xml and saved user.</summary>
+	static void AssertPasswordStored(PlayerRun run, string phone, string password)
 	{
 		string md5 = Crypt.MD5Hash(password);
 		Assert.Contains("\"Password\": \"" + md5 + "\"", File.ReadAllText(Path.Combine(run.ServerData, "accounts.json")));
-		Assert.Contains("PSW=\"" + md5 + "\"", File.ReadAllText(Path.Combine(run.Documents, "UserInfo.xml")));
+		XmlElement row = UserRow(run);
+		Assert.Equal(phone, row.GetAttribute("Phone"));
+		Assert.Equal(md5, row.GetAttribute("PSW"));
+		Assert.Contains("UserName\ts\t" + phone + "\n", File.ReadAllText(Path.Combine(run.Documents, "prefs.txt")));
 	}
 
 	[Fact]
@@ -108,7 +123,7 @@ public class AccountTests
 			Assert.Contains(Warn("CODE_LENTH_ERROR"), screen);
 			Assert.Contains(Warn("PASSWORK_AMEND_SUCESS"), screen);
 			Assert.Contains(Login + "loginWindow/buttonConfirm", screen);
-			AssertPasswordStored(run, "newpass99");
+			AssertPasswordStored(run, "13900000002", "newpass99");
 		}
 	}
 
@@ -119,17 +134,18 @@ public class AccountTests
 		{
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/butSetting on", "click MasterControl/objSetting/buttonGRZX", "click " + Centre + "buttonXGMM",
-				"type " + Password + "inputOldPassword wrong999", "type " + Password + "inputFieldNewPassword newpass77",
+				"show " + Password + "inputFieldPhone", "type " + Password + "inputOldPassword wrong999", "type " + Password + "inputFieldNewPassword newpass77",
 				"type " + Password + "inputFieldNewPasswordAffirm newpass78", "click " + Password + "buttonAffirmCode", "show MasterControl/objHint/warnInfo",
 				"type " + Password + "inputFieldNewPasswordAffirm newpass77", "click " + Password + "buttonAffirmCode", "wait 1", "show MasterControl/objHint/warnInfo",
 				"type " + Password + "inputOldPassword pass1234", "click " + Password + "buttonAffirmCode", "wait 1", "show MasterControl/objHint/affirmInfo",
 				"click MasterControl/objHint/affirmWindow/buttonConfirm", "show " + Centre + "objGRZXWin"
 			));
+			Assert.Contains(Password + "inputFieldPhone  input=\"13800000001\" disabled", screen);
 			Assert.Contains(Warn("PASSWORK_ERROR1"), screen);
 			Assert.Contains(Warn("REGISTER_ERROR"), screen);
 			Assert.Contains("affirmInfo  text=\"" + PlayerRun.Hint("PASSWORK_AMEND_SUCESS1") + "\"", screen);
 			Assert.Contains(Centre + "objGRZXWin/buttonQuitLogin", screen);
-			AssertPasswordStored(run, "newpass77");
+			AssertPasswordStored(run, "13800000001", "newpass77");
 		}
 	}
 
@@ -151,24 +167,48 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void PersonalCentre_BindsTheEmailWithTheMailedCode()
+	public void PersonalCentre_BindsTheEmailSavesTheProfileAndRebindsThePhoneWithTheirCodes()
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string[] open =
+			string[] centre = { "toggle MasterControl/objMenu/butSetting on", "click MasterControl/objSetting/buttonGRZX" };
+			string[] open = centre.Concat(new[]
 			{
-				"toggle MasterControl/objMenu/butSetting on", "click MasterControl/objSetting/buttonGRZX", "click " + Centre + "buttonYXBD",
-				"click " + Centre + "yxbdControl/buttonChangEmail", "type " + Mail + "inputEmail lisi@example.com", "wait 1",
-			};
-			string asked = run.Run("Main", true, PlayerRun.SignIn.Concat(open).Concat(new[] { "show " + Mail + "objTrueEmail", "toggle " + Mail + "toggleNewGainCode on", "wait 1" }).ToArray());
+				"click " + Centre + "buttonYXBD", "click " + Centre + "yxbdControl/buttonChangEmail", "type " + Mail + "inputEmail lisi@example.com", "wait 1",
+			}).ToArray();
+			string[] oldPhoneCode = { "click " + Centre + "buttonZHBD", "click " + Rebind + "buttonChangZH", "toggle " + Rebind + "objOldZH/toggleOldGainCode on", "wait 1" };
+			string asked = run.Run("Main", true, PlayerRun.SignIn.Concat(open).Concat(new[] { "show " + Mail + "objTrueEmail", "toggle " + Mail + "toggleNewGainCode on", "wait 1",
+				"click " + Centre + "buttonZHBD", "show " + Rebind + "textZHShow" }).Concat(oldPhoneCode).ToArray());
 			Assert.Contains(Mail + "objTrueEmail", asked);
-			// the saved user signs in again at the start
+			Assert.Contains(Rebind + "textZHShow  text=\"13800000001\"", asked);
+			// the saved user signs in again at each start; the old phone's code proves it, then the new phone gets one
+			Func<string[]> toNewPhone = () => new[] { "click " + Centre + "buttonZHBD", "click " + Rebind + "buttonChangZH", "type " + Rebind + "objOldZH/inputOldTestCode " + LastCode(run, "phones/13800000001"),
+				"click " + Rebind + "objOldZH/buttonOldPhoneNext", "wait 1", "type " + Rebind + "objNewZH/inputNewPhone 13700000003", "wait 1" };
 			string screen = run.Run("Main", true, new[] { "wait 10" }.Concat(open).Concat(new[]
 			{
 				"type " + Mail + "inputEmailCode " + LastCode(run, "mail/lisi@example.com"), "click " + Mail + "buttonFinish", "wait 1", "show MasterControl/objHint/warnInfo",
-			}).ToArray());
+				"click " + Centre + "buttonGRZL", "click " + Profile + "buttonEditInfo", "type " + Profile + "inputNameEdit 王小明", "type " + Profile + "inputAddrEdit 杭州市西湖区文三路",
+				"click " + Profile + "buttonSaveInfo", "wait 1", "show MasterControl/objHint/warnInfo",
+			}).Concat(toNewPhone()).Concat(new[] { "toggle " + Rebind + "objNewZH/toggleNewGainCode on", "wait 1" }).Concat(oldPhoneCode).ToArray());
 			Assert.Contains(Warn("EMAIL_BIND_SUCCESS"), screen);
-			Assert.Contains("\"Email\": \"lisi@example.com\"", File.ReadAllText(Path.Combine(run.ServerData, "accounts.json")));
+			Assert.Contains(Warn("INFO_CHANGE_SUCCESS"), screen);
+			string newCode = LastCode(run, "phones/13700000003");
+			screen = run.Run("Main", true, new[] { "wait 10" }.Concat(centre).Concat(toNewPhone()).Concat(new[]
+			{
+				"type " + Rebind + "objNewZH/inputNewTestCode " + newCode, "click " + Rebind + "objNewZH/buttonNewPhoneNext", "wait 1",
+				"show MasterControl/objHint/warnInfo", "show " + Rebind + "textZHShow",
+			}).ToArray());
+			Assert.Contains(Warn("PHONE_CHANGE_SUCCESS"), screen);
+			Assert.Contains(Rebind + "textZHShow  text=\"13700000003\"", screen);
+			string store = File.ReadAllText(Path.Combine(run.ServerData, "accounts.json"));
+			Assert.Contains("\"Phone\": \"13700000003\"", store);
+			Assert.Contains("\"Name\": \"王小明\"", store);
+			Assert.Contains("\"Address\": \"杭州市西湖区文三路\"", store);
+			Assert.Contains("\"Email\": \"lisi@example.com\"", store);
+			XmlElement row = UserRow(run);
+			Assert.Equal("13700000003", row.GetAttribute("Phone"));
+			Assert.Equal("王小明", row.GetAttribute("Name"));
+			Assert.Equal("杭州市西湖区文三路", row.GetAttribute("Adr"));
 		}
 	}
 
