@@ -738,7 +738,7 @@ public class MasterControl : MonoBehaviour
 /// </summary>
 /// <param name="value"></param>
 /// <param name="ID">0 不退出提示 | 1 退出页面 警告 | 2 页面强制退出警告</param>
-public static void OpenHint(string value, int ID)
+public static void OpenHint(string value, int ID = GeneralHint.YESONLY)
 {
     string hintInfo;
     if (ID < 2)
@@ -763,12 +763,6 @@ public static void OpenHint(string value, int ID)
             ObjStaticHint.GetComponent<Hint>().OpenWarnWindow(hintInfo);
             break;
     }
-}
-
-// A hint by key alone (ChackUpdate): the yes-only warning window, as the same keys are shown elsewhere.
-public static void OpenHint(string value)
-{
-    OpenHint(value, GeneralHint.YESONLY);
 }
 
 /// <summary>

@@ -73,6 +73,7 @@ public class SceneExperience : MonoBehaviour
     //通知分享上传图片成功
     public void FxPath(string path)
     {
+        fxpath = path;
         MasterControl.LoadingFinish();
     }
     public void Fxduanx(bool vule)

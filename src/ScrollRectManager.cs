@@ -295,8 +295,15 @@ public class ScrollRectManager : MonoBehaviour , IBeginDragHandler , IEndDragHan
         string readImagePath = Application.persistentDataPath ;
         print( currentPageIndex ) ;
         // The snapshot is named by page position, matching the currentPageIndex used when
-        // SnapshotSimple wrote it.
+        // SnapshotSimple wrote it; the later pages' snapshots move down a place with their pages.
         File.Delete( readImagePath + "/Image/" + "Image" + "_" + currentPageIndex + ".png" ) ;
+        for ( int i = currentPageIndex + 1 ; i < rect.content.childCount ; i++ )
+        {
+            if ( File.Exists( readImagePath + "/Image/" + "Image" + "_" + i + ".png" ) )
+            {
+                File.Move( readImagePath + "/Image/" + "Image" + "_" + i + ".png" , readImagePath + "/Image/" + "Image" + "_" + ( i - 1 ) + ".png" ) ;
+            }
+        }
 
         // DestroyImmediate removes the child right away, so UpdatePages and SaveData count it as
         // gone; Destroy would wait until the end of the frame.

@@ -23,21 +23,32 @@ public class ModellerTests
 		return screen.Split('\n').Count(l => l.Contains(text));
 	}
 
+	/// <summary>Opens the plan on the chosen page, draws a wall and goes back (the editor snapshots the plan as Image_&lt;page&gt;.png).</summary>
+	static string[] DrawIn(int page)
+	{
+		return new[] { "click " + Gallery + "rect/content/Image(Clone)[" + page + "]", "wait 1", "click Canvas/Menu/Button_CreateWall", "drag " + Plan + " 200 0", "click Canvas/Menu/Button_Back", "wait 1" };
+	}
+
 	[Fact]
-	public void Gallery_NewPageDelete_KeepsTheListAcrossRuns()
+	public void Gallery_NewPageDelete_KeepsTheListAndEachPagesSnapshotAcrossRuns()
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("GameMain", false, "wait 1", "click " + Gallery + "Button_New", "click " + Gallery + "Button_New",
-				"click " + Gallery + "Button_New", "wait 1", "drag " + Gallery + "rect 120 0", "wait 1", "show " + Gallery + "Text_ImageNum",
-				"click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1");
+			string[] back = { "drag " + Gallery + "rect 120 0", "wait 1" };
+			string screen = run.Run("GameMain", false, new[] { "wait 1", "click " + Gallery + "Button_New", "click " + Gallery + "Button_New", "click " + Gallery + "Button_New",
+				"click " + Gallery + "Button_New", "wait 1" }.Concat(DrawIn(3)).Concat(back).Concat(back).Concat(DrawIn(1)).Concat(back).Concat(DrawIn(0)).Concat(new[]
+			{
+				"drag " + Gallery + "rect -120 0", "wait 1", "show " + Gallery + "Text_ImageNum", "click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1",
+			}).ToArray());
 			Assert.Contains("text=\"FloorPlan2\"", screen);
-			Assert.Equal("2", Prefs(run)["count"]);
+			Assert.Equal("3", Prefs(run)["count"]);
 			Assert.Equal("2", Prefs(run)["currentItemIndex1"]);
 
 			screen = run.Run("GameMain", false, "wait 1", "show " + Gallery.TrimEnd('/'));
-			Assert.Equal(2, Count(screen, "Image(Clone)"));
-			Assert.Contains(Gallery + "Text_ImageNum  text=\"FloorPlan2\"", screen);
+			// pages 1 and 3 of the three left keep the snapshots of the former pages 1 and 4
+			Assert.Equal(new[] { true, false, true }, screen.Split('\n').Where(l => l.Contains("Image(Clone)")).Select(l => l.Contains("image=")));
+			Assert.Contains(Gallery + "Text_ImageNum  text=\"FloorPlan3\"", screen);
+			Assert.DoesNotContain("Exception", run.Log);
 		}
 	}
 
