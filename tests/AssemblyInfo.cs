@@ -1,4 +1,4 @@
 using Xunit;
 
-// The rule tests call the app's static data layer (GlobalData), one state for the process: no two tests at once.
+// The local product and undo tests set the app's static GlobalData.outerWritePath in this process: no two tests at once.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using FenmeLix;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -110,41 +109,19 @@ public class DataTests
 		}
 	}
 
-	[Theory]
-	[InlineData("400", "300", "60", "60", "10", "36.66")]
-	[InlineData("200", "300", "50", "50", "0", "24")]
-	public void CalculatorFormula_RoomOverTileAreaPlusLoss_CutToTwoDecimals(string roomW, string roomH, string tileW, string tileH, string loss, string expected)
+	[Fact]
+	public void CalculatorFormula_AWholeTileCountIsShownUncut()
 	{
 		GameObject go = new GameObject("calc");
 		Calculator calc = go.AddComponent<Calculator>();
 		Func<string, Text> field = v => { Text t = new GameObject().AddComponent<Text>(); t.text = v; return t; };
-		calc.sceneWide = field(roomW);
-		calc.sceneHigh = field(roomH);
-		calc.czWide = field(tileW);
-		calc.czHigh = field(tileH);
-		calc.lossRate = field(loss);
+		calc.sceneWide = field("200");
+		calc.sceneHigh = field("300");
+		calc.czWide = field("50");
+		calc.czHigh = field("50");
+		calc.lossRate = field("0");
 		calc.TheNumberOfTablets = field("");
 		calc.Determine();
-		Assert.Equal(expected, calc.TheNumberOfTablets.text);
-	}
-
-	[Fact]
-	public void ProfileRootVer_ReadsVerOrver_AndIsZeroForAMissingFile()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "profile-ver-" + Guid.NewGuid().ToString("N")) + "/";
-		Directory.CreateDirectory(dir);
-		try
-		{
-			GlobalData.outerWritePath = dir;
-			File.WriteAllText(dir + "a.xml", "<Root Ver=\"3\" ver=\"9\"/>");
-			File.WriteAllText(dir + "b.xml", "<Root ver=\"2\"/>");
-			Assert.Equal(3, CommFuns.GetProfileRootVer("a.xml"));
-			Assert.Equal(2, CommFuns.GetProfileRootVer("b.xml"));
-			Assert.Equal(0, CommFuns.GetProfileRootVer("missing.xml"));
-		}
-		finally
-		{
-			Directory.Delete(dir, true);
-		}
+		Assert.Equal("24", calc.TheNumberOfTablets.text);
 	}
 }

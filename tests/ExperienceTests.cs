@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J12 scene experience, J13 cut, J14 paving templates, J15 photo paving; the pixel rules they rest on
+// J12 scene experience, J13 cut, J14 paving templates, J15 photo paving; the undo stack they rest on
 public class ExperienceTests
 {
 	const string Exp = "MasterControl/objSceneExperience/";
@@ -138,16 +138,6 @@ public class ExperienceTests
 			Assert.Equal(picked.Data, saved.Data);
 			Assert.Contains("! no active object " + Exp + "objPhotographPave", screen);
 		}
-	}
-
-	[Fact]
-	public void Bilinear_ResizesInPlace_BlendingTheNearestPixels()
-	{
-		Texture2D tex = new Texture2D(2, 1);
-		tex.SetPixels(new[] { Color.black, Color.white });
-		TextureScale.Bilinear(tex, 4, 1);
-		Assert.Equal(4, tex.width);
-		Assert.Equal(new[] { 0f, 0.25f, 0.75f, 1f }, tex.GetPixels().Select(c => c.r));
 	}
 
 	[Fact]

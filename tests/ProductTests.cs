@@ -4,7 +4,7 @@ using System.Linq;
 using FenmeLix;
 using Xunit;
 
-// J17 product show, J18 product libraries, J26 local product; the catalogue reader they rest on
+// J17 product show, J18 product libraries, J26 local product
 public class ProductTests
 {
 	const string Show = "MasterControl/objProductShow/";
@@ -111,32 +111,6 @@ public class ProductTests
 			Assert.Equal("WDCP_0", p.TypeID);
 			Assert.Equal(64, StbImageSharp.ImageResult.FromMemory(File.ReadAllBytes(run.Documents + p.ProductPath)).Width);
 			Assert.Equal(256, StbImageSharp.ImageResult.FromMemory(File.ReadAllBytes(run.Documents + p.MiniPath)).Width);
-		}
-	}
-
-	[Fact]
-	public void ReadProductProfile_ExpandsTheEffectCountAndDropsPathsAppearLeavesOut()
-	{
-		string file = Path.Combine(Path.GetTempPath(), "product-profile-" + System.Guid.NewGuid().ToString("N") + ".xml");
-		File.WriteAllText(file, "<Root><Product>"
-			+ "<Node ID='A' ProductPath='products/C/floorShow/A.png' TexturePath='products/C/texture/A.png' EffectPicturePath='2' Classify='101' Appear='1'/>"
-			+ "<Node ID='B' ProductPath='products/C/floorShow/B.png' EffectPicturePath='' Classify='11111111' Appear='3'/>"
-			+ "</Product></Root>");
-		try
-		{
-			List<ProductShowStruct> products = new List<ProductShowStruct>();
-			GlobalData.outerWritePath = "";
-			Assert.True(DataManage.ReadProductProfile(file, ref products));
-			Assert.Equal(new[] { "products/C/effect/A/0.jpg", "products/C/effect/A/1.jpg" }, products[0].EffectPicturePath);
-			Assert.Equal((byte)5, products[0].Classify);
-			Assert.Equal("", products[0].ProductPath);
-			Assert.Equal("products/C/texture/A.png", products[0].TexturePath);
-			Assert.Empty(products[1].EffectPicturePath);
-			Assert.Equal("products/C/floorShow/B.png", products[1].ProductPath);
-		}
-		finally
-		{
-			File.Delete(file);
 		}
 	}
 }

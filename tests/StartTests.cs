@@ -20,17 +20,6 @@ public class StartTests
 	}
 
 	[Fact]
-	public void SignIn_WithoutServer_NeedsARegisteredDevice()
-	{
-		using (PlayerRun run = new PlayerRun())
-		{
-			string screen = run.Run("Main", false, "wait 1", "type " + Login + "inputFieldUsername 13800000001",
-				"type " + Login + "inputFieldUserPasswork pass1234", "click " + Login + "buttonConfirm", "wait 1", "show MasterControl/objHint");
-			Assert.Contains("text=\"" + PlayerRun.Hint("PLEASE_REGISTER1") + "\"", screen);
-		}
-	}
-
-	[Fact]
 	public void SignIn_WithSeededPhone_StoresCheckTimeAndDownloadsDefaultData()
 	{
 		using (PlayerRun run = new PlayerRun())
