@@ -97,7 +97,6 @@ public static class Player
 			Stopwatch sw = Stopwatch.StartNew();
 			while (Engine.WaitingOnNetwork() && sw.Elapsed.TotalSeconds < 30) System.Threading.Thread.Sleep(2);
 			Engine.Frame();
-			Input.EndFrame();
 		}
 	}
 

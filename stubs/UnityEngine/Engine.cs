@@ -24,9 +24,7 @@ namespace UnityEngine
 		public static Action<string> SceneBuilder;
 		/// <summary>Scene names in build order, for LoadLevel(int).</summary>
 		public static string[] SceneNames = new string[0];
-		public static string LoadedLevel = "";
 		public static float FrameStep = 1f / 30f;
-		public static int ExceptionCount;
 		/// <summary>Scene stand-in: gives a stub object a component the scripts ask of it (or null).</summary>
 		public static Func<GameObject, Type, Component> MissingComponent;
 		/// <summary>Scene stand-in: gives a stub object a child the scripts look up (or null).</summary>
@@ -45,16 +43,6 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> Roots() { return AllObjects().Where(o => o.transform.parent == null); }
 
-		public static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name, false);
-				if (t != null) return t;
-			}
-			return null;
-		}
-
 		// ---------- 生命周期 ----------
 
 		/// <summary>While loading, Awake/OnEnable wait until EndLoad, as when Unity opens a scene.</summary>
@@ -69,8 +57,6 @@ namespace UnityEngine
 
 		internal static Component AddComponent(GameObject go, Type type)
 		{
-			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (go.FindComponent(r.m_Type0) == null && !r.m_Type0.IsAbstract) AddComponent(go, r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = go;
 			go.components.Add(c);
@@ -167,15 +153,9 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				LogException(e.InnerException);
+				Debug.LogException(e.InnerException);
 			}
 			return true;
-		}
-
-		public static void LogException(Exception e)
-		{
-			ExceptionCount++;
-			Debug.LogException(e);
 		}
 
 		internal static bool SendTo(GameObject go, string name, object arg)
@@ -225,7 +205,7 @@ namespace UnityEngine
 				}
 				catch (Exception e)
 				{
-					LogException(e);
+					Debug.LogException(e);
 					more = false;
 					c.stack.Clear();
 				}
@@ -282,11 +262,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour mb, string method)
 		{
 			invokes.RemoveAll(i => i.target == (object)mb && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string method)
-		{
-			return invokes.Any(i => i.target == (object)mb && (method == null || i.method == method));
 		}
 
 		static void RunInvokes()
@@ -463,7 +438,6 @@ namespace UnityEngine
 			foreach (GameObject go in Roots().ToArray())
 				if (!go.keepOnLoad) DestroyNow(go);
 			invokes.RemoveAll(i => i.target.destroyed);
-			LoadedLevel = name;
 			Debug.Log("[engine] load scene " + name);
 			BeginLoad();
 			try

@@ -42,7 +42,7 @@ namespace UnityEngine.Events
 				}
 				catch (TargetInvocationException e)
 				{
-					Engine.LogException(e.InnerException);
+					Debug.LogException(e.InnerException);
 				}
 			}
 		}
@@ -55,7 +55,7 @@ namespace UnityEngine.Events
 			}
 			catch (Exception e)
 			{
-				Engine.LogException(e);
+				Debug.LogException(e);
 			}
 		}
 
@@ -72,8 +72,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 
 		public void Invoke()
 		{
@@ -86,8 +84,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{

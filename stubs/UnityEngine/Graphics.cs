@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: textures with real pixels (PNG/JPG through StbImageSharp), and the
-// rendering objects (Material, Shader, Mesh, Renderer, Camera, lights, colliders), which hold their
+// rendering objects (Material, Shader, Mesh, Renderer, Camera, colliders), which hold their
 // values and draw nothing.
 using System;
 using System.Collections.Generic;
@@ -11,9 +11,7 @@ namespace UnityEngine
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33 }
 	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
 	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2 }
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Texture : Object
 	{
@@ -130,16 +128,6 @@ namespace UnityEngine
 
 		static int Mod(int a, int m) { int r = a % m; return r < 0 ? r + m : r; }
 
-		public Color GetPixelBilinear(float u, float v)
-		{
-			float fx = u * width - 0.5f, fy = v * height - 0.5f;
-			int x0 = (int)Math.Floor(fx), y0 = (int)Math.Floor(fy);
-			float tx = fx - x0, ty = fy - y0;
-			Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-			Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-			return Color.Lerp(a, b, ty);
-		}
-
 		public void SetPixel(int x, int y, Color c)
 		{
 			if (x < 0 || y < 0 || x >= width || y >= height) return;
@@ -174,7 +162,6 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public void Compress(bool highQuality) { }
 
 		/// <summary>Reads from the active render target: nothing is drawn here, so the pixels are blank (black).</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -191,7 +178,6 @@ namespace UnityEngine
 		public static RenderTexture active { get; set; }
 		public int depth { get; set; }
 		public RenderTexture(int width, int height, int depth) { base.width = width; base.height = height; this.depth = depth; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
 		public bool Create() { return true; }
 		public void Release() { }
 	}
@@ -223,17 +209,10 @@ namespace UnityEngine
 		public Material(Material source) { shader = source.shader; props = new Dictionary<string, object>(source.props); name = source.name; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { object v; return props.TryGetValue("_MainTex_ST_off", out v) ? (Vector2)v : Vector2.zero; } set { props["_MainTex_ST_off"] = value; } }
 		public void SetTexture(string n, Texture t) { props[n] = t; }
 		public Texture GetTexture(string n) { object v; return props.TryGetValue(n, out v) ? (Texture)v : null; }
 		public void SetColor(string n, Color c) { props[n] = c; }
 		public Color GetColor(string n) { object v; return props.TryGetValue(n, out v) ? (Color)v : Color.white; }
-		public void SetFloat(string n, float f) { props[n] = f; }
-		public float GetFloat(string n) { object v; return props.TryGetValue(n, out v) ? (float)v : 0f; }
-		public void SetTextureScale(string n, Vector2 s) { props[n + "_ST"] = s; }
-		public Vector2 GetTextureScale(string n) { object v; return props.TryGetValue(n + "_ST", out v) ? (Vector2)v : Vector2.one; }
-		public bool HasProperty(string n) { return true; }
 	}
 
 	public sealed class Mesh : Object
@@ -272,9 +251,6 @@ namespace UnityEngine
 		Material[] mats = { new Material((Shader)null) };
 		public bool enabled { get; set; } = true;
 		public Material material { get { return mats[0]; } set { mats[0] = value; } }
-		public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
-		public Material[] materials { get { return mats; } set { mats = value; } }
-		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		internal bool wasVisible;
 		public Bounds bounds
@@ -306,7 +282,6 @@ namespace UnityEngine
 	public sealed class MeshCollider : Collider
 	{
 		public Mesh sharedMesh { get; set; }
-		public bool convex { get; set; }
 	}
 
 	public struct RaycastHit
@@ -366,19 +341,12 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public float orthographicSize = 5f;
 		public bool orthographic;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f;
-		public float depth;
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public int cullingMask = -1;
 		public RenderTexture targetTexture { get; set; }
 		public RenderingPath renderingPath { get; set; }
 		public Rect rect = new Rect(0, 0, 1, 1);
 		float aspectValue = -1;
 		public float aspect { get { return aspectValue > 0 ? aspectValue : (float)Screen.width / Screen.height; } set { aspectValue = value; } }
 		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } set { } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		public static Camera main { get { GameObject g = GameObject.FindWithTag("MainCamera"); return g == null ? null : g.GetComponent<Camera>(); } }
 		public static Camera mainCamera { get { return main; } }
@@ -407,33 +375,11 @@ namespace UnityEngine
 			float z = Math.Abs(l.z) < 1e-6f ? 1e-6f : l.z;
 			return new Vector3((l.x / (z * h * aspect) + 1) / 2 * Screen.width, (l.y / (z * h) + 1) / 2 * Screen.height, l.z);
 		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 p)
-		{
-			if (orthographic)
-				return transform.TransformPoint(new Vector3((p.x / Screen.width - 0.5f) * 2 * orthographicSize * aspect, (p.y / Screen.height - 0.5f) * 2 * orthographicSize, p.z));
-			return ScreenPointToRay(p).GetPoint(p.z);
-		}
-
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-	}
-
-	public sealed class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
 	}
 
 	public sealed class Skybox : Behaviour
 	{
 		public Material material { get; set; }
-	}
-
-	public static class RenderSettings
-	{
-		public static Material skybox { get; set; }
-		public static Color ambientLight = Color.gray;
-		public static bool fog;
 	}
 
 	public struct Keyframe
@@ -456,8 +402,5 @@ namespace UnityEngine
 					return Mathf.Lerp(keys[i - 1].value, keys[i].value, (t - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
 			return keys[keys.Length - 1].value;
 		}
-
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)); }
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) { return Linear(t0, v0, t1, v1); }
 	}
 }

@@ -13,17 +13,11 @@ namespace UnityEngine
 
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13 }
-
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
 	public struct Touch
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static class Debug
@@ -43,7 +37,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogError(object message, Object context) { Write("Error: ", message); }
 		public static void LogException(Exception e) { Write("Exception: ", e); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 
 	public static class Time
@@ -52,10 +45,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime = 0.02f;
 
 		internal static void Advance(float step)
 		{
@@ -69,19 +58,11 @@ namespace UnityEngine
 		public static string persistentDataPath { get; private set; } = Path.GetFullPath("player-data");
 		public static string dataPath { get; private set; } = Path.GetFullPath("player-data/app/Data");
 		public static string streamingAssetsPath { get; private set; } = Path.GetFullPath("player-data/app/Data/Raw");
-		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "Caches"); } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
-		public static int targetFrameRate = 30;
-		public static bool runInBackground;
 		public static bool Quitting { get; private set; }
-		public static string loadedLevelName { get { return Engine.LoadedLevel; } }
-		public static int loadedLevel { get { return Array.IndexOf(Engine.SceneNames, Engine.LoadedLevel); } }
 		public static string version { get { return "1.0"; } }
-		/// <summary>Set by the player: whether the network (the server stand-in) is reachable.</summary>
+		/// <summary>Always reachable: with no server there, the requests fail instead.</summary>
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static readonly List<string> OpenedUrls = new List<string>();
 
 		/// <summary>Player setting: the folders the app reads and writes.</summary>
 		public static void SetPaths(string persistent, string data, string streaming)
@@ -103,7 +84,6 @@ namespace UnityEngine
 
 		public static void OpenURL(string url)
 		{
-			OpenedUrls.Add(url);
 			Debug.Log("[engine] OpenURL " + url);
 		}
 
@@ -168,9 +148,6 @@ namespace UnityEngine
 			File.WriteAllLines(FilePath, Values.Select(kv => Escape(kv.Key) + "\t" + kv.Value.Key + "\t" + Escape(kv.Value.Value)));
 		}
 
-		/// <summary>Forgets the cached values (the player reloads them from the file).</summary>
-		public static void Reload() { values = null; }
-
 		public static void SetString(string key, string value) { Set(key, 's', value ?? ""); }
 		public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
 		public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
@@ -190,52 +167,23 @@ namespace UnityEngine
 		public static int width = 1024;
 		public static int height = 768;
 		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
-		public static int sleepTimeout;
-		public static float dpi { get { return 132f; } }
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class QualitySettings
 	{
 		public static int antiAliasing;
 	}
 
-	/// <summary>Input state, set by the player from typed commands.</summary>
+	/// <summary>Input: the player's commands raise UI events, not input state, so no button is down, no axis moves
+	/// and no finger touches.</summary>
 	public static class Input
 	{
-		public static Vector3 mousePosition;
-		public static readonly bool[] Buttons = new bool[3];
-		static readonly bool[] down = new bool[3], up = new bool[3];
-		public static List<Touch> TouchList = new List<Touch>();
-		public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
-		public static bool multiTouchEnabled = true;
-
-		/// <summary>Sets a mouse button for the next frame (down/up edges last one frame).</summary>
-		public static void SetButton(int button, bool pressed)
-		{
-			if (Buttons[button] == pressed) return;
-			Buttons[button] = pressed;
-			if (pressed) down[button] = true; else up[button] = true;
-		}
-
-		/// <summary>Called by the player after each frame: edges end.</summary>
-		public static void EndFrame()
-		{
-			for (int i = 0; i < 3; i++) down[i] = up[i] = false;
-			Axes.Clear();
-		}
-
-		public static bool GetMouseButton(int button) { return Buttons[button]; }
-		public static bool GetMouseButtonDown(int button) { return down[button]; }
-		public static bool GetMouseButtonUp(int button) { return up[button]; }
-		public static float GetAxis(string axisName) { float v; return Axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static int touchCount { get { return TouchList.Count; } }
-		public static Touch[] touches { get { return TouchList.ToArray(); } }
-		public static Touch GetTouch(int index) { return TouchList[index]; }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static float GetAxis(string axisName) { return 0f; }
+		public static int touchCount { get { return 0; } }
+		public static Touch[] touches { get { return new Touch[0]; } }
+		public static Touch GetTouch(int index) { return touches[index]; }
 	}
 
 	public static class Resources
@@ -268,10 +216,5 @@ namespace UnityEngine
 	public static class Handheld
 	{
 		public static void PlayFullScreenMovie(string path) { Debug.Log("[engine] PlayFullScreenMovie " + path); }
-	}
-
-	public static class Caching
-	{
-		public static bool CleanCache() { return true; }
 	}
 }

@@ -14,22 +14,15 @@ namespace UnityEngine
 {
 	public sealed class WWWForm
 	{
-		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-		internal readonly List<Tuple<string, byte[], string, string>> files = new List<Tuple<string, byte[], string, string>>();
+		internal readonly List<Tuple<string, byte[], string>> files = new List<Tuple<string, byte[], string>>();
 
-		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, fieldName + ".dat", "application/octet-stream"); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, "application/octet-stream"); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { files.Add(Tuple.Create(fieldName, contents, fileName, mimeType)); }
+		public void AddBinaryData(string fieldName, byte[] contents) { files.Add(Tuple.Create(fieldName, contents, fieldName + ".dat")); }
 
 		internal HttpContent Content()
 		{
-			if (files.Count == 0) return new FormUrlEncodedContent(fields);
+			if (files.Count == 0) return new FormUrlEncodedContent(new KeyValuePair<string, string>[0]);
 			MultipartFormDataContent m = new MultipartFormDataContent();
-			foreach (KeyValuePair<string, string> f in fields) m.Add(new StringContent(f.Value), f.Key);
-			foreach (Tuple<string, byte[], string, string> f in files) m.Add(new ByteArrayContent(f.Item2), f.Item1, f.Item3);
+			foreach (Tuple<string, byte[], string> f in files) m.Add(new ByteArrayContent(f.Item2), f.Item1, f.Item3);
 			return m;
 		}
 	}
@@ -39,8 +32,6 @@ namespace UnityEngine
 		static HttpClient client;
 		/// <summary>Cookies for the run, sent with every request through the proxy.</summary>
 		static readonly Dictionary<string, string> cookies = new Dictionary<string, string>();
-		/// <summary>Every URL requested, in order (the player's log shows them).</summary>
-		public static readonly List<string> Requests = new List<string>();
 
 		readonly Task task;
 		byte[] data;
@@ -68,15 +59,7 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
-			lock (Requests) Requests.Add(url);
 			task = Task.Run(() => Fetch(form == null ? null : form.Content()));
-		}
-
-		public WWW(string url, byte[] postData)
-		{
-			this.url = url;
-			lock (Requests) Requests.Add(url);
-			task = Task.Run(() => Fetch(postData == null ? null : new ByteArrayContent(postData)));
 		}
 
 		async Task Fetch(HttpContent content)
@@ -120,10 +103,8 @@ namespace UnityEngine
 
 		public bool isDone { get { return task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0.5f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0.5f; } }
 		public string error { get { Wait(); return err; } }
 		public byte[] bytes { get { Wait(); return data; } }
-		public int bytesDownloaded { get { Wait(); return data.Length; } }
 
 		public string text
 		{
@@ -166,7 +147,6 @@ namespace UnityEngine
 		}
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
 
 		public void Dispose() { }
 	}
@@ -196,8 +176,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Object Load(string n) { return mainAsset; }
-		public Object Load(string n, Type type) { return mainAsset; }
 		public AssetBundleRequest LoadAsync(string n, Type type) { return new AssetBundleRequest { asset = mainAsset }; }
 		public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 	}

@@ -10,10 +10,7 @@ namespace UnityEngine
 {
 	public sealed class Canvas : Behaviour
 	{
-		public int sortingOrder;
-		public bool overrideSorting;
 		public Camera worldCamera;
-		public float scaleFactor = 1f;
 	}
 
 	public sealed class CanvasGroup : Component
@@ -38,13 +35,6 @@ namespace UnityEngine
 			worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
 			return true;
 		}
-
-		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-		{
-			Vector2 local;
-			ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local);
-			return rect.rect.Contains(local);
-		}
 	}
 }
 
@@ -53,59 +43,37 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public virtual Material material { get; set; }
 		public virtual Texture mainTexture { get { return null; } }
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-		public virtual void SetNativeSize() { }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
-		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { color = targetColor; }
-		public void SetAllDirty() { }
-		public void SetVerticesDirty() { }
 	}
 
 	public abstract class MaskableGraphic : Graphic { }
-
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
 
 	public class Text : MaskableGraphic
 	{
 		string str = "";
 		public virtual string text { get { return str; } set { str = value ?? ""; } }
 		public int fontSize = 14;
-		public TextAnchor alignment;
-		public bool supportRichText = true;
-		public float preferredWidth { get { return str.Length * fontSize * 0.6f; } }
-		public float preferredHeight { get { return fontSize * 1.2f; } }
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
 		public Sprite sprite;
-		public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
 		public Type type;
-		public FillMethod fillMethod;
 		public float fillAmount = 1f;
-		public bool preserveAspect;
 		public override Texture mainTexture { get { return sprite == null ? null : sprite.texture; } }
 	}
 
 	public class RawImage : MaskableGraphic
 	{
 		public Texture texture;
-		public Rect uvRect = new Rect(0, 0, 1, 1);
 		public override Texture mainTexture { get { return texture; } }
 	}
 
-	public class Mask : UIBehaviour
-	{
-		public bool showMaskGraphic = true;
-	}
-
-	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		bool inter = true;
 		public Graphic targetGraphic;
@@ -127,9 +95,6 @@ namespace UnityEngine.UI
 
 		public virtual void OnPointerDown(PointerEventData eventData) { }
 		public virtual void OnPointerUp(PointerEventData eventData) { }
-		public virtual void OnPointerEnter(PointerEventData eventData) { }
-		public virtual void OnPointerExit(PointerEventData eventData) { }
-		public virtual void Select() { }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -145,13 +110,11 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable, IPointerClickHandler
 	{
-		public enum ToggleTransition { None = 0, Fade = 1 }
 		public class ToggleEvent : UnityEvent<bool> { }
 
 		bool on;
 		ToggleGroup grp;
 		public Graphic graphic;
-		public ToggleTransition toggleTransition;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
 		public ToggleGroup group
@@ -199,19 +162,11 @@ namespace UnityEngine.UI
 		{
 			foreach (Toggle t in toggles.ToArray()) if (t != toggle) t.isOn = false;
 		}
-
-		public void RegisterToggle(Toggle toggle) { if (!toggles.Contains(toggle)) toggles.Add(toggle); }
-		public void UnregisterToggle(Toggle toggle) { toggles.Remove(toggle); }
-		public bool AnyTogglesOn() { return toggles.Any(t => t.isOn); }
-		public IEnumerable<Toggle> ActiveToggles() { return toggles.Where(t => t.isOn); }
-		public void SetAllTogglesOff() { bool s = allowSwitchOff; allowSwitchOff = true; foreach (Toggle t in toggles.ToArray()) t.isOn = false; allowSwitchOff = s; }
 	}
 
 	public class InputField : Selectable, IPointerClickHandler
 	{
 		public enum ContentType { Standard = 0, IntegerNumber = 2, DecimalNumber = 3, Alphanumeric = 4, Name = 5, EmailAddress = 6, Password = 7, Pin = 8 }
-		public enum InputType { Standard = 0, AutoCorrect = 1, Password = 2 }
-		public enum LineType { SingleLine = 0, MultiLineSubmit = 1, MultiLineNewline = 2 }
 		public class OnChangeEvent : UnityEvent<string> { }
 		public class SubmitEvent : UnityEvent<string> { }
 
@@ -220,9 +175,6 @@ namespace UnityEngine.UI
 		public Graphic placeholder;
 		public int characterLimit;
 		public ContentType contentType;
-		public InputType inputType;
-		public LineType lineType;
-		public bool readOnly;
 		public SubmitEvent onEndEdit = new SubmitEvent();
 		OnChangeEvent change = new OnChangeEvent();
 		public OnChangeEvent onValueChange { get { return change; } set { change = value; } }
@@ -253,9 +205,6 @@ namespace UnityEngine.UI
 		}
 
 		public virtual void OnPointerClick(PointerEventData eventData) { isFocused = true; }
-		public void ActivateInputField() { isFocused = true; }
-		public void DeactivateInputField() { isFocused = false; }
-		public void MoveTextEnd(bool shift) { }
 	}
 
 	public class Slider : Selectable, IDragHandler
@@ -307,7 +256,6 @@ namespace UnityEngine.UI
 		public class ScrollEvent : UnityEvent<float> { }
 		float val;
 		public float size = 0.2f;
-		public int numberOfSteps;
 		public RectTransform handleRect;
 		public ScrollEvent onValueChanged = new ScrollEvent();
 
@@ -324,7 +272,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+	public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		public enum MovementType { Unrestricted = 0, Elastic = 1, Clamped = 2 }
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -335,9 +283,6 @@ namespace UnityEngine.UI
 		public bool vertical = true;
 		public MovementType movementType = MovementType.Elastic;
 		public bool inertia = true;
-		public float elasticity = 0.1f;
-		public float decelerationRate = 0.135f;
-		public float scrollSensitivity = 1f;
 		public Scrollbar horizontalScrollbar, verticalScrollbar;
 		public Vector2 velocity;
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
@@ -393,8 +338,6 @@ namespace UnityEngine.UI
 			onValueChanged.Invoke(normalizedPosition);
 		}
 
-		public void StopMovement() { velocity = Vector2.zero; }
-
 		public virtual void OnInitializePotentialDrag(PointerEventData eventData) { velocity = Vector2.zero; }
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 
@@ -408,18 +351,11 @@ namespace UnityEngine.UI
 		}
 
 		public virtual void OnEndDrag(PointerEventData eventData) { }
-
-		public virtual void OnScroll(PointerEventData eventData)
-		{
-			if (content == null) return;
-			SetContent(content.anchoredPosition + new Vector2(0, -eventData.scrollDelta.y * scrollSensitivity));
-		}
 	}
 
 	public abstract class LayoutGroup : UIBehaviour
 	{
 		public RectOffset padding = new RectOffset();
-		public TextAnchor childAlignment;
 	}
 
 	public class RectOffset
@@ -429,13 +365,9 @@ namespace UnityEngine.UI
 
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public enum Corner { UpperLeft = 0, UpperRight = 1, LowerLeft = 2, LowerRight = 3 }
-		public enum Axis { Horizontal = 0, Vertical = 1 }
 		public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 		public Vector2 cellSize = new Vector2(100, 100);
 		public Vector2 spacing;
-		public Corner startCorner;
-		public Axis startAxis;
 		public Constraint constraint;
 		public int constraintCount = 2;
 	}
@@ -465,14 +397,9 @@ namespace UnityEngine.UI
 	}
 
 	public class ContentSizeFitter : UIBehaviour { }
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
 	public class CanvasScaler : UIBehaviour
 	{
-		public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1 }
-		public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
-		public ScaleMode uiScaleMode;
-		public ScreenMatchMode screenMatchMode;
 		public Vector2 referenceResolution = new Vector2(1024, 768);
 		public float matchWidthOrHeight;
 	}
