@@ -1,4 +1,4 @@
-// Stand-in for the app's backend and web services, reached as the HTTP proxy of every request the app sends: routes by host and path to the account API, the resource files, the upload and share hosts and the SMS gateway.
+// Stand-in for the app's backend and web services, reached as the HTTP proxy of every request the app sends: routes by host and path to the account API, the resource files, the picture uploads and the SMS gateway.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -182,13 +182,6 @@ public static class StubServer
 						return;
 					}
 					break;
-				case "www.tileshare.example":
-					if (path.StartsWith("/upload/", StringComparison.Ordinal))
-					{
-						await ServeFile(ctx, uploadDir, path.Substring("/upload/".Length));
-						return;
-					}
-					break;
 				case "utf8.sms.webchinese.cn":
 					if (path == "/")
 					{
@@ -211,7 +204,7 @@ public static class StubServer
 			return ctx.Response.WriteAsync(text, Encoding.UTF8);
 		}
 
-		/// <summary>A file under root (no way out of it); a folder answers a page of its pictures.</summary>
+		/// <summary>A file under root (no way out of it).</summary>
 		static async Task ServeFile(HttpContext ctx, string root, string relative)
 		{
 			string full = Path.GetFullPath(Path.Combine(root, relative));
@@ -224,16 +217,6 @@ public static class StubServer
 			{
 				ctx.Response.ContentType = ContentType(full);
 				await ctx.Response.Body.WriteAsync(await File.ReadAllBytesAsync(full));
-				return;
-			}
-			if (Directory.Exists(full) && full != root)
-			{
-				StringBuilder page = new StringBuilder("<html><body>\n");
-				foreach (string file in Directory.GetFiles(full))
-				{
-					page.Append("<img src=\"" + Path.GetFileName(file) + "\"/>\n");
-				}
-				await Send(ctx, page.Append("</body></html>\n").ToString(), "text/html; charset=utf-8");
 				return;
 			}
 			ctx.Response.StatusCode = 404;
