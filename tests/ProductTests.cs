@@ -56,7 +56,7 @@ public class ProductTests
 			string password = Manage + "objPasswordWindow/";
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("click MasterControl/objMenu/OpenProductManage", "wait 1",
 				"toggle " + Manage + "objSpriteCompanyParent/1/Select on", "click " + Manage + "buttonDelete", "wait 1",
-				"click MasterControl/objHint/affirmWindow/buttonYes", "wait 1", "show " + Manage + "objSpriteCompanyParent",
+				"click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 1", "show " + Manage + "objSpriteCompanyParent",
 				"toggle " + Manage + "tabs/toggleDownloadProductManage on", "wait 1",
 				"toggle " + Manage + "objSpriteCompanyParent/1/Down on",
 				"toggle " + Manage + "objSpriteCompanyParent/2/Down on",

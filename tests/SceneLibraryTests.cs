@@ -48,7 +48,7 @@ public class SceneLibraryTests
 				"toggle " + Scenes + "objSpriteSceneParent/3/Down on", "wait 0.1", "show DataManage/sceneDownControl", "wait 4",
 				"toggle " + Scenes + "LocalSceneManage on", "wait 0.5",
 				"toggle " + Scenes + "objSpriteSceneParent/1/Select on", "click " + Scenes + "DeleteScene", "wait 0.1",
-				"show MasterControl/objHint", "click MasterControl/objHint/affirmWindow/buttonYes", "wait 0.5", "show MasterControl/objHint"));
+				"show MasterControl/objHint", "click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 0.5", "show MasterControl/objHint"));
 			Assert.Contains("objSpriteDown(Clone)/name  text=\"简约厨房\"", screen);
 			Assert.Contains("text=\"" + PlayerRun.Hint("SELECT_DELETE_AFFIRM") + "\"", screen);
 			Assert.Contains("text=\"" + PlayerRun.Hint("DELETE_File_SUCCESS") + "\"", screen);
@@ -71,7 +71,7 @@ public class SceneLibraryTests
 				"toggle " + Houses + "objBuildSelectParent/滨江一号 on", "wait 0.5", "show " + Houses + "carousel",
 				"toggle " + Houses + "carousel/objSpriteParent/2_1/Down on", "wait 0.1", "show DataManage/myHouseDownControl", "wait 4",
 				"toggle " + Houses + "objBuildSelectParent/全部 on", "wait 0.5",
-				"click " + Houses + "carousel/objSpriteParent/1_1/Delete", "wait 0.1", "click MasterControl/objHint/affirmWindow/buttonYes", "wait 0.5",
+				"click " + Houses + "carousel/objSpriteParent/1_1/Delete", "wait 0.1", "click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 0.5",
 				"click " + Houses + "carousel/objSpriteParent/2_1/picture", "wait 1", "show " + Houses + "objHousePicWindow",
 				"click " + Houses + "objHousePicWindow/imagePic/餐厅", "wait 2", "show MasterControl/objSceneExperience", "log value.Path="));
 			string[] shows = screen.Split(Houses + "carousel  <EnhanceProManager>\n");
