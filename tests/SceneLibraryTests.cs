@@ -45,11 +45,12 @@ public class SceneLibraryTests
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"click MasterControl/objMenu/OpenSceneManage", "wait 0.5",
 				"toggle " + Scenes + "DownloadScene on", "wait 0.5",
-				"toggle " + Scenes + "objSpriteSceneParent/3/Down on", "wait 0.1", "show DataManage/sceneDownControl", "wait 4",
+				"toggle " + Scenes + "objSpriteSceneParent/3/Down on", "wait 1", "show DataManage/sceneDownControl", "wait 3",
 				"toggle " + Scenes + "LocalSceneManage on", "wait 0.5",
 				"toggle " + Scenes + "objSpriteSceneParent/1/Select on", "click " + Scenes + "DeleteScene", "wait 0.1",
 				"show MasterControl/objHint", "click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 0.5", "show MasterControl/objHint"));
 			Assert.Contains("objSpriteDown(Clone)/name  text=\"简约厨房\"", screen);
+			Assert.Contains("objSpriteDown(Clone)/Info  text=\"100%\"", screen);
 			Assert.Contains("text=\"" + PlayerRun.Hint("SELECT_DELETE_AFFIRM") + "\"", screen);
 			Assert.Contains("text=\"" + PlayerRun.Hint("DELETE_File_SUCCESS") + "\"", screen);
 			string scenes = File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CommonScenes.xml"));
@@ -69,7 +70,7 @@ public class SceneLibraryTests
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/togHouseCustomiz on", "wait 0.5",
 				"toggle " + Houses + "objBuildSelectParent/滨江一号 on", "wait 0.5", "show " + Houses + "carousel",
-				"toggle " + Houses + "carousel/objSpriteParent/2_1/Down on", "wait 0.1", "show DataManage/myHouseDownControl", "wait 4",
+				"toggle " + Houses + "carousel/objSpriteParent/2_1/Down on", "wait 4", "show DataManage/myHouseDownControl",
 				"toggle " + Houses + "objBuildSelectParent/全部 on", "wait 0.5",
 				"click " + Houses + "carousel/objSpriteParent/1_1/Delete", "wait 0.1", "click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 0.5",
 				"click " + Houses + "carousel/objSpriteParent/2_1/picture", "wait 1", "show " + Houses + "objHousePicWindow",
@@ -78,6 +79,7 @@ public class SceneLibraryTests
 			Assert.Contains(Houses + "carousel/objSpriteParent/2_1/name  text=\"B户型\"", shows[1]);
 			Assert.DoesNotContain(Houses + "carousel/objSpriteParent/1_1", shows[1]);
 			Assert.Contains("objSpriteDown(Clone)/name  text=\"滨江一号-B户型\"", screen);
+			Assert.Contains("objSpriteDown(Clone)/Slider  slider=100", screen);
 			Assert.Contains(Houses + "objHousePicWindow/imagePic  image=", screen);
 			Assert.Contains(Houses + "objHousePicWindow/imagePic/卫生间/name  text=\"卫生间\"", screen);
 			Assert.Contains("MasterControl/objSceneExperience  <SceneExperience>", screen);
