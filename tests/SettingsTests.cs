@@ -14,11 +14,12 @@ public class SettingsTests
 		{
 			run.Run("Main", true, PlayerRun.SignIn);
 			string screen = run.Run("Main", true, "wait 3", "toggle MasterControl/objMenu/butSetting on", "show " + Setting + "SYXXHint",
-				"click " + Setting + "buttonSYXX", "wait 0.1", "type " + Card + "inputName 张三", "type " + Card + "inputMobile 13800000001",
+				"click " + Setting + "buttonSYXX", "wait 1", "show " + Card + "hint", "type " + Card + "inputName 张三", "type " + Card + "inputMobile 13800000001",
 				"type " + Card + "inputEmail zs@example.com", "type " + Card + "inputAddress 北京路1号", "type " + Card + "inputRemark 瓷砖专卖",
 				"click " + Card + "buttonSave", "show MasterControl/objHint/affirmInfo", "click MasterControl/objHint/affirmWindow/buttonConfirm",
 				"show MasterControl/objHint/warnInfo");
 			Assert.Contains(Setting + "SYXXHint\n", screen);
+			Assert.Contains("\n" + Card + "hint\n", screen);
 			Assert.Contains("affirmInfo  text=\"" + PlayerRun.Hint("IS_SAVE") + "\"", screen);
 			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("SAVE_SUCCEED") + "\"", screen);
 			Assert.Contains("<Node Name=\"张三\" Mobile=\"13800000001\" Email=\"zs@example.com\" Address=\"北京路1号\" Remark=\"瓷砖专卖\"",

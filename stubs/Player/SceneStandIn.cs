@@ -211,6 +211,7 @@ public static class SceneStandIn
 	}
 
 	static readonly HashSet<Component> filled = new HashSet<Component>();
+	static readonly HashSet<GameObject> fieldObjects = new HashSet<GameObject>();
 	static readonly HashSet<KeyValuePair<Component, string>> empty = new HashSet<KeyValuePair<Component, string>>();
 
 	/// <summary>Gives the script's unset scene fields their objects, as a scene file would.</summary>
@@ -241,9 +242,10 @@ public static class SceneStandIn
 		if (ft == typeof(string)) return "";
 		if (ft == typeof(GameObject))
 		{
-			// objX 指向场景里名为 X 的物体
-			GameObject named = name.StartsWith("obj") ? Engine.AllObjects().FirstOrDefault(g => g.name == name.Substring(3)) : null;
-			return named ?? Named(owner.gameObject, name);
+			// objX 指向场景里名为 X 的物体 (别的脚本字段的物体不算: 没有表连起来的字段各有各的物体)
+			GameObject named = name.StartsWith("obj") ? Engine.AllObjects().FirstOrDefault(g => g.name == name.Substring(3) && !fieldObjects.Contains(g)) : null;
+			if (named == null) fieldObjects.Add(named = Named(owner.gameObject, name));
+			return named;
 		}
 		if (typeof(Transform).IsAssignableFrom(ft)) return Named(owner.gameObject, name).transform;
 		if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
