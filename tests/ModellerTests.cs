@@ -86,10 +86,12 @@ public class ModellerTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", false, "wait 1", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery",
-				"click Canvas/Modeling/Button_Showroom", "wait 1", "show MasterControl/loginControl");
+			string screen = run.Run("Main", false, "wait 1", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery", "click " + Gallery + "Button_New",
+				"click Canvas/Modeling/Button_Showroom", "wait 1", "show MasterControl/loginControl", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery");
 			Assert.Contains(Gallery + "Button_New  button", screen);
 			Assert.Contains("MasterControl/loginControl/loginWindow", screen);
+			// the second visit lists the plan made on the first
+			Assert.Contains(Gallery + "Text_ImageNum  text=\"FloorPlan1\"", screen);
 		}
 	}
 

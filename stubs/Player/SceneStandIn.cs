@@ -138,9 +138,13 @@ public static class SceneStandIn
 			e.AddPersistentListener(target, tm[1]);
 	}
 
+	/// <summary>The roots kept from the scenes before (DontDestroyOnLoad): a scene's lines build their own objects beside them.</summary>
+	static GameObject[] kept;
+
 	static void Build(string scene)
 	{
 		string[] lines = SceneLines(scene);
+		kept = Engine.Roots().ToArray();
 		List<Component> created = new List<Component>();
 		foreach (string raw in lines)
 		{
@@ -189,7 +193,7 @@ public static class SceneStandIn
 		foreach (string seg in path.Split('/'))
 		{
 			Transform next = t == null
-				? Engine.Roots().Select(g => g.transform).FirstOrDefault(r => r.name == seg)
+				? Engine.Roots().Except(kept).Select(g => g.transform).FirstOrDefault(r => r.name == seg)
 				: t.Cast<Transform>().FirstOrDefault(c => c.name == seg);
 			t = next ?? Child(t == null ? null : t.gameObject, seg).transform;
 		}
