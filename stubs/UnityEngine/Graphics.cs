@@ -246,7 +246,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (vertices.Length == 0) return new Bounds(Vector3.zero, Vector3.zero);
+				// 没有顶点的是空白占位模型 (美术不在仓库里): 按单位大小算
+				if (vertices.Length == 0) return new Bounds(Vector3.zero, Vector3.one);
 				Vector3 min = vertices[0], max = vertices[0];
 				foreach (Vector3 v in vertices)
 				{
