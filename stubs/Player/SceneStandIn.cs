@@ -138,9 +138,13 @@ public static class SceneStandIn
 			e.AddPersistentListener(target, tm[1]);
 	}
 
+	/// <summary>The roots kept from the scenes before (DontDestroyOnLoad): a scene's lines build their own objects beside them.</summary>
+	static GameObject[] kept;
+
 	static void Build(string scene)
 	{
 		string[] lines = SceneLines(scene);
+		kept = Engine.Roots().ToArray();
 		List<Component> created = new List<Component>();
 		foreach (string raw in lines)
 		{
@@ -189,7 +193,7 @@ public static class SceneStandIn
 		foreach (string seg in path.Split('/'))
 		{
 			Transform next = t == null
-				? Engine.Roots().Select(g => g.transform).FirstOrDefault(r => r.name == seg)
+				? Engine.Roots().Except(kept).Select(g => g.transform).FirstOrDefault(r => r.name == seg)
 				: t.Cast<Transform>().FirstOrDefault(c => c.name == seg);
 			t = next ?? Child(t == null ? null : t.gameObject, seg).transform;
 		}
@@ -211,6 +215,7 @@ public static class SceneStandIn
 	}
 
 	static readonly HashSet<Component> filled = new HashSet<Component>();
+	static readonly HashSet<GameObject> fieldObjects = new HashSet<GameObject>();
 	static readonly HashSet<KeyValuePair<Component, string>> empty = new HashSet<KeyValuePair<Component, string>>();
 
 	/// <summary>Gives the script's unset scene fields their objects, as a scene file would.</summary>
@@ -241,9 +246,10 @@ public static class SceneStandIn
 		if (ft == typeof(string)) return "";
 		if (ft == typeof(GameObject))
 		{
-			// objX 指向场景里名为 X 的物体
-			GameObject named = name.StartsWith("obj") ? Engine.AllObjects().FirstOrDefault(g => g.name == name.Substring(3)) : null;
-			return named ?? Named(owner.gameObject, name);
+			// objX 指向场景里名为 X 的物体 (别的脚本字段的物体不算: 没有表连起来的字段各有各的物体)
+			GameObject named = name.StartsWith("obj") ? Engine.AllObjects().FirstOrDefault(g => g.name == name.Substring(3) && !fieldObjects.Contains(g)) : null;
+			if (named == null) fieldObjects.Add(named = Named(owner.gameObject, name));
+			return named;
 		}
 		if (typeof(Transform).IsAssignableFrom(ft)) return Named(owner.gameObject, name).transform;
 		if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
