@@ -18,7 +18,7 @@ public class SettingsTests
 				"type " + Card + "inputEmail zs@example.com", "type " + Card + "inputAddress 北京路1号", "type " + Card + "inputRemark 瓷砖专卖",
 				"click " + Card + "buttonSave", "show MasterControl/objHint/affirmInfo", "click MasterControl/objHint/affirmWindow/buttonConfirm",
 				"show MasterControl/objHint/warnInfo");
-			Assert.Contains(Setting + "SYXXHint\n", screen);
+			Assert.Contains(Setting + "SYXXHint", screen.Split('\n'));
 			Assert.Contains("\n" + Card + "hint\n", screen);
 			Assert.Contains("affirmInfo  text=\"" + PlayerRun.Hint("IS_SAVE") + "\"", screen);
 			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("SAVE_SUCCEED") + "\"", screen);

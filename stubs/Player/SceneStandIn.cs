@@ -28,8 +28,7 @@ public static class SceneStandIn
 		string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "scenes");
 		string[] files = System.IO.Directory.GetFiles(dir, scene + ".txt").Concat(System.IO.Directory.GetFiles(dir, scene + ".*.txt").OrderBy(f => f, StringComparer.Ordinal)).ToArray();
 		if (files.Length == 0) throw new ArgumentException("no scene " + scene);
-		// a line that several area files share is applied once
-		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).Distinct().ToArray();
+		return files.SelectMany(System.IO.File.ReadAllLines).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
 	}
 
 	public static void Install()
