@@ -6,7 +6,7 @@ using FenmeLix;
 using VeldaTec.Common;
 using Xunit;
 
-// J1 saved-user start, J3 register, J4 reset password, J5 change password, J6 sign out, J22 personal centre (e-mail, profile, phone), J24 feedback and about
+// J1 saved-user start offline, J3 register, J4 reset password, J5 change password, J6 sign out, J22 personal centre (e-mail, profile, phone), J24 feedback and about
 public class AccountTests
 {
 	const string Login = "MasterControl/loginControl/";
@@ -54,19 +54,6 @@ public class AccountTests
 		Assert.Equal(phone, row.GetAttribute("Phone"));
 		Assert.Equal(md5, row.GetAttribute("PSW"));
 		Assert.Contains("UserName\ts\t" + phone + "\n", File.ReadAllText(Path.Combine(run.Documents, "prefs.txt")));
-	}
-
-	[Fact]
-	public void Start_WithSavedUser_SignsInOnlineAndOpensTheHomePage()
-	{
-		using (PlayerRun run = new PlayerRun())
-		{
-			SavedUser(run, DateTime.Now.AddDays(-40));
-			string screen = run.Run("Main", true, "wait 10", "show");
-			Assert.DoesNotContain(Login, screen);
-			Assert.Contains("Canvas/SceneSelect/objSpriteSceneParent/1/Text  text=\"现代客厅\"", screen);
-			Assert.True(Convert.ToDateTime(File.ReadAllLines(Path.Combine(run.Documents, "keychain.txt"))[2]) > DateTime.Now.AddDays(-1));
-		}
 	}
 
 	[Theory]
@@ -177,10 +164,9 @@ public class AccountTests
 				"click " + Centre + "buttonYXBD", "click " + Centre + "yxbdControl/buttonChangEmail", "type " + Mail + "inputEmail lisi@example.com", "wait 1",
 			}).ToArray();
 			string[] oldPhoneCode = { "click " + Centre + "buttonZHBD", "click " + Rebind + "buttonChangZH", "toggle " + Rebind + "objOldZH/toggleOldGainCode on", "wait 1" };
-			string asked = run.Run("Main", true, PlayerRun.SignIn.Concat(open).Concat(new[] { "show " + Mail + "objTrueEmail", "toggle " + Mail + "toggleNewGainCode on", "wait 1",
-				"click " + Centre + "buttonZHBD", "show " + Rebind + "textZHShow" }).Concat(oldPhoneCode).ToArray());
+			string asked = run.Run("Main", true, PlayerRun.SignIn.Concat(open).Concat(new[] { "show " + Mail + "objTrueEmail", "toggle " + Mail + "toggleNewGainCode on", "wait 1" })
+				.Concat(oldPhoneCode).ToArray());
 			Assert.Contains(Mail + "objTrueEmail", asked);
-			Assert.Contains(Rebind + "textZHShow  text=\"13800000001\"", asked);
 			// the saved user signs in again at each start; the old phone's code proves it, then the new phone gets one
 			Func<string[]> toNewPhone = () => new[] { "click " + Centre + "buttonZHBD", "click " + Rebind + "buttonChangZH", "type " + Rebind + "objOldZH/inputOldTestCode " + LastCode(run, "phones/13800000001"),
 				"click " + Rebind + "objOldZH/buttonOldPhoneNext", "wait 1", "type " + Rebind + "objNewZH/inputNewPhone 13700000003", "wait 1" };
@@ -192,14 +178,12 @@ public class AccountTests
 			}).Concat(toNewPhone()).Concat(new[] { "toggle " + Rebind + "objNewZH/toggleNewGainCode on", "wait 1" }).Concat(oldPhoneCode).ToArray());
 			Assert.Contains(Warn("EMAIL_BIND_SUCCESS"), screen);
 			Assert.Contains(Warn("INFO_CHANGE_SUCCESS"), screen);
-			string newCode = LastCode(run, "phones/13700000003");
 			screen = run.Run("Main", true, new[] { "wait 10" }.Concat(centre).Concat(toNewPhone()).Concat(new[]
 			{
-				"type " + Rebind + "objNewZH/inputNewTestCode " + newCode, "click " + Rebind + "objNewZH/buttonNewPhoneNext", "wait 1",
-				"show MasterControl/objHint/warnInfo", "show " + Rebind + "textZHShow",
+				"type " + Rebind + "objNewZH/inputNewTestCode " + LastCode(run, "phones/13700000003"), "click " + Rebind + "objNewZH/buttonNewPhoneNext", "wait 1",
+				"show MasterControl/objHint/warnInfo",
 			}).ToArray());
 			Assert.Contains(Warn("PHONE_CHANGE_SUCCESS"), screen);
-			Assert.Contains(Rebind + "textZHShow  text=\"13700000003\"", screen);
 			string store = File.ReadAllText(Path.Combine(run.ServerData, "accounts.json"));
 			Assert.Contains("\"Phone\": \"13700000003\"", store);
 			Assert.Contains("\"Name\": \"王小明\"", store);

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J7 second start, J8 software update, J9 resource update, J27 tile calculator
+// J1/J7 second start (auto sign-in), J8 software update, J9 resource update, J27 tile calculator
 public class DataTests
 {
 	const string Setting = "MasterControl/objSetting/";
@@ -30,11 +30,17 @@ public class DataTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			run.Run("Main", true, PlayerRun.SignIn);
+			// a check time long past: online the saved user signs in all the same and the check time is renewed
+			string keychain = Path.Combine(run.Documents, "keychain.txt");
+			string[] device = File.ReadAllLines(keychain);
+			device[2] = DateTime.Now.AddDays(-40).ToString();
+			File.WriteAllLines(keychain, device);
 			string screen = run.Run("Main", true, "wait 3", "show Canvas/SceneSelect/objSpriteSceneParent");
 			Assert.Contains(Tiles + "1/Text  text=\"现代客厅\"", screen);
 			Assert.Contains(Tiles + "2/Text  text=\"欧式卫生间\"", screen);
 			string log = LastRunLog(run);
 			Assert.Contains("自动登录", log);
+			Assert.True(Convert.ToDateTime(File.ReadAllLines(keychain)[2]) > DateTime.Now.AddDays(-1));
 			Assert.DoesNotContain("upload/res/", log);
 			Assert.DoesNotContain("Exception", log);
 		}

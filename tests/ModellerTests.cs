@@ -41,8 +41,11 @@ public class ModellerTests
 				"drag " + Gallery + "rect -120 0", "wait 1", "show " + Gallery + "Text_ImageNum", "click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1",
 			}).ToArray());
 			Assert.Contains("text=\"FloorPlan2\"", screen);
-			Assert.Equal("3", Prefs(run)["count"]);
-			Assert.Equal("2", Prefs(run)["currentItemIndex1"]);
+			Dictionary<string, string> prefs = Prefs(run);
+			Assert.Equal("3", prefs["count"]);
+			Assert.Equal("2", prefs["currentItemIndex1"]);
+			// the deleted plan's walls go with it
+			Assert.DoesNotContain(prefs.Keys, k => k.StartsWith("1_wall") || k == "WallCount_1");
 
 			screen = run.Run("GameMain", false, "wait 1", "show " + Gallery.TrimEnd('/'));
 			// pages 1 and 3 of the three left keep the snapshots of the former pages 1 and 4
@@ -117,22 +120,6 @@ public class ModellerTests
 			string[] walls = Enumerable.Range(0, 4).Select(i => string.Join(" ", new[] { "Start.X", "Start.Y", "End.X", "End.Y" }.Select(k => prefs["0_wall" + i + k]))).ToArray();
 			Assert.Equal(new[] { "512 384 512 284", "507 289 367 289", "362 284 362 384", "367 379 507 379" }, walls);
 			Assert.Equal(new[] { "150", "100", "362", "284" }, new[] { prefs["0_floor0Width"], prefs["0_floor0Height"], prefs["0_floor0End.X"], prefs["0_floor0End.Y"] });
-		}
-	}
-
-	[Fact]
-	public void DeletePlan_RemovesItsSavedWallsAndSnapshot()
-	{
-		using (PlayerRun run = new PlayerRun())
-		{
-			run.Run("GameMain", false, OpenNewPlan.Concat(new[]
-			{
-				"click Canvas/Menu/Button_CreateWall", "drag " + Plan + " 200 0", "click Canvas/Menu/Button_Back", "wait 1",
-				"click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1",
-			}).ToArray());
-			Dictionary<string, string> prefs = Prefs(run);
-			Assert.DoesNotContain(prefs.Keys, k => k.StartsWith("0_wall") || k == "WallCount_0");
-			Assert.False(File.Exists(Path.Combine(run.Documents, "Image", "Image_0.png")));
 		}
 	}
 }

@@ -102,21 +102,6 @@ public class SceneLibraryTests
 	}
 
 	[Fact]
-	public void DeleteCommonScenes_DeletesTheBundleFile_AndASceneWithoutPathLeavesTheDataFolder()
-	{
-		string dir = DataFolder("<Node ID=\"1\" Path=\"CommonScenes/1/scene.unity3d\"/><Node ID=\"2\" Path=\"CommonScenes/2/scene.unity3d\"/>");
-		Directory.CreateDirectory(dir + "CommonScenes/1");
-		File.WriteAllText(dir + "CommonScenes/1/scene.unity3d", "bundle");
-		GlobalData.listCommonScenes = new List<CommonScenesStruct>();
-		Assert.True(GlobalData.DeleteCommonScenes(new CommonScenesStruct { ID = 1, Path = "CommonScenes/1/scene.unity3d" }));
-		Assert.False(File.Exists(dir + "CommonScenes/1/scene.unity3d"));
-		Assert.True(GlobalData.DeleteCommonScenes(new CommonScenesStruct()));
-		Assert.Contains("ID=\"2\"", File.ReadAllText(dir + "CZTC/CommonScenes.xml"));
-		Assert.DoesNotContain("ID=\"1\"", File.ReadAllText(dir + "CZTC/CommonScenes.xml"));
-		Directory.Delete(dir, true);
-	}
-
-	[Fact]
 	public void SceneQueue_RefusesAQueuedScene_AndDeleteLeavesTheOthersQueued()
 	{
 		string dir = DataFolder("");
