@@ -521,6 +521,7 @@ public class MasterControl : MonoBehaviour
                                     {
                                         OpenHint("CHACK_TIME_IS_FEW", 1);
                                     }
+                                    safetyControl.SetOpenTime();
                                     OpenHomePage();
                                 }
                                 else
@@ -597,6 +598,7 @@ public class MasterControl : MonoBehaviour
                 UserHelper.instance.SaveLoacalUser();
 
                 safetyControl.SetCheckTime();
+                safetyControl.SetOpenTime();
                         OpenHomePage();
                         
                     

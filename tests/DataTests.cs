@@ -41,6 +41,7 @@ public class DataTests
 			string log = LastRunLog(run);
 			Assert.Contains("自动登录", log);
 			Assert.True(Convert.ToDateTime(File.ReadAllLines(keychain)[2]) > DateTime.Now.AddDays(-1));
+			Assert.True(Convert.ToDateTime(File.ReadAllLines(keychain)[1]) > DateTime.Now.AddMinutes(-5));
 			Assert.DoesNotContain("upload/res/", log);
 			Assert.DoesNotContain("Exception", log);
 		}
