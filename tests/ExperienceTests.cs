@@ -87,6 +87,7 @@ public class ExperienceTests
 			Assert.Equal(border, Pixel(cut, 32, 20));
 			Assert.Equal(border, Pixel(cut, 20, 0));
 			Assert.Equal(new byte[] { 115, 112, 105, 255 }, Pixel(cut, 1, 1));
+			Assert.DoesNotContain("ArgumentOutOfRangeException", run.Log);
 		}
 	}
 
@@ -102,9 +103,12 @@ public class ExperienceTests
 				"click " + Tools + window + "/material0", "click " + list + first, "wait 1", "click " + Tools + window + "/material1", "click " + list + second, "wait 1",
 				"toggle " + Tools + "toggleAddZF " + seam, "click " + Tools + window + "/apply", "wait 1",
 			};
-			run.Run("Main", true, InScene(pave("togglePaveCube", "objCubeWindow", "米白大理石YJNC_P001", "灰色木纹YJNC_P002", "off")
+			// 21 wall tiles: the panel's page is 20
+			run.ServerNodes("res/products/YJNC/YJNC_Product.xml", "YJNC_P003", Enumerable.Range(10, 19).Select(i => "YJNC_P0" + i));
+			string screen = run.Run("Main", true, InScene(pave("togglePaveCube", "objCubeWindow", "米白大理石YJNC_P001", "灰色木纹YJNC_P002", "off")
 				.Concat(pave("togglePaveSpelling", "objSpellingWindow", "灰色木纹YJNC_P002", "米白大理石YJNC_P001", "on"))
-				.Concat(new[] { "click " + Products + "objSpriteTreeParent/墙砖", "wait 0.5" })
+				.Concat(new[] { "click " + Products + "objSpriteTreeParent/墙砖", "wait 0.5", "show " + list + "白色墙砖YJNC_P028",
+					"drag " + list + "白色墙砖YJNC_P027 0 300", "wait 1", "show " + list + "白色墙砖YJNC_P028/Text" })
 				.Concat(pave("toggleTheShopIsStuckSpelling", "objTheShopIsStuckWindow", "米黄腰线YJNC_P004", "白色墙砖YJNC_P003", "off")).ToArray()));
 			byte[] p1 = { 115, 112, 105, 255 }, p2 = { 65, 55, 45, 255 };
 			// cube: template blue 0 is slot 0 (P001), blue 51 slot 1 (P002), tiled at 1:1
@@ -120,6 +124,10 @@ public class ExperienceTests
 			ImageResult shop = Png(Path.Combine(run.Documents, "Undo", "2.png"));
 			Assert.Equal(new byte[] { 122, 122, 122, 255 }, Pixel(shop, 5, 5));
 			Assert.Equal(new byte[] { 100, 85, 60, 255 }, Pixel(shop, 21, 5));
+			// the 21st comes when the list is dragged to its end
+			Assert.Contains("! no active object " + list + "白色墙砖YJNC_P028\n", screen);
+			Assert.Contains(list + "白色墙砖YJNC_P028/Text  text=", screen);
+			Assert.DoesNotContain("ArgumentOutOfRangeException", run.Log);
 		}
 	}
 

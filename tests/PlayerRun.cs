@@ -83,6 +83,16 @@ public sealed class PlayerRun : IDisposable
 		return SignIn.Concat(commands).ToArray();
 	}
 
+	/// <summary>Gives the server stand-in's data file (FILE under its data/) copies of the node with ID id, under the ids given, after its last node.</summary>
+	public void ServerNodes(string file, string id, System.Collections.Generic.IEnumerable<string> ids)
+	{
+		string[] lines = File.ReadAllLines(Path.Combine(Root, "stubs", "Server", "data", file));
+		string node = lines.First(l => l.Contains(" ID=\"" + id + "\""));
+		int last = Array.FindLastIndex(lines, l => l.Contains("<Node"));
+		Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(ServerData, file)));
+		File.WriteAllLines(Path.Combine(ServerData, file), lines.Take(last + 1).Concat(ids.Select(i => node.Replace(" ID=\"" + id + "\"", " ID=\"" + i + "\""))).Concat(lines.Skip(last + 1)));
+	}
+
 	public string Log { get { return File.ReadAllText(Path.Combine(Data, "player.log")); } }
 
 	/// <summary>A hint's text as the app's Hints.xml gives it.</summary>

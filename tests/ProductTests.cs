@@ -19,6 +19,8 @@ public class ProductTests
 		{
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("toggle MasterControl/objMenu/togProductShow on", "wait 1",
 				"toggle " + Show + "objSpriteTreeParent/墙砖 on", "wait 1", "show " + Show + "objThumbProductShowInterface",
+				"type " + Show + "inputSearch P002", "click " + Show + "buttonSearch", "wait 1", "show " + Show + "objThumbProductShowInterface",
+				"type " + Show + "inputSearch XYZ", "click " + Show + "buttonSearch", "show MasterControl/objHint/warnInfo",
 				"toggle " + Show + "objSpriteTreeParent/地砖 on", "wait 1",
 				"click " + Show + "objThumbProductShowInterface/objSpriteNewProductShowParent/米白大理石", "wait 1",
 				"toggle " + Show + "objBigProductShowInterface/toggleShowInfo on",
@@ -31,6 +33,11 @@ public class ProductTests
 			// 墙砖 lists its one product with its thumbnail picture
 			Assert.Contains(thumbs + "白色墙砖/Text  text=\"白色墙砖\\nP003\"", screen);
 			Assert.Contains(thumbs + "白色墙砖/productPic  <ImageLoadVisible> image=", screen);
+			// the search by model number lists its product of any type; no match gives its hint
+			string[] views = screen.Split(Show + "objThumbProductShowInterface\n");
+			Assert.Contains(thumbs + "灰色木纹/Text", views[2]);
+			Assert.DoesNotContain(thumbs + "白色墙砖", views[2]);
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("SEARCH_PRODUCTSHOW_IS_NULL") + "\"", screen);
 			// the tree: the company, its two leaves, 地砖 selected again
 			Assert.Contains(Show + "objSpriteTreeParent/YJNC  [on]", screen);
 			Assert.Contains(Show + "objSpriteTreeParent/地砖  [on]", screen);

@@ -15,8 +15,11 @@ public class SceneLibraryTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
+			// 16 scenes on the server: a page is 15 tiles
+			run.ServerNodes("res/CZTC/AllCommonScenesSXZSXTAD.xml", "1", Enumerable.Range(4, 13).Select(i => i.ToString()));
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"show " + Scenes + "objSpriteSceneParent",
+				"drag " + Scenes + "objSpriteSceneParent/15 0 300", "wait 0.5", "show " + Scenes + "objSpriteSceneParent/16/Text",
 				"toggle " + Scenes + "objIndustrySelectParent/卫浴 on", "wait 0.5", "show " + Scenes + "objSpriteSceneParent",
 				"toggle " + Scenes + "objStyleSelectParent/现代 on", "wait 0.5", "show MasterControl/objHint",
 				"toggle " + Scenes + "objIndustrySelectParent/全部 on", "wait 0.5",
@@ -28,6 +31,8 @@ public class SceneLibraryTests
 			Assert.Contains(Scenes + "objSpriteSceneParent/2/Delete", shows[1]);
 			Assert.Contains(Scenes + "objSpriteSceneParent/3/Grid/new", shows[1]);
 			Assert.Contains(Scenes + "objSpriteSceneParent/3/Mask", shows[1]);
+			// the 16th comes (once) when the list is dragged to its end
+			Assert.Single(screen.Split('\n'), l => l.Trim() == Scenes + "objSpriteSceneParent/16/Text  text=\"现代客厅\"");
 			// 行业 卫浴: 只剩场景 2; 再加风格 现代: 一个不剩
 			Assert.Contains(Scenes + "objSpriteSceneParent/2/Text", shows[2]);
 			Assert.DoesNotContain(Scenes + "objSpriteSceneParent/1/", shows[2]);
@@ -48,7 +53,16 @@ public class SceneLibraryTests
 				"toggle " + Scenes + "objSpriteSceneParent/3/Down on", "wait 1", "show DataManage/sceneDownControl", "wait 3",
 				"toggle " + Scenes + "LocalSceneManage on", "wait 0.5",
 				"toggle " + Scenes + "objSpriteSceneParent/1/Select on", "click " + Scenes + "DeleteScene", "wait 0.1",
-				"show MasterControl/objHint", "click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 0.5", "show MasterControl/objHint"));
+				"show MasterControl/objHint", "click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 0.5", "show MasterControl/objHint",
+				"click " + Scenes + "NoneDownload", "wait 0.5", "show " + Scenes + "objSpriteSceneParent",
+				"click " + Scenes + "AlreadyDownload", "wait 0.5", "show " + Scenes + "objSpriteSceneParent"));
+			// the deleted scene is with the server's scenes not stored, no longer with the stored ones
+			string[] views = screen.Split(Scenes + "objSpriteSceneParent\n");
+			Assert.Contains(Scenes + "objSpriteSceneParent/1/Text", views[1]);
+			Assert.DoesNotContain(Scenes + "objSpriteSceneParent/2/", views[1]);
+			Assert.Contains(Scenes + "objSpriteSceneParent/2/Text", views[2]);
+			Assert.Contains(Scenes + "objSpriteSceneParent/3/Text", views[2]);
+			Assert.DoesNotContain(Scenes + "objSpriteSceneParent/1/", views[2]);
 			Assert.Contains("objSpriteDown(Clone)/name  text=\"简约厨房\"", screen);
 			Assert.Contains("objSpriteDown(Clone)/Info  text=\"100%\"", screen);
 			Assert.Contains("text=\"" + PlayerRun.Hint("SELECT_DELETE_AFFIRM") + "\"", screen);
@@ -74,6 +88,8 @@ public class SceneLibraryTests
 				"toggle " + Houses + "objBuildSelectParent/全部 on", "wait 0.5",
 				"click " + Houses + "carousel/objSpriteParent/1_1/Delete", "wait 0.1", "click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 0.5",
 				"click " + Houses + "carousel/objSpriteParent/2_1/picture", "wait 1", "show " + Houses + "objHousePicWindow",
+				"click " + Houses + "objHousePicWindow/buttonClose", "wait 0.5", "show " + Houses + "objHousePicWindow",
+				"click " + Houses + "carousel/objSpriteParent/2_1/picture", "wait 1",
 				"click " + Houses + "objHousePicWindow/imagePic/餐厅", "wait 2", "show MasterControl/objSceneExperience", "log value.Path="));
 			string[] shows = screen.Split(Houses + "carousel  <EnhanceProManager>\n");
 			Assert.Contains(Houses + "carousel/objSpriteParent/2_1/name  text=\"B户型\"", shows[1]);
@@ -82,6 +98,7 @@ public class SceneLibraryTests
 			Assert.Contains("objSpriteDown(Clone)/Slider  slider=100", screen);
 			Assert.Contains(Houses + "objHousePicWindow/imagePic  image=", screen);
 			Assert.Contains(Houses + "objHousePicWindow/imagePic/卫生间/name  text=\"卫生间\"", screen);
+			Assert.Contains("! no active object " + Houses + "objHousePicWindow\n", screen);
 			Assert.Contains("MasterControl/objSceneExperience  <SceneExperience>", screen);
 			Assert.Contains("value.Path=Houses/2/1/dining.unity3d", screen);
 			string houses = File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CustomizeScenes.xml"));

@@ -78,7 +78,7 @@ public static class SceneStandIn
 		}
 	}
 
-	/// <summary>"[Type.]field = VALUE" on the object at holderPath (on its components that have the field, or on
+	/// <summary>"[Type.]field = VALUE" on the object at holderPath (on its components that have the field or property, or on
 	/// those of that type): a text, a number, bool or enum value, "x,y" for a Vector2, Resources/PATH for a prefab,
 	/// "a, b" for a GameObject array (the children at those relative paths), the child at that relative path for a
 	/// GameObject or component field, or "none" (the scene leaves the field empty, with no placeholder).</summary>
@@ -92,6 +92,8 @@ public static class SceneStandIn
 		foreach (Component c in holder.GetComponents(only))
 		{
 			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			PropertyInfo p = f == null ? c.GetType().GetProperty(field) : null;
+			if (p != null && p.CanWrite) p.SetValue(c, Value(p.PropertyType, value, holderPath));
 			if (f == null) continue;
 			if (value == "none") empty.Add(new KeyValuePair<Component, string>(c, f.Name));
 			else f.SetValue(c, Value(f.FieldType, value, holderPath));
@@ -120,7 +122,7 @@ public static class SceneStandIn
 		return App.GetType(name) ?? typeof(GameObject).Assembly.GetTypes().First(x => x.Name == name);
 	}
 
-	/// <summary>"Type.Method[(value)]" wired to the object's input or toggle value event where a line placed one, else to
+	/// <summary>"Type.Method[(value)]" wired to the object's input, toggle or scroll value event where a line placed one, else to
 	/// its button's click; the handler's script on the object or its parents first (a window, a list item), else the
 	/// scene's. The same wiring in two tables is one listener.</summary>
 	static void Wire(GameObject at, string handler)
@@ -130,8 +132,9 @@ public static class SceneStandIn
 		Component target = null;
 		for (Transform up = at.transform; up != null && target == null; up = up.parent) target = up.gameObject.GetComponents(tt).FirstOrDefault();
 		target = target ?? UnityEngine.Object.FindObjectsOfType(tt).Cast<Component>().FirstOrDefault() ?? (Component)Engine.AllObjects().Select(g => g.GetComponents(tt).FirstOrDefault()).FirstOrDefault(c => c != null);
-		Component ui = at.GetComponents(typeof(InputField)).FirstOrDefault() ?? at.GetComponents(typeof(Toggle)).FirstOrDefault();
+		Component ui = at.GetComponents(typeof(InputField)).FirstOrDefault() ?? at.GetComponents(typeof(Toggle)).FirstOrDefault() ?? at.GetComponents(typeof(ScrollRect)).FirstOrDefault();
 		UnityEngine.Events.UnityEventBase e = ui is InputField ? ((InputField)ui).onValueChange : ui is Toggle ? ((Toggle)ui).onValueChanged
+			: ui is ScrollRect ? ((ScrollRect)ui).onValueChanged
 			: ((Button)(at.GetComponents(typeof(Button)).FirstOrDefault() ?? at.AddComponent(typeof(Button)))).onClick;
 		if (!Enumerable.Range(0, e.GetPersistentEventCount()).Any(i => e.GetPersistentTarget(i) == target && e.GetPersistentMethodName(i) == tm[1]))
 			e.AddPersistentListener(target, tm[1]);
