@@ -40,8 +40,9 @@ public class DataTests
 			Assert.Contains(Tiles + "2/Text  text=\"欧式卫生间\"", screen);
 			string log = LastRunLog(run);
 			Assert.Contains("自动登录", log);
-			Assert.True(Convert.ToDateTime(File.ReadAllLines(keychain)[2]) > DateTime.Now.AddDays(-1));
-			Assert.True(Convert.ToDateTime(File.ReadAllLines(keychain)[1]) > DateTime.Now.AddMinutes(-5));
+			device = File.ReadAllLines(keychain);
+			Assert.True(Convert.ToDateTime(device[2]) > DateTime.Now.AddDays(-1));
+			Assert.True(Convert.ToDateTime(device[1]) > DateTime.Now.AddMinutes(-5));
 			Assert.DoesNotContain("upload/res/", log);
 			Assert.DoesNotContain("Exception", log);
 		}
