@@ -257,9 +257,9 @@ public class Calculator : MonoBehaviour
     public void NumD()//.
     {
         Debug.Log(".....");
-        if (show.text.Length < 11)
+        if (show.text.Length < 11 && !show.text.Contains("."))
         {
-            show.text = show.text + ".";
+            show.text = (show.text == string.Empty ? "0" : show.text) + ".";
 
         }
     }

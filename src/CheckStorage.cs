@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class CheckStorage : MonoBehaviour
 {
-    public CheckStorage Instance;
+    public static CheckStorage Instance;
     public bool IsStorageEnough = true;
 
     void Awake()

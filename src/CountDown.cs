@@ -19,7 +19,7 @@ public class CountDown : MonoBehaviour
     }
     void CountDown1()
     {
-        _CountDownTime = _CountDownTime - 1;
+        _CountDownTime = Mathf.Max(_CountDownTime - 1, 0);
         ShowText.text = _CountDownTime.ToString();
     }
 }

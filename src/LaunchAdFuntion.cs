@@ -40,7 +40,7 @@ public class LaunchAdFuntion : MonoBehaviour
 				rect.pivot=new Vector2(0.0f,1.0f);
 				rect.anchorMin = new Vector2 (0f, 1f);
 				rect.anchorMax = new Vector2 (0f, 1f);
-				rect.localPosition=new Vector3(GlobalData.listLaunch [0].PosX,GlobalData.listLaunch [0].PosY);
+				rect.anchoredPosition=new Vector2(GlobalData.listLaunch [0].PosX,GlobalData.listLaunch [0].PosY);
 				rect.sizeDelta=new Vector2(GlobalData.listLaunch [0].PosW,GlobalData.listLaunch [0].PosH);
 				openUrl.Path = GlobalData.listLaunch [0].Url;
 			} else {

@@ -25,6 +25,7 @@ public class Listening : MonoBehaviour
 	private string sXmlPath;
 	private XElement rootElement;
 	private string sToday;
+	private int nRecordedTime;
 	// Use this for initialization
 	void Start ()
 	{
@@ -47,10 +48,10 @@ public class Listening : MonoBehaviour
 	void OnApplicationPause ()
 	{
 		if (rootElement != null) {
-			// Time.time counts from the start of the app, so each pause adds the full time so far,
-			// not just the time since the last save. For example, pausing at 60 s and again at 90
-			// s adds 150.
-			RecordTimeUse ((int)Time.time, false);
+			// Time.time counts from the start of the app, so each pause adds only the time since the
+			// last save. For example, pausing at 60 s and again at 90 s adds 90.
+			RecordTimeUse ((int)Time.time - nRecordedTime, false);
+			nRecordedTime = (int)Time.time;
 			rootElement.Save (sXmlPath);
 		}
 	}
@@ -58,7 +59,7 @@ public class Listening : MonoBehaviour
 	void OnApplicationQuit ()
 	{
 		if (rootElement != null) {
-			RecordTimeUse ((int)Time.time, false);
+			RecordTimeUse ((int)Time.time - nRecordedTime, false);
 			rootElement.Save (sXmlPath);
 		}
 	}

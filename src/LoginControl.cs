@@ -26,6 +26,7 @@ public class LoginControl : MonoBehaviour {
         autoLoginWindow.gameObject.SetActive(false);
         registerWindow.gameObject.SetActive(false);
         AmendPassworkWindow.gameObject.SetActive(false);
+        PassworkAmendPassworkWindow.gameObject.SetActive(false);
     }
 
      public  void OpenAutoLoginFun()

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using VeldaTec.MiniDB;
+using VeldaTec.Common;
 using FenmeLix;
 
 
@@ -50,7 +51,7 @@ public class LoginFun : MonoBehaviour
                         Debug.Log(PlayerPrefs.GetString("UserName"));
                         if (UserHelper.instance.UserOffLog(inputFieldUsername.text, inputFieldUserPasswork.text))
                         {
-                            CommFuns.SetCurUser(inputFieldUsername.text, inputFieldUserPasswork.text);
+                            CommFuns.SetCurUser(inputFieldUsername.text, Crypt.MD5Hash(inputFieldUserPasswork.text));
                             GameObject.Find("MasterControl").GetComponent<MasterControl>().OpenHomePage();
                         }
                         else
@@ -115,7 +116,7 @@ public class LoginFun : MonoBehaviour
                     UserHelper.instance.SaveLoacalUser();
                     //登陆正确，跳转到主界面
                     Debug.Log(inputFieldUsername.text);
-                    CommFuns.SetCurUser(inputFieldUsername.text, inputFieldUserPasswork.text);
+                    CommFuns.SetCurUser(inputFieldUsername.text, Crypt.MD5Hash(inputFieldUserPasswork.text));
                     GameObject.Find("MasterControl").GetComponent<MasterControl>().OpenHomePage();
                     GameObject.Find("MasterControl").GetComponent<SafetyControl>().SetCheckTime();
                 }

@@ -136,6 +136,13 @@ public class AccountTests
 			Assert.Contains("affirmInfo  text=\"" + PlayerRun.Hint("PASSWORK_AMEND_SUCESS1") + "\"", screen);
 			Assert.Contains(Centre + "objGRZXWin/buttonQuitLogin", screen);
 			AssertPasswordStored(run, "13800000001", "newpass77");
+
+			// a change that goes back to the login page closes the password window
+			screen = run.Run("Main", true, "wait 3", "toggle MasterControl/objMenu/butSetting on", "click MasterControl/objSetting/buttonGRZX", "click " + Centre + "buttonXGMM",
+				"type " + Password + "inputOldPassword newpass77", "type " + Password + "inputFieldNewPassword newpass88", "type " + Password + "inputFieldNewPasswordAffirm newpass88",
+				"click " + Password + "buttonAffirmCode", "wait 1", "click MasterControl/objHint/affirmWindow/buttonCancel", "show " + Centre.TrimEnd('/'));
+			Assert.Contains(Centre + "buttonXGMM", screen);
+			Assert.DoesNotContain(Password + "buttonAffirmCode", screen);
 		}
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using FenmeLix;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -100,7 +101,7 @@ public class DataTests
 		{
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/Calculator on",
-				"click " + Calc + "Num4", "click " + Calc + "Num0", "click " + Calc + "Num0",
+				"click " + Calc + "Num4", "click " + Calc + "Num0", "click " + Calc + "Num0", "click " + Calc + "NumD", "click " + Calc + "NumD",
 				"click " + Calc + "BtsceneHigh", "click " + Calc + "Num3", "click " + Calc + "Num0", "click " + Calc + "Num0",
 				"click " + Calc + "BtczWide", "click " + Calc + "Num6", "click " + Calc + "Num0",
 				"click " + Calc + "BtczHigh", "click " + Calc + "Num6", "click " + Calc + "Num0",
@@ -108,7 +109,8 @@ public class DataTests
 				"click " + Calc + "Num1", "click " + Calc + "Num0", "wait 0.1", "click " + Calc + "mConfirm", "show MasterControl/objCalculator"));
 			Assert.Contains(Calc + "mConfirm  button disabled", screen);
 			Assert.Contains(Calc + "mConfirm  button\n", screen);
-			Assert.Contains(Calc + "sceneWide  text=\"400\"", screen);
+			// a second point is not added
+			Assert.Contains(Calc + "sceneWide  text=\"400.\"", screen);
 			Assert.Contains(Calc + "sceneHigh  text=\"300\"", screen);
 			Assert.Contains(Calc + "czWide  text=\"60\"", screen);
 			Assert.Contains(Calc + "czHigh  text=\"60\"", screen);
@@ -131,5 +133,16 @@ public class DataTests
 		calc.TheNumberOfTablets = field("");
 		calc.Determine();
 		Assert.Equal("24", calc.TheNumberOfTablets.text);
+	}
+
+	[Fact]
+	public void ProfileRootVer_ARaisedVersionIsReadBackWhateverTheAttributesCase()
+	{
+		GlobalData.outerWritePath = Path.Combine(Path.GetTempPath(), "profile-ver-" + Guid.NewGuid().ToString("N")) + "/";
+		Directory.CreateDirectory(GlobalData.outerWritePath);
+		File.WriteAllText(GlobalData.outerWritePath + "Paves.xml", "<Root Ver=\"1\"></Root>");
+		Assert.True(CommFuns.SetProfileRootVer("Paves.xml", 2));
+		Assert.Equal(2, CommFuns.GetProfileRootVer("Paves.xml"));
+		Directory.Delete(GlobalData.outerWritePath, true);
 	}
 }

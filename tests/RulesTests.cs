@@ -19,4 +19,12 @@ public class RulesTests
 	{
 		Assert.Equal(expected, CommFuns.IsPasswork(password));
 	}
+
+	[Theory]
+	[InlineData("zhang.san@mail.example.com", true)]
+	[InlineData("zhangsan@example", false)]
+	public void IsEmail_AcceptsDotsInTheNameAndSubdomains(string email, bool expected)
+	{
+		Assert.Equal(expected, CommFuns.IsEmail(email));
+	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using VeldaTec.Common;
 using Xunit;
 
 // J1/J2: the showroom starts from MasterControl in scene Main; sign-in online and offline
@@ -27,7 +28,10 @@ public class StartTests
 			run.Run("Main", true, PlayerRun.SignIn);
 			string[] keychain = File.ReadAllLines(Path.Combine(run.Documents, "keychain.txt"));
 			Assert.NotEqual("", keychain[2]);
-			Assert.Contains("AlreadyData", File.ReadAllText(Path.Combine(run.Documents, "prefs.txt")));
+			string prefs = File.ReadAllText(Path.Combine(run.Documents, "prefs.txt"));
+			Assert.Contains("AlreadyData", prefs);
+			// the saved user's password is kept as its MD5, as the password windows keep it
+			Assert.Contains("UserPasswork\ts\t" + Crypt.MD5Hash("pass1234") + "\n", prefs);
 			Assert.True(File.Exists(Path.Combine(run.Documents, "CZTC", "CommonScenes.xml")));
 		}
 	}

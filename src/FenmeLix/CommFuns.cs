@@ -23,7 +23,7 @@ namespace FenmeLix
         /// 带正负号小数
         private static Regex RegDecimalSign = new Regex("^[+-]?[0-9]+[.]?[0-9]+$");
         /// 邮件匹配规则
-        private static Regex RegEmail = new Regex("^[\\w-]+@[\\w-]+\\.(com|net|org|edu|mil|tv|biz|info)$");
+        private static Regex RegEmail = new Regex("^[\\w-]+(\\.[\\w-]+)*@([\\w-]+\\.)+(com|net|org|edu|mil|tv|biz|info)$");
         /// 是否含有‘中文’
         private static Regex RegCHZN = new Regex("[一-龥]");
         /// 座机
@@ -179,7 +179,7 @@ namespace FenmeLix
                 }
                 doc.Load(fullFileName);
                 XmlNode root = doc.SelectSingleNode("Root");
-                ((XmlElement)root).SetAttribute("ver", ver.ToString());
+                ((XmlElement)root).SetAttribute(((XmlElement)root).HasAttribute("Ver") ? "Ver" : "ver", ver.ToString());
                 doc.Save(fullFileName);
                 return true;
             }
