@@ -27,8 +27,8 @@ public class LineVO
     {
         get 
         {
-            // A vertical segment gets slope 0 instead of dividing by zero, so it is treated like a
-            // horizontal line through the start point.
+            // A vertical segment gets slope 0 instead of dividing by zero; PointToLinear and the
+            // crossing points use x = m for it instead of K and B.
             return endPoint.x - startPoint.x == 0 ? 0 : (endPoint.y - startPoint.y) / (endPoint.x - startPoint.x);
         }
     }
@@ -53,9 +53,8 @@ public class LineVO
     /// </summary>
     public int PointToLinear(Vector3 point)
     {
-        // Computes only kx+b and ignores point.y, so the sign follows the line's value at point.x
-        // and not which side the point is on.
-        float f = K * point.x + B;
+        // The sign tells which side of the line the point is on.
+        float f = endPoint.x - startPoint.x == 0 ? point.x - startPoint.x : point.y - K * point.x - B;
         int result = 0;
         if (f == 0)
         {
@@ -78,27 +77,27 @@ public class LineVO
     {
         if(PointToLinear(line.startPoint)!=0 && PointToLinear(line.startPoint) == PointToLinear(line.endPoint))
         {
-            return false;
+            return true;
         }
-        return true;
+        return false;
     }
     public void CheckCross(LineVO vo)
     {
         Debug.LogError(vo.startPoint + "   " + vo.endPoint);
-        if (OnOneSide(vo) && vo.OnOneSide(this))
+        if (OnOneSide(vo) || vo.OnOneSide(this))
         {
             Debug.Log("一定不交");
         }
-        else if (K == vo.K && B == vo.B)
+        else if (PointToLinear(vo.startPoint) == 0 && PointToLinear(vo.endPoint) == 0)
         {
             Debug.Log("共线");
         }
         else
         {
-            // Solves kx+b = k'x+b'; with equal slopes and different intercepts this divides by
-            // zero.
-            float cx = (vo.B - B) / (K - vo.K);//列式一元一次方程组损ax+b=cx+d
-            float cy = K * cx + B;
+            // Solves kx+b = k'x+b', or takes x = m for a vertical segment; parallel segments lie on
+            // one side of each other and do not get here.
+            float cx = endPoint.x - startPoint.x == 0 ? startPoint.x : vo.endPoint.x - vo.startPoint.x == 0 ? vo.startPoint.x : (vo.B - B) / (K - vo.K);//列式一元一次方程组损ax+b=cx+d
+            float cy = endPoint.x - startPoint.x == 0 ? vo.K * cx + vo.B : K * cx + B;
             CrossVO crossVO = new CrossVO();
             crossVO.line = vo;
             crossVO.point = new Vector3(cx,cy,0);
@@ -123,9 +122,9 @@ public class LineVO
     {
         
         // Called only after CalcCross has shown the segments straddle each other, so no side test
-        // is repeated here.
-        float cx = (vo.B - B) / (K - vo.K);//列式一元一次方程组损ax+b=cx+d
-        float cy = K * cx + B;
+        // is repeated here. A vertical segment takes x = m.
+        float cx = endPoint.x - startPoint.x == 0 ? startPoint.x : vo.endPoint.x - vo.startPoint.x == 0 ? vo.startPoint.x : (vo.B - B) / (K - vo.K);//列式一元一次方程组损ax+b=cx+d
+        float cy = endPoint.x - startPoint.x == 0 ? vo.K * cx + vo.B : K * cx + B;
         CrossVO crossVO = new CrossVO();
         crossVO.line = vo;
         crossVO.point = new Vector3(cx, cy, 0);

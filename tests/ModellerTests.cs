@@ -122,4 +122,27 @@ public class ModellerTests
 			Assert.Equal(new[] { "150", "100", "362", "284" }, new[] { prefs["0_floor0Width"], prefs["0_floor0Height"], prefs["0_floor0End.X"], prefs["0_floor0End.Y"] });
 		}
 	}
+
+	static LineVO Line(float x1, float y1, float x2, float y2)
+	{
+		return new LineVO { startPoint = new UnityEngine.Vector3(x1, y1, 0), endPoint = new UnityEngine.Vector3(x2, y2, 0) };
+	}
+
+	/// <summary>The plan's line geometry: which side of a line a point lies on, and where segments cross.</summary>
+	[Fact]
+	public void Lines_SidesAndCrossings()
+	{
+		LineVO rising = Line(0, 0, 10, 5);
+		Assert.Equal(new[] { 1, -1, 0 }, new[] { rising.PointToLinear(new UnityEngine.Vector3(2, 4, 0)), rising.PointToLinear(new UnityEngine.Vector3(8, 1, 0)), rising.PointToLinear(new UnityEngine.Vector3(4, 2, 0)) });
+		Assert.True(rising.OnOneSide(Line(0, 3, 4, 8)));
+		Assert.False(rising.OnOneSide(Line(2, 4, 8, 1)));
+
+		// 平行线与只碰到对方直线的线段不相交; 真正相交的线段 (含竖线) 交点在两线上
+		rising.CheckCross(Line(0, 2, 10, 7));
+		rising.CheckCross(Line(4, 3, 4, 9));
+		Assert.Empty(rising.crossList);
+		rising.CheckCross(Line(4, -1, 4, 9));
+		rising.CalcCross(Line(6, 0, 6, 9));
+		Assert.Equal(new[] { new UnityEngine.Vector3(4, 2, 0), new UnityEngine.Vector3(6, 3, 0) }, rising.crossList.Select(c => c.point));
+	}
 }
