@@ -56,12 +56,14 @@ public class ScrollRectManager : MonoBehaviour , IBeginDragHandler , IEndDragHan
     }
 
     /// <summary>
-    /// UpdatePages also calls this with null, and eventData is not used. pages must not be empty
-    /// because pages[0] is read.
+    /// UpdatePages also calls this with null, and eventData is not used. With no pages there is
+    /// nothing to snap to.
     /// </summary>
     public void OnEndDrag( PointerEventData eventData )
     {
         isDrag = false ;
+        if ( pages.Count == 0 )
+            return ;
         float posX = rect.horizontalNormalizedPosition ;
         int index = 0 ;
         // Chooses the page closest to the current normalized position; on a tie the lower index
@@ -83,9 +85,10 @@ public class ScrollRectManager : MonoBehaviour , IBeginDragHandler , IEndDragHan
                 currentPageIndex = index ;
                 ChangeCurrentItem( currentPageIndex ) ;
             }
-            else if ( currentPageIndex == 0 )
+            // A deleted current item leaves currentItem null, so the page now at its index is chosen.
+            else if ( currentPageIndex == 0 || currentItem == null )
             {
-                ChangeCurrentItem( 0 ) ;
+                ChangeCurrentItem( currentPageIndex ) ;
             }
 
             targethorizontal = pages[currentPageIndex] ;
@@ -106,8 +109,8 @@ public class ScrollRectManager : MonoBehaviour , IBeginDragHandler , IEndDragHan
             }
         }
         count = count1 ;
-        // Rebuilt only when the count changes; with zero children the old list is kept.
-        if ( pages.Count != count && count != 0 )
+        // Rebuilt only when the count changes; with zero children the list is emptied.
+        if ( pages.Count != count )
         {
             pages.Clear() ;
             for ( int i = 0 ; i < count ; i++ )

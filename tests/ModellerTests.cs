@@ -39,8 +39,11 @@ public class ModellerTests
 				"click " + Gallery + "Button_New", "wait 1" }.Concat(DrawIn(3)).Concat(back).Concat(back).Concat(DrawIn(1)).Concat(back).Concat(DrawIn(0)).Concat(new[]
 			{
 				"drag " + Gallery + "rect -120 0", "wait 1", "show " + Gallery + "Text_ImageNum", "click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1",
+				"show " + Gallery + "rect",
 			}).ToArray());
 			Assert.Contains("text=\"FloorPlan2\"", screen);
+			// the page that moves into the deleted page's place is the chosen one
+			Assert.Equal(new[] { false, true, false }, screen.Split('\n').Where(l => l.Contains("Image(Clone)")).Select(l => !l.Contains("disabled")));
 			Dictionary<string, string> prefs = Prefs(run);
 			Assert.Equal("3", prefs["count"]);
 			Assert.Equal("2", prefs["currentItemIndex1"]);
@@ -100,12 +103,15 @@ public class ModellerTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", false, "wait 1", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery", "click " + Gallery + "Button_New",
-				"click Canvas/Modeling/Button_Showroom", "wait 1", "show MasterControl/loginControl", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery");
+			string screen = run.Run("Main", false, "wait 1", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery", "drag " + Gallery + "rect 120 0", "wait 1",
+				"click " + Gallery + "Button_New", "click Canvas/Modeling/Button_Showroom", "wait 1", "show MasterControl/loginControl", "click Modeling/Button_Modeling", "wait 1",
+				"show Canvas/Gallery", "click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1", "drag " + Gallery + "rect 120 0", "wait 1");
 			Assert.Contains(Gallery + "Button_New  button", screen);
 			Assert.Contains("MasterControl/loginControl/loginWindow", screen);
 			// the second visit lists the plan made on the first
 			Assert.Contains(Gallery + "Text_ImageNum  text=\"FloorPlan1\"", screen);
+			// dragging the empty gallery, at first and after its last plan is deleted, snaps to nothing
+			Assert.DoesNotContain("at ScrollRectManager.", run.Log);
 		}
 	}
 
