@@ -289,16 +289,15 @@ public class Build : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerU
             PlayerPrefs.SetFloat(currentItemIndex + "_floor" + roomFloor.index + "EndAnchorPos.X", targetAnchoredPosition.x);
             PlayerPrefs.SetFloat(currentItemIndex + "_floor" + roomFloor.index + "EndAnchorPos.Y", targetAnchoredPosition.y);
 
-            // The floor's start and end scale both axes by the vertical ratio y /
-            // referenceResolution.y, unlike the single-wall save above.
+            // The floor's start and end use the horizontal and vertical ratios, as the walls do.
             {
-            float startX = beginAnchoredPosition.x * y / referenceResolution.y + worldPosition_TopLeft.x;
+            float startX = beginAnchoredPosition.x * x / referenceResolution.x + worldPosition_TopLeft.x;
             float startY = beginAnchoredPosition.y * y / referenceResolution.y + worldPosition_TopLeft.y;
 
             PlayerPrefs.SetFloat(currentItemIndex + "_floor" + roomFloor.index + "Start.X", startX);
             PlayerPrefs.SetFloat(currentItemIndex + "_floor" + roomFloor.index + "Start.Y", startY);
 
-            float endX = targetAnchoredPosition.x * y / referenceResolution.y + worldPosition_TopLeft.x;
+            float endX = targetAnchoredPosition.x * x / referenceResolution.x + worldPosition_TopLeft.x;
             float endY = targetAnchoredPosition.y * y / referenceResolution.y + worldPosition_TopLeft.y;
 
             PlayerPrefs.SetFloat(currentItemIndex + "_floor" + roomFloor.index + "End.X", endX);
