@@ -7,6 +7,7 @@ public class PinchScale : MonoBehaviour
     void Start()
     {
         rect = GetComponentInParent<UnityEngine.UI.ScrollRect>();
+        scale = transform.localScale;
     }
     void Update()
     {
@@ -30,17 +31,18 @@ public class PinchScale : MonoBehaviour
                 float sqpreV = (preV - preV1).magnitude;
                 float sqV = (touch.position - touch1.position).magnitude;//两指间的距离
                 float offessqV = sqpreV - sqV;//俩差
-                // The pixel change is used directly; a 0.1 pixel change moves the scale by 0.05,
-                // so small moves zoom a lot before the clamp.
-                scale = new Vector3( transform.localScale.x - offessqV * 0.5f, transform.localScale.y - offessqV * 0.5f, 1);
+                // The pixel change is taken as a share of the screen height and halved, as the
+                // zoom slider's value is, and added to the eased-toward scale, so a pinch over the
+                // whole screen height spans the clamp range.
+                scale = new Vector3( scale.x - offessqV / Screen.height * 0.5f, scale.y - offessqV / Screen.height * 0.5f, 1);
                 scale.x = Mathf.Clamp(scale.x, 0.5f, 1f);
                 scale.y = Mathf.Clamp(scale.y, 0.5f, 1f);
             }
             else
             {
             }
-            // On a pan frame, scale keeps its last pinch value, which starts at zero, so the plan
-            // eases toward that value.
+            // On a pan frame, scale keeps its last pinch value, which starts at the plan's own
+            // scale, so the plan eases toward that value.
             transform.localScale = Vector3.Lerp(transform.localScale, scale, Time.deltaTime * 4);
         }
         
