@@ -33,6 +33,7 @@ public class SnapshotSimple : MonoSingleton<SnapshotSimple>
         // 重置相关参数
         snapCamera.targetTexture = null ;
         RenderTexture.active = null ;
+        Destroy( rt ) ;
 
         byte[] bytes = screenShot.EncodeToPNG() ;
         WritePicture( bytes , PlayerPrefs.GetInt( "currentPageIndex" ) ) ;
