@@ -39,8 +39,11 @@ public class ModellerTests
 				"click " + Gallery + "Button_New", "wait 1" }.Concat(DrawIn(3)).Concat(back).Concat(back).Concat(DrawIn(1)).Concat(back).Concat(DrawIn(0)).Concat(new[]
 			{
 				"drag " + Gallery + "rect -120 0", "wait 1", "show " + Gallery + "Text_ImageNum", "click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1",
+				"show " + Gallery + "rect",
 			}).ToArray());
 			Assert.Contains("text=\"FloorPlan2\"", screen);
+			// the page that moves into the deleted page's place is the chosen one
+			Assert.Equal(new[] { false, true, false }, screen.Split('\n').Where(l => l.Contains("Image(Clone)")).Select(l => !l.Contains("disabled")));
 			Dictionary<string, string> prefs = Prefs(run);
 			Assert.Equal("3", prefs["count"]);
 			Assert.Equal("2", prefs["currentItemIndex1"]);
@@ -100,12 +103,15 @@ public class ModellerTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", false, "wait 1", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery", "click " + Gallery + "Button_New",
-				"click Canvas/Modeling/Button_Showroom", "wait 1", "show MasterControl/loginControl", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery");
+			string screen = run.Run("Main", false, "wait 1", "click Modeling/Button_Modeling", "wait 1", "show Canvas/Gallery", "drag " + Gallery + "rect 120 0", "wait 1",
+				"click " + Gallery + "Button_New", "click Canvas/Modeling/Button_Showroom", "wait 1", "show MasterControl/loginControl", "click Modeling/Button_Modeling", "wait 1",
+				"show Canvas/Gallery", "click " + Gallery + "Delete", "click " + Gallery + "DeleteMessageBox/Button_Delete", "wait 1", "drag " + Gallery + "rect 120 0", "wait 1");
 			Assert.Contains(Gallery + "Button_New  button", screen);
 			Assert.Contains("MasterControl/loginControl/loginWindow", screen);
 			// the second visit lists the plan made on the first
 			Assert.Contains(Gallery + "Text_ImageNum  text=\"FloorPlan1\"", screen);
+			// dragging the empty gallery, at first and after its last plan is deleted, snaps to nothing
+			Assert.DoesNotContain("at ScrollRectManager.", run.Log);
 		}
 	}
 
@@ -121,5 +127,28 @@ public class ModellerTests
 			Assert.Equal(new[] { "512 384 512 284", "507 289 367 289", "362 284 362 384", "367 379 507 379" }, walls);
 			Assert.Equal(new[] { "150", "100", "362", "284" }, new[] { prefs["0_floor0Width"], prefs["0_floor0Height"], prefs["0_floor0End.X"], prefs["0_floor0End.Y"] });
 		}
+	}
+
+	static LineVO Line(float x1, float y1, float x2, float y2)
+	{
+		return new LineVO { startPoint = new UnityEngine.Vector3(x1, y1, 0), endPoint = new UnityEngine.Vector3(x2, y2, 0) };
+	}
+
+	/// <summary>The plan's line geometry: which side of a line a point lies on, and where segments cross.</summary>
+	[Fact]
+	public void Lines_SidesAndCrossings()
+	{
+		LineVO rising = Line(0, 0, 10, 5);
+		Assert.Equal(new[] { 1, -1, 0 }, new[] { rising.PointToLinear(new UnityEngine.Vector3(2, 4, 0)), rising.PointToLinear(new UnityEngine.Vector3(8, 1, 0)), rising.PointToLinear(new UnityEngine.Vector3(4, 2, 0)) });
+		Assert.True(rising.OnOneSide(Line(0, 3, 4, 8)));
+		Assert.False(rising.OnOneSide(Line(2, 4, 8, 1)));
+
+		// 平行线与只碰到对方直线的线段不相交; 真正相交的线段 (含竖线) 交点在两线上
+		rising.CheckCross(Line(0, 2, 10, 7));
+		rising.CheckCross(Line(4, 3, 4, 9));
+		Assert.Empty(rising.crossList);
+		rising.CheckCross(Line(4, -1, 4, 9));
+		rising.CalcCross(Line(6, 0, 6, 9));
+		Assert.Equal(new[] { new UnityEngine.Vector3(4, 2, 0), new UnityEngine.Vector3(6, 3, 0) }, rising.crossList.Select(c => c.point));
 	}
 }
