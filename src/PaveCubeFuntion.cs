@@ -587,12 +587,17 @@ public class PaveCubeFuntion : MonoBehaviour
         }
         else {
             Debug.Log(_pathStr + "&&&&&&&&&&&&&&&&&&&&" + _productWWW.error);
+            // No template is kept after a failed load, so ApplyCube asks for a template first.
+            texTemplateBig = null;
         }
 
         _productWWW.Dispose();
         //加载到UI里
-        imageTemplateBig.sprite = Sprite.Create(texNewTemplateBig, new Rect(0f, 0f,
-            texNewTemplateBig.width, texNewTemplateBig.height), new Vector2(0.5f, 0.5f));
+        if (texNewTemplateBig != null)
+        {
+            imageTemplateBig.sprite = Sprite.Create(texNewTemplateBig, new Rect(0f, 0f,
+                texNewTemplateBig.width, texNewTemplateBig.height), new Vector2(0.5f, 0.5f));
+        }
         objMaterialGroup.SetActive(true);
 
         MasterControl.LoadingFinish();
@@ -624,8 +629,15 @@ public class PaveCubeFuntion : MonoBehaviour
         _productWWW.Dispose();
         _tex = null;
         Destroy(_tex);
-        // AddSeam runs even when loading failed, when texSeamTemplateBig stays null.
-        AddSeam();
+        // Without a seam picture the pattern is applied as it is.
+        if (texSeamTemplateBig != null)
+        {
+            AddSeam();
+        }
+        else
+        {
+            ApplyPic();
+        }
         yield return Resources.UnloadUnusedAssets();
     }
 

@@ -527,6 +527,13 @@ public class PaveSpellingFuntion : MonoBehaviour
 			delegate(WWW data)
 			{
 				imageTemplateBig.sprite = null;
+				// A failed load leaves no template (texTemplateBig stays null); only the loading
+				// ends.
+				if(data == null)
+				{
+					MasterControl.LoadingFinish();
+					return;
+				}
 				Texture2D tex = new Texture2D (2, 2, TextureFormat.PVRTC_RGB2, false){
 					filterMode = FilterMode.Trilinear,
 					mipMapBias = -0.5f,
@@ -552,6 +559,11 @@ public class PaveSpellingFuntion : MonoBehaviour
 			delegate(WWW data)
 			{
 				texNewTemplateBig = null;
+				if(data == null)
+				{
+					MasterControl.LoadingFinish();
+					return;
+				}
 				Texture2D tex = new Texture2D (2, 2, TextureFormat.PVRTC_RGB2, false){
 					filterMode = FilterMode.Trilinear,
 					mipMapBias = -0.5f,
@@ -610,6 +622,11 @@ public class PaveSpellingFuntion : MonoBehaviour
 					texSeamTemplateBig = tex;
 					AddSeam();
 					Resources.UnloadUnusedAssets();
+				}
+				else
+				{
+					// Without a seam picture the pattern is applied as it is.
+					ApplyPic();
 				}
 			}));
 	}

@@ -103,13 +103,27 @@ public class ExperienceTests
 				"click " + Tools + window + "/material0", "click " + list + first, "wait 1", "click " + Tools + window + "/material1", "click " + list + second, "wait 1",
 				"toggle " + Tools + "toggleAddZF " + seam, "click " + Tools + window + "/apply", "wait 1",
 			};
+			// the second template has no big picture: the loading ends and apply asks for a template; the third has no seam: applied without it
+			System.Func<string, string, string[]> missing = (toggle, window) => new[]
+			{
+				"click " + Exp + "toggleCutPaveFuntion", "wait 0.5", "toggle " + Tools + toggle + " off", "toggle " + Tools + toggle + " on", "wait 0.5",
+				"click " + Tools + "objContent/1", "wait 0.5", "show MasterControl/objLoading", "click " + Tools + window + "/apply", "wait 0.5", "show MasterControl/objHint/warnInfo",
+				"click " + Tools + "objContent/2", "wait 0.5", "click " + Tools + window + "/material0", "click " + list + "白色墙砖YJNC_P003", "wait 1",
+				"toggle " + Tools + "toggleAddZF on", "click " + Tools + window + "/apply", "wait 1", "show MasterControl/objLoading",
+			};
+			// copies of template 1: 4 and 5 cube, 6 and 7 spelling; 4 and 6 without the big picture, 5 and 7 without the seam (a folder path loads nothing)
+			string paves = Path.Combine(run.ServerData, "res", "Paves.xml");
+			run.ServerNodes("res/Paves.xml", "1", new[] { "4", "5", "6", "7" });
+			File.WriteAllLines(paves, File.ReadAllLines(paves).Select(l => l.Contains("ID=\"6\"") || l.Contains("ID=\"7\"") ? l.Replace("Type=\"1\"", "Type=\"2\"") : l)
+				.Select(l => l.Contains("ID=\"4\"") || l.Contains("ID=\"6\"") ? l.Replace("template.png", "") : l.Contains("ID=\"5\"") || l.Contains("ID=\"7\"") ? l.Replace("seam.png", "") : l));
 			// 21 wall tiles: the panel's page is 20
 			run.ServerNodes("res/products/YJNC/YJNC_Product.xml", "YJNC_P003", Enumerable.Range(10, 19).Select(i => "YJNC_P0" + i));
 			string screen = run.Run("Main", true, InScene(pave("togglePaveCube", "objCubeWindow", "米白大理石YJNC_P001", "灰色木纹YJNC_P002", "off")
 				.Concat(pave("togglePaveSpelling", "objSpellingWindow", "灰色木纹YJNC_P002", "米白大理石YJNC_P001", "on"))
 				.Concat(new[] { "click " + Products + "objSpriteTreeParent/墙砖", "wait 0.5", "show " + list + "白色墙砖YJNC_P028",
 					"drag " + list + "白色墙砖YJNC_P027 0 300", "wait 1", "show " + list + "白色墙砖YJNC_P028/Text" })
-				.Concat(pave("toggleTheShopIsStuckSpelling", "objTheShopIsStuckWindow", "米黄腰线YJNC_P004", "白色墙砖YJNC_P003", "off")).ToArray()));
+				.Concat(pave("toggleTheShopIsStuckSpelling", "objTheShopIsStuckWindow", "米黄腰线YJNC_P004", "白色墙砖YJNC_P003", "off"))
+				.Concat(missing("togglePaveCube", "objCubeWindow")).Concat(missing("togglePaveSpelling", "objSpellingWindow")).ToArray()));
 			byte[] p1 = { 115, 112, 105, 255 }, p2 = { 65, 55, 45, 255 };
 			// cube: template blue 0 is slot 0 (P001), blue 51 slot 1 (P002), tiled at 1:1
 			ImageResult cube = Png(Path.Combine(run.Documents, "Undo", "0.png"));
@@ -127,7 +141,14 @@ public class ExperienceTests
 			// the 21st comes when the list is dragged to its end
 			Assert.Contains("! no active object " + list + "白色墙砖YJNC_P028\n", screen);
 			Assert.Contains(list + "白色墙砖YJNC_P028/Text  text=", screen);
+			// a template without its big picture: the loading ends and apply asks for a template; without its seam the pattern
+			// (P003 in slot 0) is saved as it is
+			Assert.Equal(4, screen.Split("! no active object MasterControl/objLoading").Length - 1);
+			Assert.Equal(2, screen.Split("warnInfo  text=\"" + PlayerRun.Hint("FIRST_ADD_MOBANG") + "\"").Length - 1);
+			Assert.Equal(new byte[] { 122, 122, 122, 255 }, Pixel(Png(Path.Combine(run.Documents, "Undo", "3.png")), 21, 5));
+			Assert.Equal(new byte[] { 122, 122, 122, 255 }, Pixel(Png(Path.Combine(run.Documents, "Undo", "4.png")), 21, 5));
 			Assert.DoesNotContain("ArgumentOutOfRangeException", run.Log);
+			Assert.DoesNotContain("NullReferenceException", run.Log);
 		}
 	}
 
