@@ -46,6 +46,8 @@ public class PaveCubeFuntion : MonoBehaviour
     //模板对象
     private GameObject[] objTemplates;
     private Texture2D[] texTemplateMini;
+    //正在加载的mini图数量
+    private int intMiniPicLoading;
     private Texture2D texTemplateBig;
     //质感细分后新的模板的贴图
     private Texture2D texNewTemplateBig;
@@ -422,15 +424,18 @@ public class PaveCubeFuntion : MonoBehaviour
     //等待所有图片加载完
     IEnumerator ListenerPicLoad()
     {
-        // Waits a frame for each thumbnail not yet loaded, but checks each index only once; a
-        // failed load never fills its slot, so the wait does not block on it.
+        // Waits while thumbnail loads are still running; a failed load never fills its slot, so
+        // the wait ends with the loads, not with the slots.
         for (int i = 0; i < listCubePaves.Count; i++)
         {
             if (texTemplateMini[i] != null)
             {
                 continue;
             }
-            yield return 0;
+            while (intMiniPicLoading > 0)
+            {
+                yield return 0;
+            }
         }
         yield return 0;
         ShowTemplate();
@@ -484,6 +489,7 @@ public class PaveCubeFuntion : MonoBehaviour
     { 
         //另一智能手机测试时，用file:///被禁掉了
         texTemplateMini = new Texture2D[listCubePaves.Count];
+        intMiniPicLoading = 0;
         for (int i = 0; i < listCubePaves.Count; i++)
         {
             if (Application.platform == RuntimePlatform.Android)
@@ -521,6 +527,7 @@ public class PaveCubeFuntion : MonoBehaviour
     IEnumerator LoadTemplateMiniPic(string _pathStr, int _numMiniPic)
     {
         Debug.Log(_pathStr+"&&&&&&&&&&&&&&&&&&&&1");
+        intMiniPicLoading++;
         Texture2D _tex = new Texture2D(2, 2, TextureFormat.ARGB32, false);
         //贴图过滤模式-三线性过滤  
         _tex.filterMode = FilterMode.Trilinear;
@@ -540,6 +547,7 @@ public class PaveCubeFuntion : MonoBehaviour
         else {
             Debug.Log(_pathStr + "&&&&&&&&&&&&&&&&&&&&"+ _productWWW.error);
         }
+        intMiniPicLoading--;
 
         _productWWW.Dispose();
         _tex = null;

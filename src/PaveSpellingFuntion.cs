@@ -31,6 +31,8 @@ public class PaveSpellingFuntion : MonoBehaviour
 	private int intTemplateHeight;
 	private GameObject[] objTemplates;
 	private Texture2D[] texTemplateMini;
+	//正在加载的mini图数量
+	private int intMiniPicLoading;
 	private Texture2D texTemplateBig;
 	private Texture2D texNewTemplateBig;
 	private Texture2D texSeamTemplateBig;
@@ -419,7 +421,12 @@ public class PaveSpellingFuntion : MonoBehaviour
 			}
 			else
 			{
-				yield return 0;
+				// Waits while thumbnail loads are still running; a failed load never fills its
+				// slot, so the wait ends with the loads, not with the slots.
+				while (intMiniPicLoading > 0)
+				{
+					yield return 0;
+				}
 				continue;
 			}
 		}
@@ -472,6 +479,7 @@ public class PaveSpellingFuntion : MonoBehaviour
 	void LoadAllMiniPic()
 	{
 		texTemplateMini = new Texture2D[listCubePaves.Count];
+		intMiniPicLoading = 0;
 		for (int i = 0; i < listCubePaves.Count; i++)
 		{
 			// Thumbnails are requested only on Android and iOS. On other platforms the array
@@ -489,6 +497,7 @@ public class PaveSpellingFuntion : MonoBehaviour
 
 	IEnumerator LoadTemplateMiniPic(string _pathStr, int _numMiniPic)
 	{
+		intMiniPicLoading++;
 		Texture2D _tex = new Texture2D (2, 2, TextureFormat.RGBA32, false){
 			filterMode = FilterMode.Trilinear,
 			mipMapBias = -0.5f,
@@ -505,6 +514,7 @@ public class PaveSpellingFuntion : MonoBehaviour
 		{
 			Debug.Log(_pathStr + "&&&&&&&&&&&&&&&&&&&&" + _productWWW.error);
 		}
+		intMiniPicLoading--;
 		_productWWW.Dispose();
 		_tex = null;
 		Destroy(_tex);
