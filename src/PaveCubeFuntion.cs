@@ -48,6 +48,8 @@ public class PaveCubeFuntion : MonoBehaviour
     private Texture2D[] texTemplateMini;
     //正在加载的mini图数量
     private int intMiniPicLoading;
+    //上次打开时内容区加长的高度
+    private int intContentGrow;
     private Texture2D texTemplateBig;
     //质感细分后新的模板的贴图
     private Texture2D texNewTemplateBig;
@@ -446,8 +448,10 @@ public class PaveCubeFuntion : MonoBehaviour
     {
         Vector2 v2 = rectContent.offsetMin;
         // Grows the scroll content downward by one row of 55 per two templates plus 23, e.g. 5
-        // templates give 2*55+23 = 133.
-        v2.y -= (listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET);
+        // templates give 2*55+23 = 133; the previous opening's growth is taken back first.
+        v2.y += intContentGrow;
+        intContentGrow = listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+        v2.y -= intContentGrow;
         rectContent.offsetMin = v2;
 
         objTemplates = new GameObject[listCubePaves.Count];

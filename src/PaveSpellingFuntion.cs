@@ -33,6 +33,8 @@ public class PaveSpellingFuntion : MonoBehaviour
 	private Texture2D[] texTemplateMini;
 	//正在加载的mini图数量
 	private int intMiniPicLoading;
+	//上次打开时内容区加长的高度
+	private int intContentGrow;
 	private Texture2D texTemplateBig;
 	private Texture2D texNewTemplateBig;
 	private Texture2D texSeamTemplateBig;
@@ -440,8 +442,11 @@ public class PaveSpellingFuntion : MonoBehaviour
 	{
 		Vector2 sizeDelta = rectContent.offsetMin;
 		// Thumbnails sit two per row, and the integer division drops a trailing odd one. For
-		// example, 7 templates give 3*55+23 = 188 of extra content height.
-		sizeDelta.y -= listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+		// example, 7 templates give 3*55+23 = 188 of extra content height. The previous
+		// opening's growth is taken back first.
+		sizeDelta.y += intContentGrow;
+		intContentGrow = listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+		sizeDelta.y -= intContentGrow;
 		rectContent.offsetMin = sizeDelta;
 
 		objTemplates = new GameObject[listCubePaves.Count];
