@@ -608,11 +608,11 @@ public class CutFuntion : MonoBehaviour
 							int num = i * nZWidth + j;
 							if (i % nZFHeight < nZFRange)
 							{
-								colorPic[num] = new Color(colorPic[num].r * nRFactor, colorPic[num].g * nRFactor, colorPic[num].b * nRFactor, colorPic[num].a);
+								colorPic[num] = new Color(colorPic[num].r * nLFactor, colorPic[num].g * nLFactor, colorPic[num].b * nLFactor, colorPic[num].a);
 							}
 							if (i % nZFHeight >= nZFHeight - nZFRange)
 							{
-								colorPic[num] = new Color(colorPic[num].r * nLFactor, colorPic[num].g * nLFactor, colorPic[num].b * nLFactor, colorPic[num].a);
+								colorPic[num] = new Color(colorPic[num].r * nRFactor, colorPic[num].g * nRFactor, colorPic[num].b * nRFactor, colorPic[num].a);
 							}
 						}
 
