@@ -46,6 +46,10 @@ public class PaveCubeFuntion : MonoBehaviour
     //模板对象
     private GameObject[] objTemplates;
     private Texture2D[] texTemplateMini;
+    //正在加载的mini图数量
+    private int intMiniPicLoading;
+    //上次打开时内容区加长的高度
+    private int intContentGrow;
     private Texture2D texTemplateBig;
     //质感细分后新的模板的贴图
     private Texture2D texNewTemplateBig;
@@ -422,15 +426,18 @@ public class PaveCubeFuntion : MonoBehaviour
     //等待所有图片加载完
     IEnumerator ListenerPicLoad()
     {
-        // Waits a frame for each thumbnail not yet loaded, but checks each index only once; a
-        // failed load never fills its slot, so the wait does not block on it.
+        // Waits while thumbnail loads are still running; a failed load never fills its slot, so
+        // the wait ends with the loads, not with the slots.
         for (int i = 0; i < listCubePaves.Count; i++)
         {
             if (texTemplateMini[i] != null)
             {
                 continue;
             }
-            yield return 0;
+            while (intMiniPicLoading > 0)
+            {
+                yield return 0;
+            }
         }
         yield return 0;
         ShowTemplate();
@@ -441,8 +448,10 @@ public class PaveCubeFuntion : MonoBehaviour
     {
         Vector2 v2 = rectContent.offsetMin;
         // Grows the scroll content downward by one row of 55 per two templates plus 23, e.g. 5
-        // templates give 2*55+23 = 133.
-        v2.y -= (listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET);
+        // templates give 2*55+23 = 133; the previous opening's growth is taken back first.
+        v2.y += intContentGrow;
+        intContentGrow = listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+        v2.y -= intContentGrow;
         rectContent.offsetMin = v2;
 
         objTemplates = new GameObject[listCubePaves.Count];
@@ -484,6 +493,7 @@ public class PaveCubeFuntion : MonoBehaviour
     { 
         //另一智能手机测试时，用file:///被禁掉了
         texTemplateMini = new Texture2D[listCubePaves.Count];
+        intMiniPicLoading = 0;
         for (int i = 0; i < listCubePaves.Count; i++)
         {
             if (Application.platform == RuntimePlatform.Android)
@@ -521,6 +531,7 @@ public class PaveCubeFuntion : MonoBehaviour
     IEnumerator LoadTemplateMiniPic(string _pathStr, int _numMiniPic)
     {
         Debug.Log(_pathStr+"&&&&&&&&&&&&&&&&&&&&1");
+        intMiniPicLoading++;
         Texture2D _tex = new Texture2D(2, 2, TextureFormat.ARGB32, false);
         //贴图过滤模式-三线性过滤  
         _tex.filterMode = FilterMode.Trilinear;
@@ -540,6 +551,7 @@ public class PaveCubeFuntion : MonoBehaviour
         else {
             Debug.Log(_pathStr + "&&&&&&&&&&&&&&&&&&&&"+ _productWWW.error);
         }
+        intMiniPicLoading--;
 
         _productWWW.Dispose();
         _tex = null;
@@ -587,12 +599,17 @@ public class PaveCubeFuntion : MonoBehaviour
         }
         else {
             Debug.Log(_pathStr + "&&&&&&&&&&&&&&&&&&&&" + _productWWW.error);
+            // No template is kept after a failed load, so ApplyCube asks for a template first.
+            texTemplateBig = null;
         }
 
         _productWWW.Dispose();
         //加载到UI里
-        imageTemplateBig.sprite = Sprite.Create(texNewTemplateBig, new Rect(0f, 0f,
-            texNewTemplateBig.width, texNewTemplateBig.height), new Vector2(0.5f, 0.5f));
+        if (texNewTemplateBig != null)
+        {
+            imageTemplateBig.sprite = Sprite.Create(texNewTemplateBig, new Rect(0f, 0f,
+                texNewTemplateBig.width, texNewTemplateBig.height), new Vector2(0.5f, 0.5f));
+        }
         objMaterialGroup.SetActive(true);
 
         MasterControl.LoadingFinish();
@@ -624,8 +641,15 @@ public class PaveCubeFuntion : MonoBehaviour
         _productWWW.Dispose();
         _tex = null;
         Destroy(_tex);
-        // AddSeam runs even when loading failed, when texSeamTemplateBig stays null.
-        AddSeam();
+        // Without a seam picture the pattern is applied as it is.
+        if (texSeamTemplateBig != null)
+        {
+            AddSeam();
+        }
+        else
+        {
+            ApplyPic();
+        }
         yield return Resources.UnloadUnusedAssets();
     }
 

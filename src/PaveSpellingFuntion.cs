@@ -31,6 +31,10 @@ public class PaveSpellingFuntion : MonoBehaviour
 	private int intTemplateHeight;
 	private GameObject[] objTemplates;
 	private Texture2D[] texTemplateMini;
+	//正在加载的mini图数量
+	private int intMiniPicLoading;
+	//上次打开时内容区加长的高度
+	private int intContentGrow;
 	private Texture2D texTemplateBig;
 	private Texture2D texNewTemplateBig;
 	private Texture2D texSeamTemplateBig;
@@ -419,7 +423,12 @@ public class PaveSpellingFuntion : MonoBehaviour
 			}
 			else
 			{
-				yield return 0;
+				// Waits while thumbnail loads are still running; a failed load never fills its
+				// slot, so the wait ends with the loads, not with the slots.
+				while (intMiniPicLoading > 0)
+				{
+					yield return 0;
+				}
 				continue;
 			}
 		}
@@ -433,8 +442,11 @@ public class PaveSpellingFuntion : MonoBehaviour
 	{
 		Vector2 sizeDelta = rectContent.offsetMin;
 		// Thumbnails sit two per row, and the integer division drops a trailing odd one. For
-		// example, 7 templates give 3*55+23 = 188 of extra content height.
-		sizeDelta.y -= listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+		// example, 7 templates give 3*55+23 = 188 of extra content height. The previous
+		// opening's growth is taken back first.
+		sizeDelta.y += intContentGrow;
+		intContentGrow = listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+		sizeDelta.y -= intContentGrow;
 		rectContent.offsetMin = sizeDelta;
 
 		objTemplates = new GameObject[listCubePaves.Count];
@@ -472,6 +484,7 @@ public class PaveSpellingFuntion : MonoBehaviour
 	void LoadAllMiniPic()
 	{
 		texTemplateMini = new Texture2D[listCubePaves.Count];
+		intMiniPicLoading = 0;
 		for (int i = 0; i < listCubePaves.Count; i++)
 		{
 			// Thumbnails are requested only on Android and iOS. On other platforms the array
@@ -489,6 +502,7 @@ public class PaveSpellingFuntion : MonoBehaviour
 
 	IEnumerator LoadTemplateMiniPic(string _pathStr, int _numMiniPic)
 	{
+		intMiniPicLoading++;
 		Texture2D _tex = new Texture2D (2, 2, TextureFormat.RGBA32, false){
 			filterMode = FilterMode.Trilinear,
 			mipMapBias = -0.5f,
@@ -505,6 +519,7 @@ public class PaveSpellingFuntion : MonoBehaviour
 		{
 			Debug.Log(_pathStr + "&&&&&&&&&&&&&&&&&&&&" + _productWWW.error);
 		}
+		intMiniPicLoading--;
 		_productWWW.Dispose();
 		_tex = null;
 		Destroy(_tex);
@@ -527,6 +542,13 @@ public class PaveSpellingFuntion : MonoBehaviour
 			delegate(WWW data)
 			{
 				imageTemplateBig.sprite = null;
+				// A failed load leaves no template (texTemplateBig stays null); only the loading
+				// ends.
+				if(data == null)
+				{
+					MasterControl.LoadingFinish();
+					return;
+				}
 				Texture2D tex = new Texture2D (2, 2, TextureFormat.PVRTC_RGB2, false){
 					filterMode = FilterMode.Trilinear,
 					mipMapBias = -0.5f,
@@ -552,6 +574,11 @@ public class PaveSpellingFuntion : MonoBehaviour
 			delegate(WWW data)
 			{
 				texNewTemplateBig = null;
+				if(data == null)
+				{
+					MasterControl.LoadingFinish();
+					return;
+				}
 				Texture2D tex = new Texture2D (2, 2, TextureFormat.PVRTC_RGB2, false){
 					filterMode = FilterMode.Trilinear,
 					mipMapBias = -0.5f,
@@ -610,6 +637,11 @@ public class PaveSpellingFuntion : MonoBehaviour
 					texSeamTemplateBig = tex;
 					AddSeam();
 					Resources.UnloadUnusedAssets();
+				}
+				else
+				{
+					// Without a seam picture the pattern is applied as it is.
+					ApplyPic();
 				}
 			}));
 	}
