@@ -175,7 +175,8 @@ public class HPFuntion : MonoBehaviour {
 				isSetWindow = true;
 				if(GlobalData.objHPGameObject != null){
 						MaterialOperation getTemp = GlobalData.objHPGameObject.GetComponent<MaterialOperation>();
-						toggleScaleConstraint.isOn = getTemp.boolScaleConstraint;
+						// 约束先关，滑块载入本花片的宽高时不按上一个花片的比例互相改写；比例算好后再按花片设回
+						toggleScaleConstraint.isOn = false;
 						sliderWidth.value = GlobalData.objHPGameObject.transform.localScale.x * 1000;
 						sliderLong.value = GlobalData.objHPGameObject.transform.localScale.y * 1000;
 						inputFieldWidth.text = sliderWidth.value.ToString();

@@ -224,12 +224,12 @@ public class RepealControl : MonoBehaviour
 						//做完undo 去除该动作
 						SubUndo(oper);
 					}
-
-					
+					//贴图加载完（或失败）后才重新打开撤销按钮
+					buttonUndo.interactable = listUndo.Count > 0;
 					
 				}));
 
-				break;
+				return;
 			case OperationClassify.CreatHP:
 
 			//回退上一步是 创建 redo 加入删除动作
@@ -258,8 +258,7 @@ public class RepealControl : MonoBehaviour
 
 
 		}
-		// Runs before the async texture load ends, so the button is enabled again before SubUndo
-		// removes the entry.
+		// A texture undo returns above and enables the button again only once its load ends.
 		buttonUndo.interactable=true;
 		if (listUndo.Count <= 0)
 		{
@@ -321,10 +320,11 @@ public class RepealControl : MonoBehaviour
 					//做完redo 去除该动作
 					SubRedo(oper);
 				}
-				
+				//贴图加载完（或失败）后才重新打开重做按钮
+				buttonRedo.interactable = listRedo.Count > 0;
 				
 			}));
-			break;
+			return;
 			
 			
 		case OperationClassify.DeleteHP:		
@@ -342,7 +342,7 @@ public class RepealControl : MonoBehaviour
 			
 		case OperationClassify.CreatHP:
 			//回退上一步是 删除 加入创建redo动作
-			AddAction(OperationClassify.DeleteHP,null, oper.targetObj.GetComponent<InfoRecord>().productShowStruct,MasterControl.isGroupPave,new Vector3(),new Vector3(),true);
+			AddAction(OperationClassify.DeleteHP,oper.targetObj, oper.targetObj.GetComponent<InfoRecord>().productShowStruct,MasterControl.isGroupPave,new Vector3(),new Vector3(),true);
 			//同时执行删除动作
 			oper.targetObj.GetComponent<InfoRecord>().OnDoNotShow();
 			oper.targetObj.SetActive(false);

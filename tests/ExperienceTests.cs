@@ -163,11 +163,16 @@ public class ExperienceTests
 		hp.sliderLong = new GameObject().AddComponent<Slider>();
 		hp.inputFieldWidth = new GameObject().AddComponent<InputField>();
 		hp.inputFieldLong = new GameObject().AddComponent<InputField>();
+		hp.sliderWidth.maxValue = hp.sliderLong.maxValue = 10000;
+		// the sliders' listeners, as the window's Start adds them (it needs buttons this test has not)
+		hp.sliderWidth.onValueChanged.AddListener(hp.SetSliderWidth);
+		hp.sliderLong.onValueChanged.AddListener(hp.SetSliderLong);
 		RepealControl repeal = new GameObject("repeal").AddComponent<RepealControl>();
 		repeal.transform.SetParent(exp.transform);
 		repeal.buttonUndo = new GameObject().AddComponent<Button>();
 		repeal.buttonRedo = new GameObject().AddComponent<Button>();
-		repeal.Start();
+		// a frame starts the components: the undo stack's Start finds the experience by its tag
+		Engine.Frame();
 		System.Func<string, GameObject> panel = n =>
 		{
 			GameObject g = new GameObject(n);
@@ -187,8 +192,13 @@ public class ExperienceTests
 		Assert.False(repeal.buttonUndo.interactable);
 		Assert.Equal(new[] { a, b }, repeal.listRedo.Select(o => o.targetObj));
 		Assert.All(repeal.listRedo, o => Assert.Equal(OperationClassify.DeleteHP, o.operationClassify));
-		// redo brings back the panel undone last and puts its creation back on the undo stack
+		// redo brings back the panel undone last and puts its creation back on the undo stack;
+		// its window shows its own 2:1 size and ratio with its constraint on, though the last ratio was 1
+		a.transform.localScale = new Vector3(2, 1, 1);
+		a.GetComponent<MaterialOperation>().boolScaleConstraint = true;
 		repeal.Redo();
+		Assert.Equal(new[] { 2000f, 1000f, 2f }, new[] { hp.sliderWidth.value, hp.sliderLong.value, hp.fscale });
+		Assert.True(hp.toggleScaleConstraint.isOn);
 		Assert.True(a.activeSelf);
 		Assert.False(b.activeSelf);
 		Assert.Same(a, GlobalData.objHPGameObject);
@@ -198,5 +208,35 @@ public class ExperienceTests
 		Assert.Same(a, undo.targetObj);
 		Assert.Same(b, Assert.Single(repeal.listRedo).targetObj);
 		Assert.True(repeal.buttonUndo.interactable && repeal.buttonRedo.interactable);
+		// a deleted from its window: undo brings it back, redo deletes it again, undo brings it back again
+		a.SetActive(false);
+		RepealControl.AddAction(OperationClassify.DeleteHP, a);
+		repeal.Undo();
+		Assert.True(a.activeSelf);
+		repeal.Redo();
+		Assert.False(a.activeSelf);
+		repeal.Undo();
+		Assert.True(a.activeSelf);
+		// a texture change: its button stays off while the picture loads, so the entry is not taken twice;
+		// the picture is missing, so the entry stays and the button comes back
+		ProductShowStruct missing = new ProductShowStruct { TexturePath = "Undo/missing.png" };
+		System.Action<Button> loaded = button =>
+		{
+			Assert.False(button.interactable);
+			for (int i = 0; i < 300 && !button.interactable; i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				Engine.Frame();
+			}
+			Assert.True(button.interactable);
+		};
+		RepealControl.AddAction(OperationClassify.ChangeTexture, a, missing);
+		repeal.Undo();
+		loaded(repeal.buttonUndo);
+		Assert.Equal(OperationClassify.ChangeTexture, repeal.listUndo[0].operationClassify);
+		RepealControl.AddAction(OperationClassify.ChangeTexture, a, missing, false, default(Vector3), default(Vector3), false);
+		repeal.Redo();
+		loaded(repeal.buttonRedo);
+		Assert.Equal(OperationClassify.ChangeTexture, repeal.listRedo[0].operationClassify);
 	}
 }
