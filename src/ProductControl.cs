@@ -567,6 +567,7 @@ public class ProductControl : MonoBehaviour
         if (strTemp == string.Empty) {
             return;
         }
+        List<ProductShowStruct> listOldProduct = new List<ProductShowStruct> (listNewProduct);
         listNewProduct.Clear ();
         foreach (ProductShowStruct aValue in FenmeLix.GlobalData.listProduct) {
             if (aValue.Name.Contains (strTemp) || aValue.ProID.Contains (strTemp)) {
@@ -576,6 +577,8 @@ public class ProductControl : MonoBehaviour
         if (listNewProduct.Count > 0) {
             UpdateSpriteNewProductArr (0);
         } else {
+            // 没有匹配时恢复原列表，与仍在显示的缩略图一致
+            listNewProduct.AddRange (listOldProduct);
             MasterControl.OpenHint ("SEARCH_PRODUCTSHOW_IS_NULL", 1);
         }
     }
@@ -613,9 +616,9 @@ public class ProductControl : MonoBehaviour
         System.GC.WaitForPendingFinalizers ();
         WWW sceWWW = new WWW (path);
         yield return sceWWW;
-        // If the download fails, assetBundle is null and this line throws before the else branch
-        // can log the error.
-        if (sceWWW.assetBundle.mainAsset != null) {
+        // A failed download has no assetBundle, so the error is tested first and the else branch
+        // logs it and ends the loading.
+        if (sceWWW.error == null && sceWWW.assetBundle.mainAsset != null) {
             Vector3 temPot;
             Vector3 temRot;
             if (FenmeLix.GlobalData.objBaiJian != null) {
@@ -645,6 +648,7 @@ public class ProductControl : MonoBehaviour
             }
         } else {
             Debug.Log (sceWWW.error);
+            MasterControl.LoadingFinish ();
         }
         if (DropMe.materialOperation != null) {
             DropMe.materialOperation.OnPointerDown (DropMe.materialOperationData);

@@ -172,7 +172,8 @@ public class SceneExperience : MonoBehaviour
         tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         tex.Apply();
         yield return tex;
-        Destroy(tex);
+        //上传截图并发短信，SC 压缩编码后销毁截图
+        StartCoroutine(SC(tex));
         tex = null;
         //恢复之前的抗锯齿程度
         QualitySettings.antiAliasing = n;
@@ -199,6 +200,7 @@ public class SceneExperience : MonoBehaviour
         if (www.error != null)
         {
             fenxck.SetActive(false);
+            MasterControl.LoadingFinish();
             MasterControl.OpenHint(www.error+"111",1);
             Debug.Log(www.error);
         }

@@ -36,9 +36,17 @@ public class ExperienceTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
+			// a model product (a copy of 灰色木纹 with a bundle), whose bundle the second start no longer finds on the device
+			string products = Path.Combine(run.ServerData, "res", "products", "YJNC");
+			run.ServerNodes("res/products/YJNC/YJNC_Product.xml", "YJNC_P002", new[] { "YJNC_P099" });
+			File.WriteAllLines(Path.Combine(products, "YJNC_Product.xml"), File.ReadAllLines(Path.Combine(products, "YJNC_Product.xml"))
+				.Select(l => l.Contains("\"YJNC_P099\"") ? l.Replace("texture/P002.png", "model/P099.unity3d") : l));
+			Directory.CreateDirectory(Path.Combine(products, "model"));
+			File.WriteAllText(Path.Combine(products, "model", "P099.unity3d"), "bundle");
 			string screen = run.Run("Main", true, InScene("show " + Products + "objSpriteTreeParent",
 				"click " + Products + "objSpriteTreeParent/墙砖", "wait 1", "show " + Products + "objSpriteNewProductParent",
 				"type " + Products + "inputSearch 灰", "click " + Products + "buttonSearch", "wait 1", "show " + Products + "objSpriteNewProductParent",
+				"type " + Products + "inputSearch 无此产品", "click " + Products + "buttonSearch", "show MasterControl/objHint/warnInfo",
 				"click " + Products + "objSpriteNewProductParent/灰色木纹YJNC_P002", "wait 1", "show " + Products + "objTextInfo", "log texCurrentProduct=",
 				"toggle " + Exp + "fenXiang on", "wait 1", "type " + Exp + "txt 13900000002", "click " + Exp + "buttonFxqr", "wait 1", "show MasterControl/objHint/warnInfo",
 				"click " + Exp + "buttonReturn", "wait 1", "show Canvas/SceneSelect/objSpriteSceneParent/1/Text"));
@@ -54,6 +62,9 @@ public class ExperienceTests
 			// the chosen product is the current texture, its information shown
 			Assert.Contains("objTextInfo  text=\"品牌：YJNC\\n名称：灰色木纹\\n型号：P002\\n分类：地砖\"", screen);
 			Assert.Contains("texCurrentProduct=file://" + run.Documents + "/products/YJNC/texture/P002.png", screen);
+			// a search that finds nothing gives its hint and keeps the list its thumbnails show, so 灰色木纹 is still chosen
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("SEARCH_PRODUCTSHOW_IS_NULL") + "\"", screen);
+			Assert.DoesNotContain("ArgumentOutOfRangeException", run.Log);
 			// sharing: the link's SMS goes to the number typed, through the gateway
 			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("BCTP_CG") + "\"", screen);
 			Assert.Contains("提示你上传的图片位置为：", File.ReadAllText(Path.Combine(run.ServerData, "phones", "13900000002.txt")));
@@ -63,6 +74,14 @@ public class ExperienceTests
 			Assert.Contains("<Product ID=\"灰色木纹\"", log);
 			Assert.Contains("<Scene ID=\"1\"", log);
 			Assert.False(Directory.Exists(Path.Combine(run.Documents, "Undo")));
+			// the second start: the model's failed load ends the loading; in a 3D scene (ScreenType 1) the shot is uploaded and its link sent
+			File.Delete(Path.Combine(run.Documents, "products", "YJNC", "model", "P099.unity3d"));
+			screen = run.Run("Main", true, "wait 3", "click Canvas/SceneSelect/objSpriteSceneParent/2/productPic", "wait 2",
+				"click " + Products + "objSpriteNewProductParent/灰色木纹YJNC_P099", "wait 1", "show MasterControl/objLoading",
+				"type " + Exp + "txt 13700000003", "click " + Exp + "buttonFxqr", "wait 3", "show MasterControl/objHint/warnInfo");
+			Assert.Contains("! no active object MasterControl/objLoading\n", screen);
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("BCTP_CG") + "\"", screen);
+			Assert.Contains("/upload/fenxiangtupian/", File.ReadAllText(Path.Combine(run.ServerData, "phones", "13700000003.txt")));
 		}
 	}
 
