@@ -34,12 +34,12 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 	/// and is never used as an index for broadcasting. Each group's slot is a multicast delegate,
 	/// so one call reaches every tile registered in that group.
 	/// </summary>
-	private static AllSetTexture[] allSetTexture = new AllSetTexture[20];// 锁定群体瓷砖方法
+	private static AllSetTexture[] allSetTexture = new AllSetTexture[21];// 锁定群体瓷砖方法
  
 	private delegate void AllUVRotate ();//选中的图片调整角度方法
-	private static AllUVRotate[] allUVRotate = new AllUVRotate[20];//选中的绕角度范围调整
+	private static AllUVRotate[] allUVRotate = new AllUVRotate[21];//选中的绕角度范围调整
 	public delegate void AllChangeRectY (float changeRectY);//选中的绕角度范围调整
-	private static AllChangeRectY[] allChangeRectY = new AllChangeRectY[20];//选中的绕角度范围调整
+	private static AllChangeRectY[] allChangeRectY = new AllChangeRectY[21];//选中的绕角度范围调整
 	public AllChangeRectY nowChangeRectY;
 
 	/// <summary>
@@ -47,8 +47,8 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 	/// this gives the group centre, which decides the direction each strip is pushed when its
 	/// height changes.
 	/// </summary>
-	private static Vector3[] AllTransform = new Vector3[20];	//存放选中所有分组的瓷砖
-	private static int[] AllObjectNum = new int[20];
+	private static Vector3[] AllTransform = new Vector3[21];	//存放选中所有分组的瓷砖
+	private static int[] AllObjectNum = new int[21];
 	
 	/// <summary>
 	/// Local mesh units times this value gives millimetres on the surface. With localScale 1, one
@@ -231,8 +231,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 
 	void CollectDelegate()
 	{
-		// Group 0 tiles register nothing and are handled one at a time. A yaoxian tile adds
-		// NewUVRotate a second time, so each group rotate call runs it twice on that tile.
+		// Group 0 tiles register nothing and are handled one at a time.
 		if (nowGroupNum != 0) {
 			allSetTexture [(int)nowGroupNum] += SetTexture;//收集当前群组中所有瓷砖的方法
 			allUVRotate [(int)nowGroupNum] += NewUVRotate;//收集当前群组中所有UVRotate 的方法
@@ -246,7 +245,6 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 			}
 			if(classify_model == FenmeLix.Classify_Model.yaoxian)
 			{
-				allUVRotate[(int)nowGroupNum] += NewUVRotate;
 				allChangeRectY [(int)nowGroupNum] += ChangeRectY;//收集当前群组中所有ChangeRectY 的方法
 			}
 		}
@@ -266,11 +264,11 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
     /// </summary>
     public static void ReleaseDelegate() //释放分组
 	{
-		allSetTexture = new AllSetTexture[20];
-		allUVRotate = new AllUVRotate[20];
-		allChangeRectY = new AllChangeRectY[20];
-		AllTransform = new Vector3[20];
-		AllObjectNum = new int[20];
+		allSetTexture = new AllSetTexture[21];
+		allUVRotate = new AllUVRotate[21];
+		allChangeRectY = new AllChangeRectY[21];
+		AllTransform = new Vector3[21];
+		AllObjectNum = new int[21];
 	}
 
 	private void ChangeRectY(float _changeRectY)
