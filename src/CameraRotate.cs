@@ -62,13 +62,12 @@ public class CameraRotate : MonoBehaviour {
 			// Slerp by deltaTime*2 eases towards the target rather than reaching it at a fixed
 			// time.
 			transform.rotation = Quaternion.Slerp(transform.rotation,rotateEnd,Time.deltaTime*2);
-			// The differences are signed, so any component already below its target also passes;
-			// only the x, y and z parts are compared.
-			if(transform.rotation.x - rotateEnd.x < 0.005f)
+			// The easing stops once the x, y and z parts are each within 0.005 of the target.
+			if(Mathf.Abs(transform.rotation.x - rotateEnd.x) < 0.005f)
 			{
-				if(transform.rotation.y - rotateEnd.y < 0.005f)
+				if(Mathf.Abs(transform.rotation.y - rotateEnd.y) < 0.005f)
 				{
-					if(transform.rotation.z - rotateEnd.z < 0.005f)
+					if(Mathf.Abs(transform.rotation.z - rotateEnd.z) < 0.005f)
 					{
 						bNeedLerp = false;
 					}

@@ -83,8 +83,8 @@ public class PhotographPave :MonoBehaviour
 			
 			// The result string is parsed as a scale factor, so "0.5" on a 2000-pixel-high photo
 			// gives PicSizeH 1000; a string that is not a number throws here.
-			GlobalData.curentProductStruct.PicSizeH = (int)(GlobalData.texCurrentProduct.height*float.Parse(_sStrData));
-			GlobalData.curentProductStruct.PicSizeW = (int)(GlobalData.texCurrentProduct.width*float.Parse(_sStrData));
+			GlobalData.curentProductStruct.PicSizeH = (int)(GlobalData.texCurrentProduct.height*float.Parse(_sStrData, System.Globalization.CultureInfo.InvariantCulture));
+			GlobalData.curentProductStruct.PicSizeW = (int)(GlobalData.texCurrentProduct.width*float.Parse(_sStrData, System.Globalization.CultureInfo.InvariantCulture));
 
 			Debug.Log("CS3");
 			gameObject.SetActive (false);

@@ -168,6 +168,50 @@ public class ExperienceTests
 	}
 
 	[Fact]
+	public void PhotoPaving_TheScaleStringIsReadWithADot_InAnyLocale()
+	{
+		GlobalData.outerWritePath = Path.Combine(Path.GetTempPath(), "photo-" + System.Guid.NewGuid().ToString("N")) + "/";
+		Directory.CreateDirectory(GlobalData.outerWritePath);
+		File.WriteAllBytes(GlobalData.outerWritePath + "ph1.jpg", new Texture2D(40, 20).EncodeToPNG());
+		PhotographPave pave = new GameObject("pave").AddComponent<PhotographPave>();
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			// the native side answers the photo's scale 0.5 with a dot; the window closes once the photo is in
+			pave.onGetData("0.5");
+			for (int i = 0; i < 300 && pave.gameObject.activeSelf; i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				Engine.Frame();
+			}
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+		Assert.False(pave.gameObject.activeSelf);
+		Assert.Equal(new[] { 20, 10 }, new[] { GlobalData.curentProductStruct.PicSizeW, GlobalData.curentProductStruct.PicSizeH });
+	}
+
+	[Fact]
+	public void CameraRotate_EasesToItsTarget_ThenStops()
+	{
+		CameraRotate camera = new GameObject("camera").AddComponent<CameraRotate>();
+		// after a drag: a target whose x, y and z parts all lie above the current ones
+		camera.rotateEnd = Quaternion.Euler(20, 30, 10);
+		camera.bNeedLerp = true;
+		Engine.Frame();
+		Assert.True(camera.bNeedLerp);
+		for (int i = 0; i < 300 && camera.bNeedLerp; i++)
+		{
+			Engine.Frame();
+		}
+		Assert.False(camera.bNeedLerp);
+		Assert.True(Quaternion.Dot(camera.transform.rotation, camera.rotateEnd) > 0.9999f);
+	}
+
+	[Fact]
 	public void Repeal_UndoesTheNewestActionFirst_RedoRedoesTheLastUndone()
 	{
 		GlobalData.outerWritePath = Path.Combine(Path.GetTempPath(), "repeal-" + System.Guid.NewGuid().ToString("N")) + "/";
