@@ -36,9 +36,17 @@ public class ExperienceTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
+			// a model product (a copy of 灰色木纹 with a bundle), whose bundle the second start no longer finds on the device
+			string products = Path.Combine(run.ServerData, "res", "products", "YJNC");
+			run.ServerNodes("res/products/YJNC/YJNC_Product.xml", "YJNC_P002", new[] { "YJNC_P099" });
+			File.WriteAllLines(Path.Combine(products, "YJNC_Product.xml"), File.ReadAllLines(Path.Combine(products, "YJNC_Product.xml"))
+				.Select(l => l.Contains("\"YJNC_P099\"") ? l.Replace("texture/P002.png", "model/P099.unity3d") : l));
+			Directory.CreateDirectory(Path.Combine(products, "model"));
+			File.WriteAllText(Path.Combine(products, "model", "P099.unity3d"), "bundle");
 			string screen = run.Run("Main", true, InScene("show " + Products + "objSpriteTreeParent",
 				"click " + Products + "objSpriteTreeParent/墙砖", "wait 1", "show " + Products + "objSpriteNewProductParent",
 				"type " + Products + "inputSearch 灰", "click " + Products + "buttonSearch", "wait 1", "show " + Products + "objSpriteNewProductParent",
+				"type " + Products + "inputSearch 无此产品", "click " + Products + "buttonSearch", "show MasterControl/objHint/warnInfo",
 				"click " + Products + "objSpriteNewProductParent/灰色木纹YJNC_P002", "wait 1", "show " + Products + "objTextInfo", "log texCurrentProduct=",
 				"toggle " + Exp + "fenXiang on", "wait 1", "type " + Exp + "txt 13900000002", "click " + Exp + "buttonFxqr", "wait 1", "show MasterControl/objHint/warnInfo",
 				"click " + Exp + "buttonReturn", "wait 1", "show Canvas/SceneSelect/objSpriteSceneParent/1/Text"));
@@ -54,6 +62,9 @@ public class ExperienceTests
 			// the chosen product is the current texture, its information shown
 			Assert.Contains("objTextInfo  text=\"品牌：YJNC\\n名称：灰色木纹\\n型号：P002\\n分类：地砖\"", screen);
 			Assert.Contains("texCurrentProduct=file://" + run.Documents + "/products/YJNC/texture/P002.png", screen);
+			// a search that finds nothing gives its hint and keeps the list its thumbnails show, so 灰色木纹 is still chosen
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("SEARCH_PRODUCTSHOW_IS_NULL") + "\"", screen);
+			Assert.DoesNotContain("ArgumentOutOfRangeException", run.Log);
 			// sharing: the link's SMS goes to the number typed, through the gateway
 			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("BCTP_CG") + "\"", screen);
 			Assert.Contains("提示你上传的图片位置为：", File.ReadAllText(Path.Combine(run.ServerData, "phones", "13900000002.txt")));
@@ -63,6 +74,14 @@ public class ExperienceTests
 			Assert.Contains("<Product ID=\"灰色木纹\"", log);
 			Assert.Contains("<Scene ID=\"1\"", log);
 			Assert.False(Directory.Exists(Path.Combine(run.Documents, "Undo")));
+			// the second start: the model's failed load ends the loading; in a 3D scene (ScreenType 1) the shot is uploaded and its link sent
+			File.Delete(Path.Combine(run.Documents, "products", "YJNC", "model", "P099.unity3d"));
+			screen = run.Run("Main", true, "wait 3", "click Canvas/SceneSelect/objSpriteSceneParent/2/productPic", "wait 2",
+				"click " + Products + "objSpriteNewProductParent/灰色木纹YJNC_P099", "wait 1", "show MasterControl/objLoading",
+				"type " + Exp + "txt 13700000003", "click " + Exp + "buttonFxqr", "wait 3", "show MasterControl/objHint/warnInfo");
+			Assert.Contains("! no active object MasterControl/objLoading\n", screen);
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("BCTP_CG") + "\"", screen);
+			Assert.Contains("/upload/fenxiangtupian/", File.ReadAllText(Path.Combine(run.ServerData, "phones", "13700000003.txt")));
 		}
 	}
 
@@ -170,6 +189,50 @@ public class ExperienceTests
 	}
 
 	[Fact]
+	public void PhotoPaving_TheScaleStringIsReadWithADot_InAnyLocale()
+	{
+		GlobalData.outerWritePath = Path.Combine(Path.GetTempPath(), "photo-" + System.Guid.NewGuid().ToString("N")) + "/";
+		Directory.CreateDirectory(GlobalData.outerWritePath);
+		File.WriteAllBytes(GlobalData.outerWritePath + "ph1.jpg", new Texture2D(40, 20).EncodeToPNG());
+		PhotographPave pave = new GameObject("pave").AddComponent<PhotographPave>();
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			// the native side answers the photo's scale 0.5 with a dot; the window closes once the photo is in
+			pave.onGetData("0.5");
+			for (int i = 0; i < 300 && pave.gameObject.activeSelf; i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				Engine.Frame();
+			}
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+		Assert.False(pave.gameObject.activeSelf);
+		Assert.Equal(new[] { 20, 10 }, new[] { GlobalData.curentProductStruct.PicSizeW, GlobalData.curentProductStruct.PicSizeH });
+	}
+
+	[Fact]
+	public void CameraRotate_EasesToItsTarget_ThenStops()
+	{
+		CameraRotate camera = new GameObject("camera").AddComponent<CameraRotate>();
+		// after a drag: a target whose x, y and z parts all lie above the current ones
+		camera.rotateEnd = Quaternion.Euler(20, 30, 10);
+		camera.bNeedLerp = true;
+		Engine.Frame();
+		Assert.True(camera.bNeedLerp);
+		for (int i = 0; i < 300 && camera.bNeedLerp; i++)
+		{
+			Engine.Frame();
+		}
+		Assert.False(camera.bNeedLerp);
+		Assert.True(Quaternion.Dot(camera.transform.rotation, camera.rotateEnd) > 0.9999f);
+	}
+
+	[Fact]
 	public void Repeal_UndoesTheNewestActionFirst_RedoRedoesTheLastUndone()
 	{
 		GlobalData.outerWritePath = Path.Combine(Path.GetTempPath(), "repeal-" + System.Guid.NewGuid().ToString("N")) + "/";
@@ -184,11 +247,16 @@ public class ExperienceTests
 		hp.sliderLong = new GameObject().AddComponent<Slider>();
 		hp.inputFieldWidth = new GameObject().AddComponent<InputField>();
 		hp.inputFieldLong = new GameObject().AddComponent<InputField>();
+		hp.sliderWidth.maxValue = hp.sliderLong.maxValue = 10000;
+		// the sliders' listeners, as the window's Start adds them (it needs buttons this test has not)
+		hp.sliderWidth.onValueChanged.AddListener(hp.SetSliderWidth);
+		hp.sliderLong.onValueChanged.AddListener(hp.SetSliderLong);
 		RepealControl repeal = new GameObject("repeal").AddComponent<RepealControl>();
 		repeal.transform.SetParent(exp.transform);
 		repeal.buttonUndo = new GameObject().AddComponent<Button>();
 		repeal.buttonRedo = new GameObject().AddComponent<Button>();
-		repeal.Start();
+		// a frame starts the components: the undo stack's Start finds the experience by its tag
+		Engine.Frame();
 		System.Func<string, GameObject> panel = n =>
 		{
 			GameObject g = new GameObject(n);
@@ -208,8 +276,13 @@ public class ExperienceTests
 		Assert.False(repeal.buttonUndo.interactable);
 		Assert.Equal(new[] { a, b }, repeal.listRedo.Select(o => o.targetObj));
 		Assert.All(repeal.listRedo, o => Assert.Equal(OperationClassify.DeleteHP, o.operationClassify));
-		// redo brings back the panel undone last and puts its creation back on the undo stack
+		// redo brings back the panel undone last and puts its creation back on the undo stack;
+		// its window shows its own 2:1 size and ratio with its constraint on, though the last ratio was 1
+		a.transform.localScale = new Vector3(2, 1, 1);
+		a.GetComponent<MaterialOperation>().boolScaleConstraint = true;
 		repeal.Redo();
+		Assert.Equal(new[] { 2000f, 1000f, 2f }, new[] { hp.sliderWidth.value, hp.sliderLong.value, hp.fscale });
+		Assert.True(hp.toggleScaleConstraint.isOn);
 		Assert.True(a.activeSelf);
 		Assert.False(b.activeSelf);
 		Assert.Same(a, GlobalData.objHPGameObject);
@@ -219,5 +292,35 @@ public class ExperienceTests
 		Assert.Same(a, undo.targetObj);
 		Assert.Same(b, Assert.Single(repeal.listRedo).targetObj);
 		Assert.True(repeal.buttonUndo.interactable && repeal.buttonRedo.interactable);
+		// a deleted from its window: undo brings it back, redo deletes it again, undo brings it back again
+		a.SetActive(false);
+		RepealControl.AddAction(OperationClassify.DeleteHP, a);
+		repeal.Undo();
+		Assert.True(a.activeSelf);
+		repeal.Redo();
+		Assert.False(a.activeSelf);
+		repeal.Undo();
+		Assert.True(a.activeSelf);
+		// a texture change: its button stays off while the picture loads, so the entry is not taken twice;
+		// the picture is missing, so the entry stays and the button comes back
+		ProductShowStruct missing = new ProductShowStruct { TexturePath = "Undo/missing.png" };
+		System.Action<Button> loaded = button =>
+		{
+			Assert.False(button.interactable);
+			for (int i = 0; i < 300 && !button.interactable; i++)
+			{
+				System.Threading.Thread.Sleep(10);
+				Engine.Frame();
+			}
+			Assert.True(button.interactable);
+		};
+		RepealControl.AddAction(OperationClassify.ChangeTexture, a, missing);
+		repeal.Undo();
+		loaded(repeal.buttonUndo);
+		Assert.Equal(OperationClassify.ChangeTexture, repeal.listUndo[0].operationClassify);
+		RepealControl.AddAction(OperationClassify.ChangeTexture, a, missing, false, default(Vector3), default(Vector3), false);
+		repeal.Redo();
+		loaded(repeal.buttonRedo);
+		Assert.Equal(OperationClassify.ChangeTexture, repeal.listRedo[0].operationClassify);
 	}
 }
