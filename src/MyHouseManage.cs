@@ -47,7 +47,7 @@ public class MyHouseManage : MonoBehaviour
 
 
     public List<HouseCustomizeStruct> listSelectDeleteHouse = new List<HouseCustomizeStruct>();//将要单个删除的户型
-    private HouseCustomizeStruct deleteCurrent;
+    private List<HouseCustomizeStruct> listDeleteAffirm = new List<HouseCustomizeStruct>();
     private List<ScenesCustomizeStruct> listHouseScenes = new List<ScenesCustomizeStruct>();//将要单个删除的户型的情景
 
 
@@ -548,7 +548,7 @@ public class MyHouseManage : MonoBehaviour
     //删除单个户型
     public void DeleteHouseOnClick(HouseCustomizeStruct value)
     {
-        deleteCurrent = value;
+        listDeleteAffirm = new List<HouseCustomizeStruct> { value };
         DeleteHouseSingle();
     }
     //询问删除单个户型
@@ -567,6 +567,7 @@ public class MyHouseManage : MonoBehaviour
             return;
         }
 
+        listDeleteAffirm = new List<HouseCustomizeStruct>(listSelectDeleteHouse);
         MasterControl.OpenHint("SELECT_DELETE_AFFIRM", gameObject, "DeleteHouseAffirm");
     }
     //确认删除户型
@@ -576,16 +577,16 @@ public class MyHouseManage : MonoBehaviour
         {
             Debug.Log("que ren shang chu ");
 
-            // Only deleteCurrent is removed here, including after the batch prompt in DeleteHouse.
-            // The profile entry is removed before the files, so the files are kept when the
+            // listDeleteAffirm holds the single layout or the batch selected in DeleteHouse.
+            // The profile entries are removed before the files, so the files are kept when a
             // profile update fails.
-            if (!GlobalData.DeleteHouse(deleteCurrent, APIHelper.strProfileCustomizeScenes))
+            if (listDeleteAffirm.FindAll(item => !GlobalData.DeleteHouse(item, APIHelper.strProfileCustomizeScenes)).Count > 0)
             {
                 MasterControl.OpenHint("DELETE_File_REEOR", 1);
             }
             else
             {
-                GlobalData.DeleteHouseFile(deleteCurrent);
+                listDeleteAffirm.ForEach(item => GlobalData.DeleteHouseFile(item));
                 MasterControl.OpenHint("DELETE_File_SUCCESS", 1);
             }
             // Runs whether the delete succeeded or not, so the tiles always match the reread
