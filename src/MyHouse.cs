@@ -123,16 +123,18 @@ public class MyHouse : MonoBehaviour
 		System.GC.WaitForPendingFinalizers ();//挂起当前线程，并  处理终结器队列
 		WWW sceWWW = new WWW (path);
 		yield return sceWWW;
-		if (sceWWW.assetBundle.mainAsset != null) {
+		if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null) {
 			AssetBundleRequest abr = sceWWW.assetBundle.LoadAsync ("scene", typeof(GameObject));
 				
 		} else {
 			Debug.Log (sceWWW.error);
+			MasterControl.LoadingFinish ();//关闭遮罩
 		}
 
-		// Whether the scene is created depends on the main asset, and Unload(false) frees the
-		// bundle data but keeps the scene that was created from it.
-		if ((GlobalData.objNewScene = Instantiate (sceWWW.assetBundle.mainAsset) as GameObject) != null) {
+		// Whether the scene is created depends on the main asset (a failed download has no bundle
+		// and only closed the mask above), and Unload(false) frees the bundle data but keeps the
+		// scene that was created from it.
+		if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null && (GlobalData.objNewScene = Instantiate (sceWWW.assetBundle.mainAsset) as GameObject) != null) {
 			MasterControl.LoadingFinish ();//关闭遮罩
 			GameObject.Find ("MasterControl").GetComponent<MasterControl> ().OpenSceneExperience ();//控制场景体验界面
 			sceWWW.assetBundle.Unload (false);

@@ -708,19 +708,20 @@ public class MyHouseManage : MonoBehaviour
         WWW sceWWW = new WWW(path);
         yield return sceWWW;
 
-        if (sceWWW.assetBundle.mainAsset != null)
+        if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null)
         {
             sceWWW.assetBundle.LoadAsync("scene", typeof(GameObject));
         }
         else
         {
             Debug.Log(sceWWW.error);
+            MasterControl.LoadingFinish();
         }
 
-        // The loading screen is closed and the walkthrough opened only when the instantiate gave a
-        // GameObject. Unload(false) frees the bundle's compressed data but keeps the instantiated
-        // scene.
-        if ((GlobalData.objNewScene = Instantiate(sceWWW.assetBundle.mainAsset) as GameObject) != null)
+        // The walkthrough is opened only when the instantiate gave a GameObject; a failed download
+        // or a bundle without a main asset only closed the loading screen above. Unload(false)
+        // frees the bundle's compressed data but keeps the instantiated scene.
+        if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null && (GlobalData.objNewScene = Instantiate(sceWWW.assetBundle.mainAsset) as GameObject) != null)
         {
 
             MasterControl.LoadingFinish();

@@ -780,7 +780,7 @@ public class SceneManage : MonoBehaviour
         WWW sceWWW = new WWW(path);
         yield return sceWWW;
 
-        if (sceWWW.assetBundle.mainAsset != null)
+        if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null)
         {
             AssetBundleRequest req = sceWWW.assetBundle.LoadAsync("scene", typeof(GameObject));
             FindObjectOfType<CameraScale>().mAssetBundleRequest = req;
@@ -789,10 +789,12 @@ public class SceneManage : MonoBehaviour
         else
         {
             Debug.Log(sceWWW.error);
+            MasterControl.LoadingFinish();
         }
         // Instantiation and the assignment to GlobalData.objNewScene happen in one condition.
-        // Loading finishes only if the result is a GameObject.
-        if ((GlobalData.objNewScene = Instantiate(sceWWW.assetBundle.mainAsset) as GameObject) != null)
+        // A failed download or a bundle without a main asset is not instantiated; its loading
+        // screen was closed above. Otherwise loading finishes only if the result is a GameObject.
+        if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null && (GlobalData.objNewScene = Instantiate(sceWWW.assetBundle.mainAsset) as GameObject) != null)
         {
           
             MasterControl.LoadingFinish();

@@ -526,7 +526,7 @@ public class SceneSelectControl : MonoBehaviour
 		// Resumes only after the download finishes.
 		yield return sceWWW;
 
-		if (sceWWW.assetBundle.mainAsset != null)
+		if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null)
 		{
 
 			sceWWW.assetBundle.LoadAsync("scene", typeof(GameObject));
@@ -534,10 +534,12 @@ public class SceneSelectControl : MonoBehaviour
 		else
 		{
 			Debug.Log(sceWWW.error);
+			MasterControl.LoadingFinish();
 		}
 
 		// The scene is instantiated from mainAsset; the LoadAsync request above is not waited on.
-		if ((GlobalData.objNewScene = Instantiate(sceWWW.assetBundle.mainAsset) as GameObject) != null)
+		// A failed download or a bundle without a main asset is not instantiated.
+		if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null && (GlobalData.objNewScene = Instantiate(sceWWW.assetBundle.mainAsset) as GameObject) != null)
 		{
 
 			MasterControl.LoadingFinish();

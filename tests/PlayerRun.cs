@@ -93,6 +93,16 @@ public sealed class PlayerRun : IDisposable
 		File.WriteAllLines(Path.Combine(ServerData, file), lines.Take(last + 1).Concat(ids.Select(i => node.Replace(" ID=\"" + id + "\"", " ID=\"" + i + "\""))).Concat(lines.Skip(last + 1)));
 	}
 
+	/// <summary>Gives the server stand-in's data file (FILE under its data/, or the copy already given) with from replaced by to.</summary>
+	public void ServerEdit(string file, string from, string to)
+	{
+		string target = Path.Combine(ServerData, file);
+		string text = File.ReadAllText(File.Exists(target) ? target : Path.Combine(Root, "stubs", "Server", "data", file));
+		if (!text.Contains(from)) throw new ArgumentException("not in " + file + ": " + from);
+		Directory.CreateDirectory(Path.GetDirectoryName(target));
+		File.WriteAllText(target, text.Replace(from, to));
+	}
+
 	public string Log { get { return File.ReadAllText(Path.Combine(Data, "player.log")); } }
 
 	/// <summary>A hint's text as the app's Hints.xml gives it.</summary>

@@ -17,8 +17,11 @@ public class SceneLibraryTests
 		{
 			// 16 scenes on the server: a page is 15 tiles
 			run.ServerNodes("res/CZTC/AllCommonScenesSXZSXTAD.xml", "1", Enumerable.Range(4, 13).Select(i => i.ToString()));
+			// the server's list names a scene 2 bundle that is not there
+			run.ServerEdit("res/CZTC/AllCommonScenesSXZSXTAD.xml", "Path=\"CommonScenes/2/scene.unity3d\"", "Path=\"CommonScenes/2/none.unity3d\"");
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"show " + Scenes + "objSpriteSceneParent",
+				"click " + Scenes + "objSpriteSceneParent/2/productPic", "wait 2", "show MasterControl/objLoading",
 				"drag " + Scenes + "objSpriteSceneParent/15 0 300", "wait 0.5", "show " + Scenes + "objSpriteSceneParent/16/Text",
 				"toggle " + Scenes + "objIndustrySelectParent/卫浴 on", "wait 0.5", "show " + Scenes + "objSpriteSceneParent",
 				"toggle " + Scenes + "objStyleSelectParent/现代 on", "wait 0.5", "show MasterControl/objHint",
@@ -37,6 +40,9 @@ public class SceneLibraryTests
 			Assert.Contains(Scenes + "objSpriteSceneParent/2/Text", shows[2]);
 			Assert.DoesNotContain(Scenes + "objSpriteSceneParent/1/", shows[2]);
 			Assert.Contains("text=\"" + PlayerRun.Hint("FILTERSCENE_IS_ZERO") + "\"", shows[2]);
+			// the missing bundle closes the loading screen and leaves the library open
+			Assert.Contains("path=file://" + run.Documents + "/CommonScenes/2/none.unity3d", screen);
+			Assert.Contains("! no active object MasterControl/objLoading\n", screen);
 			Assert.Contains("MasterControl/objSceneExperience  <SceneExperience>", screen);
 			Assert.Contains("path=file://" + run.Documents + "/CommonScenes/1/scene.unity3d", screen);
 		}
@@ -81,6 +87,9 @@ public class SceneLibraryTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
+			// a scene of the server's 滨江一号 B户型 has no bundle path
+			run.ServerEdit("res/CZTC/AllCustomizeScenesSXZSXTAD.xml", "Path=\"Houses/2/1/bath.unity3d\" PointX=\"300\" PointY=\"60\" PointW=\"40\" PointH=\"40\" Ver=\"1\"/>",
+				"Path=\"Houses/2/1/bath.unity3d\" PointX=\"300\" PointY=\"60\" PointW=\"40\" PointH=\"40\" Ver=\"1\"/>\n      <Scene Name=\"书房\" ShowType=\"0\" ScreenType=\"0\" Path=\"\" PointX=\"200\" PointY=\"120\" PointW=\"40\" PointH=\"40\" Ver=\"1\"/>");
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"toggle MasterControl/objMenu/togHouseCustomiz on", "wait 0.5",
 				"toggle " + Houses + "objBuildSelectParent/滨江一号 on", "wait 0.5", "show " + Houses + "carousel",
@@ -90,6 +99,7 @@ public class SceneLibraryTests
 				"click " + Houses + "carousel/objSpriteParent/2_1/picture", "wait 1", "show " + Houses + "objHousePicWindow",
 				"click " + Houses + "objHousePicWindow/buttonClose", "wait 0.5", "show " + Houses + "objHousePicWindow",
 				"click " + Houses + "carousel/objSpriteParent/2_1/picture", "wait 1",
+				"click " + Houses + "objHousePicWindow/imagePic/书房", "wait 2", "show MasterControl/objLoading",
 				"click " + Houses + "objHousePicWindow/imagePic/餐厅", "wait 2", "show MasterControl/objSceneExperience", "log value.Path="));
 			string[] shows = screen.Split(Houses + "carousel  <EnhanceProManager>\n");
 			Assert.Contains(Houses + "carousel/objSpriteParent/2_1/name  text=\"B户型\"", shows[1]);
@@ -99,6 +109,9 @@ public class SceneLibraryTests
 			Assert.Contains(Houses + "objHousePicWindow/imagePic  image=", screen);
 			Assert.Contains(Houses + "objHousePicWindow/imagePic/卫生间/name  text=\"卫生间\"", screen);
 			Assert.Contains("! no active object " + Houses + "objHousePicWindow\n", screen);
+			// the scene without a bundle closes the loading screen and leaves the plan window open
+			Assert.Contains("value.Path=\n", screen);
+			Assert.Contains("! no active object MasterControl/objLoading\n", screen);
 			Assert.Contains("MasterControl/objSceneExperience  <SceneExperience>", screen);
 			Assert.Contains("value.Path=Houses/2/1/dining.unity3d", screen);
 			string houses = File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CustomizeScenes.xml"));
