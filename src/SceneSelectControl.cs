@@ -545,11 +545,12 @@ public class SceneSelectControl : MonoBehaviour
 			MasterControl.LoadingFinish();
 
 			// Clears thumbnail sprites so their textures become unreferenced for the final
-			// UnloadUnusedAssets.
+			// UnloadUnusedAssets. Tiles destroyed by SetNewSpriteSceneState stay in the list as
+			// null and are skipped.
 			foreach (var node in listNewSpriteScene)
 			{
-
-				node.transform.Find("productPic").GetComponent<UnityEngine.UI.Image>().sprite = null;
+				if (node != null)
+					node.transform.Find("productPic").GetComponent<UnityEngine.UI.Image>().sprite = null;
 				
 			}
 			GameObject.Find("MasterControl").GetComponent<MasterControl>().OpenSceneExperience();
