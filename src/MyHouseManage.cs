@@ -47,7 +47,7 @@ public class MyHouseManage : MonoBehaviour
 
 
     public List<HouseCustomizeStruct> listSelectDeleteHouse = new List<HouseCustomizeStruct>();//将要单个删除的户型
-    private HouseCustomizeStruct deleteCurrent;
+    private List<HouseCustomizeStruct> listDeleteAffirm = new List<HouseCustomizeStruct>();
     private List<ScenesCustomizeStruct> listHouseScenes = new List<ScenesCustomizeStruct>();//将要单个删除的户型的情景
 
 
@@ -548,7 +548,7 @@ public class MyHouseManage : MonoBehaviour
     //删除单个户型
     public void DeleteHouseOnClick(HouseCustomizeStruct value)
     {
-        deleteCurrent = value;
+        listDeleteAffirm = new List<HouseCustomizeStruct> { value };
         DeleteHouseSingle();
     }
     //询问删除单个户型
@@ -567,6 +567,7 @@ public class MyHouseManage : MonoBehaviour
             return;
         }
 
+        listDeleteAffirm = new List<HouseCustomizeStruct>(listSelectDeleteHouse);
         MasterControl.OpenHint("SELECT_DELETE_AFFIRM", gameObject, "DeleteHouseAffirm");
     }
     //确认删除户型
@@ -576,16 +577,16 @@ public class MyHouseManage : MonoBehaviour
         {
             Debug.Log("que ren shang chu ");
 
-            // Only deleteCurrent is removed here, including after the batch prompt in DeleteHouse.
-            // The profile entry is removed before the files, so the files are kept when the
+            // listDeleteAffirm holds the single layout or the batch selected in DeleteHouse.
+            // The profile entries are removed before the files, so the files are kept when a
             // profile update fails.
-            if (!GlobalData.DeleteHouse(deleteCurrent, APIHelper.strProfileCustomizeScenes))
+            if (listDeleteAffirm.FindAll(item => !GlobalData.DeleteHouse(item, APIHelper.strProfileCustomizeScenes)).Count > 0)
             {
                 MasterControl.OpenHint("DELETE_File_REEOR", 1);
             }
             else
             {
-                GlobalData.DeleteHouseFile(deleteCurrent);
+                listDeleteAffirm.ForEach(item => GlobalData.DeleteHouseFile(item));
                 MasterControl.OpenHint("DELETE_File_SUCCESS", 1);
             }
             // Runs whether the delete succeeded or not, so the tiles always match the reread
@@ -707,19 +708,20 @@ public class MyHouseManage : MonoBehaviour
         WWW sceWWW = new WWW(path);
         yield return sceWWW;
 
-        if (sceWWW.assetBundle.mainAsset != null)
+        if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null)
         {
             sceWWW.assetBundle.LoadAsync("scene", typeof(GameObject));
         }
         else
         {
             Debug.Log(sceWWW.error);
+            MasterControl.LoadingFinish();
         }
 
-        // The loading screen is closed and the walkthrough opened only when the instantiate gave a
-        // GameObject. Unload(false) frees the bundle's compressed data but keeps the instantiated
-        // scene.
-        if ((GlobalData.objNewScene = Instantiate(sceWWW.assetBundle.mainAsset) as GameObject) != null)
+        // The walkthrough is opened only when the instantiate gave a GameObject; a failed download
+        // or a bundle without a main asset only closed the loading screen above. Unload(false)
+        // frees the bundle's compressed data but keeps the instantiated scene.
+        if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null && (GlobalData.objNewScene = Instantiate(sceWWW.assetBundle.mainAsset) as GameObject) != null)
         {
 
             MasterControl.LoadingFinish();
