@@ -242,6 +242,8 @@ public class ChangeRoom : MonoBehaviour {
 				} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
 						path = "file://" + GlobalData.outerWritePath + path;
 			
+				} else {
+						path = "file://" + GlobalData.outerWritePath + path;
 				}
 				
 				Debug.Log ("path=" + path);
@@ -304,16 +306,16 @@ public class ChangeRoom : MonoBehaviour {
 						path = "file://" + GlobalData.outerWritePath + path;
 			
 				} else {
-						path = GlobalData.outerWritePath + path;
+						path = "file://" + GlobalData.outerWritePath + path;
 				}
 				GC.WaitForPendingFinalizers ();
 				WWW www =new  WWW(path);
 				
 				yield return www;
 
-				// A failed download leaves assetBundle null, so this line throws rather than
-				// reaching the error log.
-				if(www.assetBundle.mainAsset!=null)
+				// A failed download leaves assetBundle null; then only the error is logged and the
+				// UI below still switches, with no room loaded.
+				if(www.assetBundle!=null && www.assetBundle.mainAsset!=null)
 				{
 					www.assetBundle.LoadAsync("scene",typeof(GameObject));
 				}else
@@ -330,7 +332,7 @@ public class ChangeRoom : MonoBehaviour {
 			
 				}
 				
-				if ((objNowGallery = Instantiate (www.assetBundle.mainAsset) as GameObject) != null) {
+				if (www.assetBundle != null && www.assetBundle.mainAsset != null && (objNowGallery = Instantiate (www.assetBundle.mainAsset) as GameObject) != null) {
 						// Unload(false) frees the bundle but keeps the instantiated room's assets
 						// alive.
 						www.assetBundle.Unload (false);

@@ -144,6 +144,7 @@ public class CompanyCultureManage : MonoBehaviour {
                     MasterControl.OpenHint("DELETE_File_SUCCESS", 1);
                 }
             }
+            listSelectDeleteCompany.Clear();
             SetShowCompanyState();
         }
     }

@@ -90,6 +90,8 @@ public class HousePromotion : MonoBehaviour
 			listobjHousePromotion [value].GetComponent<Image> ().sprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f));
 			
 			cb (productWWW.bytes);
+		} else {
+			cb (null);
 		}
 		tex = null;
 		Destroy (tex);

@@ -41,12 +41,16 @@ public class CultureTests
 				"click MasterControl/objHint/affirmWindow/buttonConfirm",
 				"wait 0.5",
 				"show MasterControl/objHint/warnInfo",
+				"click " + Manage + "buttonDelete",
+				"show MasterControl/objHint/warnInfo",
 			}).ToArray());
 			Assert.Contains(Row + "/name  text=\"一佳企业文化\"", screen);
 			Assert.Matches(Regex.Escape(Row) + @"/Info  text=""[1-9][0-9]?\.[0-9]+%""", screen);
 			Assert.Contains(Manage + "objSpriteCompanyParent/1/Text  text=\"一佳企业文化\"", screen);
 			Assert.Contains("text=\"" + PlayerRun.Hint("SELECT_DELETE_AFFIRM") + "\"", screen);
 			Assert.Contains("text=\"" + PlayerRun.Hint("DELETE_File_SUCCESS") + "\"", screen);
+			// 删除后不再选中: 再按删除提示先选择
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("SELECT_DELETE_IS_ZERO") + "\"", screen);
 			// 下载时相册及其图片已存在, 加入过 CompanyCulture.xml, 删除后两者都没了
 			Assert.Contains("保存" + run.Documents + "/CompanyCulture/YJNC/home/2.png", run.Log);
 			Assert.DoesNotContain("CompanyNum=\"YJNC\"", File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CompanyCulture.xml")));
@@ -107,6 +111,17 @@ public class CultureTests
 			Assert.Contains("[engine] PlayFullScreenMovie file://" + run.Documents + "/CompanyCulture/YJNC/video/1.mp4", run.Log);
 			// 首个横幅和官方网站各打开一次网址
 			Assert.Equal(2, run.Log.Split('\n').Count(l => l.StartsWith("[engine] OpenURL http://www.tileshare.example/")));
+
+			// 再次启动, 二楼视点的房间包已不在: 记下错误, 仍切到全景界面, 一楼的房间已销毁
+			string room = Path.Combine(run.Documents, "CompanyCulture", "YJNC", "room", "3.unity3d");
+			File.Delete(room);
+			screen = run.Run("Main", true, "wait 3", "toggle MasterControl/objMenu/togCompanyCulture on", "wait 1", "click " + Grid + "全景展厅", "wait 1",
+				"toggle ChangeRoom/gridFloor/objSpriteFloor(Clone)[1] on", "wait 0.5", "toggle ChangeRoom/gridPoint/objSpritePoint(Clone) on", "wait 1",
+				"show ChangeRoom/objUI", "show 1(Clone)");
+			Assert.Contains("Couldn't open file " + room, run.Log);
+			Assert.DoesNotContain("NullReferenceException", run.Log);
+			Assert.Contains("ChangeRoom/objUI/plan/guidanceImage  image=", screen);
+			Assert.Contains("! no active object 1(Clone)", screen);
 		}
 	}
 
@@ -118,6 +133,11 @@ public class CultureTests
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("toggle MasterControl/objMenu/togTCInformation on", "wait 1", "show MasterControl/objTCInformation"));
 			Assert.Contains("objTCPromotion/objGrid/1  image=", screen);
 			Assert.Contains("objTCPromotion/objGrid/2  image=", screen);
+			// 再次启动, 户型宣传的第一张图已不在: 后面的图照样载入
+			File.Delete(Path.Combine(run.Documents, "Promotion", "House", "1.png"));
+			screen = run.Run("Main", true, "wait 3", "click MasterControl/objMenu/openSXWebViewButtn", "wait 1", "show MasterControl/objHouseCustomize/objCustomizeHouse");
+			Assert.Contains("objCustomizeHouse/objGrid/1\n", screen);
+			Assert.Contains("objCustomizeHouse/objGrid/2  image=", screen);
 		}
 	}
 }
