@@ -108,6 +108,7 @@ public class ProductManage : MonoBehaviour {
 					MasterControl.OpenHint("DELETE_File_SUCCESS",1);
 				}
 			}
+			listSelectDeleteCompany.Clear ();
 			SetShowCompanyState ();
 		}
 	}

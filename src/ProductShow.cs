@@ -344,13 +344,16 @@ public class ProductShow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     IEnumerator LoadMiniEffectTex(string path)
     {
         Resources.UnloadUnusedAssets();
-        // Unlike LoadBigTex, this has no final else branch, so on other platforms the path is used
-        // exactly as stored.
+        // As in LoadBigTex, every platform reads the file under outerWritePath.
         if (Application.platform == RuntimePlatform.OSXEditor)
         {
             path = "file://" + GlobalData.outerWritePath + path;
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            path = "file://" + GlobalData.outerWritePath + path;
+        }
+        else
         {
             path = "file://" + GlobalData.outerWritePath + path;
         }
@@ -766,8 +769,8 @@ public class ProductShow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         {
             return;
         }
-        // The old list is cleared before matching, so when nothing matches the previous thumbnails
-        // remain on screen while the list is empty.
+        // The old list is cleared before matching, so when nothing matches the thumbnails are
+        // cleared as well and none is left pointing into the empty list.
         listNewProductShow.Clear();   //清空产品类型列表
         foreach (ProductShowStruct mStruct in GlobalData.listProductShow)
         {
@@ -784,6 +787,7 @@ public class ProductShow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         }
         else
         {
+            UpdateSpriteNewProductShowArr(0);   //清空预制
             MasterControl.OpenHint("SEARCH_PRODUCTSHOW_IS_NULL", GeneralHint.YESONLY);
         }
     }

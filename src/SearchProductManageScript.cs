@@ -28,7 +28,7 @@ public class SearchProductManageScript : MonoBehaviour
     private int UpdataPage =60;
     private int NowUpdataPage = 0;
     private bool isUpdataPage;
-    private string searchInfo;
+    private string searchInfo = string.Empty;
 
     private string strIndustrySelect;
 
@@ -138,6 +138,10 @@ public class SearchProductManageScript : MonoBehaviour
 
     private void SetIndustryList()
     {
+        foreach (GameObject oldObj in listSpriteIndustryStrs)
+        {
+            Destroy(oldObj);
+        }
         listSpriteIndustryStrs.Clear();
 
         Debug.Log(listIndustryStrs.Count);
@@ -145,6 +149,7 @@ public class SearchProductManageScript : MonoBehaviour
         {
             GameObject newObj = Instantiate(objSpriteClassifyStrs) as GameObject;
             newObj.SetActive(true);
+            newObj.transform.SetParent(objSpriteClassifyStrs.transform.parent, false);
             newObj.transform.SetAsLastSibling();
             newObj.name = listIndustryStrs[i];
             if (i == 0)
@@ -207,6 +212,9 @@ public class SearchProductManageScript : MonoBehaviour
             else
             {
                 listNewAllCompany = GlobalData._listCompanyInfo;
+                CalculateClassCount(GlobalData._listIndustryTypes, GlobalData._listCompanyInfo);
+                strIndustrySelect = allType;
+                FilterCompany();
             }
         }
     }
@@ -469,6 +477,7 @@ public class SearchProductManageScript : MonoBehaviour
 
             listNewShowCompanyStruct.Add(listNewAllCompany[i]);
         }
+        SetNewSpriteCompanyShow(0);
     }
 
     public void SearchProduct(string info)

@@ -21,6 +21,7 @@ public class ProductTests
 				"toggle " + Show + "objSpriteTreeParent/墙砖 on", "wait 1", "show " + Show + "objThumbProductShowInterface",
 				"type " + Show + "inputSearch P002", "click " + Show + "buttonSearch", "wait 1", "show " + Show + "objThumbProductShowInterface",
 				"type " + Show + "inputSearch XYZ", "click " + Show + "buttonSearch", "show MasterControl/objHint/warnInfo",
+				"click " + Show + "objThumbProductShowInterface/objSpriteNewProductShowParent/灰色木纹",
 				"toggle " + Show + "objSpriteTreeParent/地砖 on", "wait 1",
 				"click " + Show + "objThumbProductShowInterface/objSpriteNewProductShowParent/米白大理石", "wait 1",
 				"toggle " + Show + "objBigProductShowInterface/toggleShowInfo on",
@@ -38,6 +39,8 @@ public class ProductTests
 			Assert.Contains(thumbs + "灰色木纹/Text", views[2]);
 			Assert.DoesNotContain(thumbs + "白色墙砖", views[2]);
 			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("SEARCH_PRODUCTSHOW_IS_NULL") + "\"", screen);
+			// no thumbnail of the earlier search is left to tap into the empty result
+			Assert.DoesNotContain("ArgumentOutOfRangeException", run.Log);
 			// the tree: the company, its two leaves, 地砖 selected again
 			Assert.Contains(Show + "objSpriteTreeParent/YJNC  [on]", screen);
 			Assert.Contains(Show + "objSpriteTreeParent/地砖  [on]", screen);
@@ -64,6 +67,7 @@ public class ProductTests
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("click MasterControl/objMenu/OpenProductManage", "wait 1",
 				"toggle " + Manage + "objSpriteCompanyParent/1/Select on", "click " + Manage + "buttonDelete", "wait 1",
 				"click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 1", "show " + Manage + "objSpriteCompanyParent",
+				"click " + Manage + "buttonDelete", "show MasterControl/objHint/warnInfo",
 				"toggle " + Manage + "tabs/toggleDownloadProductManage on", "wait 1",
 				"toggle " + Manage + "objSpriteCompanyParent/1/Down on",
 				"toggle " + Manage + "objSpriteCompanyParent/2/Down on",
@@ -76,6 +80,8 @@ public class ProductTests
 			Assert.Contains(Manage + "objSpriteCompanyParent", rows.Select(r => r.Trim()));
 			Assert.DoesNotContain(Manage + "objSpriteCompanyParent/1", screen);
 			Assert.Contains("Delete in " + Path.Combine(run.Documents, "products", "YJNC"), run.Log);
+			// the deleted company is no longer selected: delete again asks for a selection
+			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("SELECT_DELETE_IS_ZERO") + "\"", screen);
 			Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("COMPANY_PASSWORD_ERROR") + "\"", screen);
 			string found = Search + "productSerachWindowObject/objSpriteCompanyParent/";
 			Assert.Contains(found + "2/Text  text=\"凯凯陶瓷\"", screen);
@@ -89,6 +95,18 @@ public class ProductTests
 			Assert.True(File.Exists(Path.Combine(run.Documents, "products", "YJNC", "mini", "P003.png")));
 			Assert.True(File.Exists(Path.Combine(run.Documents, "CZTC", "Logo", "KKTC.png")));
 			Assert.DoesNotContain("<Node", File.ReadAllText(Path.Combine(run.Documents, "CompanyInfoDownFile.xml")));
+
+			// next start: the search window opens on every company and the industries; a selected company is deleted there before any search
+			string window = Search + "productSerachWindowObject/";
+			screen = run.Run("Main", true, "wait 3", "toggle MasterControl/objMenu/togProductShow on", "wait 1", "click " + Search + "buttonOpen", "wait 1",
+				"show " + Search + "productSerachWindowObject", "toggle " + found + "1/Select on", "click " + window + "buttonDelete",
+				"click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 1", "show " + found + "1");
+			Assert.Contains(found + "1/Text  text=\"一佳瓷砖\"", screen);
+			Assert.Contains(found + "2/Text  text=\"凯凯陶瓷\"", screen);
+			Assert.Contains(window + "瓷砖  [off]", screen);
+			Assert.Contains(found + "1/Down  [off]", screen);
+			Assert.DoesNotContain("CompanyNum=\"YJNC\"", File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CompanyInfo.xml")));
+			Assert.DoesNotContain("ArgumentNullException", run.Log);
 		}
 	}
 
