@@ -25,6 +25,7 @@ public class DataDownTask : MonoBehaviour {
 	/// opening each task, which keeps downloads to one at a time.
 	/// </summary>
 	private bool isLoading = true;//是否正在下载
+	private int intFailCount = 0;//当前任务连续下载失败的次数
 
 	public void TackFinish(){
 	}
@@ -80,11 +81,16 @@ public class DataDownTask : MonoBehaviour {
                 SubtractTask(value);
                 isLoading = false;
             } else {
-                // The task is removed only after its data has been saved. On a failed download the
-                // task stays at index 0, so Update retries the same entry on a later frame.
+                // The task is removed once its data has been saved. On a failed download the task
+                // stays at index 0, so Update retries the same entry on a later frame; after its
+                // third failure in a row it is dropped unsaved, so the queue moves on and can finish.
                 StartCoroutine(LoadData(value.DownPath, (data) => {
                     if (data != null) {
                         CommFuns.SaveFile(value.SavePath, data.bytes);
+                        intFailCount = 0;
+                        SubtractTask(value);
+                    } else if (++intFailCount >= 3) {
+                        intFailCount = 0;
                         SubtractTask(value);
                     }
                     isLoading = false;
