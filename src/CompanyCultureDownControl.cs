@@ -19,6 +19,7 @@ public class CompanyCultureDownControl : MonoBehaviour
     public void OpenFuntion()
     {
         Debug.Log("打开该功能!");
+        StopAllCoroutines();//停止上次打开时的轮询, 只保留一条下载链
         SetNewSpriteCompanyCultureDown();
         DownNextCompany(0);
     }

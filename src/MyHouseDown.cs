@@ -21,6 +21,8 @@ public class MyHouseDown : MonoBehaviour
     int intAllDownload = 2;
     int intDownProgress;
     int thisvalue;
+    //下载失败的次数, 第三次失败后放弃该户型
+    int intLoadError;
     //record the houseinfo while it was downloading
     string downing_TotalCount;
     string current_Count;
@@ -96,15 +98,14 @@ public class MyHouseDown : MonoBehaviour
                         StartCoroutine(LoadData(APIHelper.APIHouseURL + houseInfoStruct.PicPath
                                                 , (data1) =>
                                                 {
-                                                    // When the full picture yields null nothing is
-                                                    // called, so the chain stops and the house never
-                                                    // finishes.
+                                                    // A null full picture is skipped like the mini
+                                                    // one, so the chain still goes on to the scenes.
                                                     if (data1 != null)
                                                     {
                                                         CommFuns.SaveFile(GlobalData.outerWritePath + houseInfoStruct.PicPath, data1);
-                                                        intNewDown = 2;
-                                                        StartDownloadData(0);
                                                     }
+                                                    intNewDown = 2;
+                                                    StartDownloadData(0);
                                                 }));
                     }));
         }
@@ -206,11 +207,18 @@ public class MyHouseDown : MonoBehaviour
         {
             cb(www.bytes);
         }
-        else
+        else if (++intLoadError < 3)
         {
             // On a network error the whole house restarts: lists are rebuilt and files already
             // saved are skipped by the existence checks.
             StartDownload(thisvalue);
+        }
+        else
+        {
+            // At the third failure the house goes back to waiting, still listed for a later
+            // download, and the queue moves on to the next house.
+            intDownProgress = 0;
+            SendMessageUpwards("DownNextHouse", thisvalue + 1);
         }
     }
 

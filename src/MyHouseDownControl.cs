@@ -26,7 +26,9 @@ public class MyHouseDownControl : MonoBehaviour
     public void OpenFuntion()
     {
         Debug.Log("开始下载户型!!!!!!!!!!!!!!!!!!!!");
-        // Rebuilds every row from the pending list before starting at index 0.
+        // Stops the polling of an earlier opening, so only one index chain runs; then rebuilds
+        // every row from the pending list before starting at index 0.
+        StopAllCoroutines();
         SetNewSpriteHouseDown();
         DownNextHouse(0);
     }

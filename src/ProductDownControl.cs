@@ -16,6 +16,8 @@ public class ProductDownControl : MonoBehaviour {
 
 	public void OpenFuniton()
 	{
+		// Stops the polling of an earlier opening, so only one index chain runs.
+		StopAllCoroutines();
 		SetNewSpriteProductDown();
 		DownNextCompany (0);
 	}

@@ -43,6 +43,8 @@ public class SceneDown : MonoBehaviour
     private int intNewDown = 0;
     int intDownProgress = 0;
     int thisvalue = 0;
+    //下载失败的次数, 第三次失败后放弃该场景
+    int intLoadError = 0;
     /// <summary>
     /// 开启监听
     /// </summary>
@@ -203,11 +205,18 @@ public class SceneDown : MonoBehaviour
         {
             cb(www);
         }
-        else
+        else if (++intLoadError < 3)
         {
             // A failed request restarts the whole item from the package, even if the failure was
-            // on the picture, and keeps retrying with no limit.
+            // on the picture.
             StartDownload(thisvalue);
+        }
+        else
+        {
+            // At the third failure the item goes back to waiting, still listed for a later
+            // download, and the queue moves on to the next index.
+            intDownProgress = 0;
+            SendMessageUpwards("DownNextScene", thisvalue + 1);
         }
     }
 

@@ -42,6 +42,7 @@ public class SceneDownControl : MonoBehaviour
     /// </summary>
     public void OpenFuntion()
     {
+        StopAllCoroutines();//停止上次打开时的轮询, 只保留一条下载链
         SetNewSpriteSceneDown();//实例化下载Sprite
         DownNextScene(0);//开启下载，0表示列表里第一个下载对象
     }

@@ -15,7 +15,7 @@ public sealed class PlayerRun : IDisposable
 	/// <summary>Environment variables for the player (e.g. NATIVE_PHOTO, the picture the photo picker returns).</summary>
 	public readonly System.Collections.Generic.Dictionary<string, string> Env = new System.Collections.Generic.Dictionary<string, string>();
 
-	static string Root
+	internal static string Root
 	{
 		get
 		{

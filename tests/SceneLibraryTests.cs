@@ -47,9 +47,14 @@ public class SceneLibraryTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
+			// a scene 4 whose package the server lacks, queued first: it is given up after three tries and scene 3 still comes
+			run.ServerNodes("res/CZTC/AllCommonScenesSXZSXTAD.xml", "3", new[] { "4" });
+			string all = Path.Combine(run.ServerData, "res", "CZTC", "AllCommonScenesSXZSXTAD.xml");
+			File.WriteAllLines(all, File.ReadAllLines(all).Select(l => l.Contains(" ID=\"4\"") ? l.Replace("CommonScenes/3/scene.unity3d", "CommonScenes/4/scene.unity3d") : l));
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"click MasterControl/objMenu/OpenSceneManage", "wait 0.5",
 				"toggle " + Scenes + "DownloadScene on", "wait 0.5",
+				"toggle " + Scenes + "objSpriteSceneParent/4/Down on",
 				"toggle " + Scenes + "objSpriteSceneParent/3/Down on", "wait 1", "show DataManage/sceneDownControl", "wait 3",
 				"toggle " + Scenes + "LocalSceneManage on", "wait 0.5",
 				"toggle " + Scenes + "objSpriteSceneParent/1/Select on", "click " + Scenes + "DeleteScene", "wait 0.1",
@@ -70,7 +75,10 @@ public class SceneLibraryTests
 			string scenes = File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CommonScenes.xml"));
 			Assert.Contains("ID=\"3\"", scenes);
 			Assert.DoesNotContain("ID=\"1\"", scenes);
-			Assert.DoesNotContain("<Node", File.ReadAllText(Path.Combine(run.Documents, "SceneDownFile.xml")));
+			string queued = File.ReadAllText(Path.Combine(run.Documents, "SceneDownFile.xml"));
+			Assert.DoesNotContain("ID=\"3\"", queued);
+			Assert.Contains("ID=\"4\"", queued);
+			Assert.Equal(3, run.Log.Split('\n').Count(l => l.StartsWith("加载!http") && l.Contains("/CommonScenes/4/scene.unity3d")));
 			Assert.True(File.Exists(Path.Combine(run.Documents, "CommonScenes", "3", "scene.unity3d")));
 			Assert.False(File.Exists(Path.Combine(run.Documents, "CommonScenes", "1", "scene.unity3d")));
 		}
@@ -81,21 +89,34 @@ public class SceneLibraryTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
-			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
+			// a house 2_2 whose plan path names no file and whose scene the server lacks, queued first: given up after three tries
+			string file = Path.Combine("res", "CZTC", "AllCustomizeScenesSXZSXTAD.xml");
+			string plans = File.ReadAllText(Path.Combine(PlayerRun.Root, "stubs", "Server", "data", file));
+			int at = plans.LastIndexOf("</House>") + "</House>".Length;
+			Directory.CreateDirectory(Path.Combine(run.ServerData, "res", "CZTC"));
+			File.WriteAllText(Path.Combine(run.ServerData, file), plans.Insert(at, "<House ID=\"2\" Name=\"C户型\" StyleType=\"欧式\" PicPath=\"Houses/2/2/\" MiniPicPath=\"Houses/2/1/plan_mini.png\" IsNew=\"1\" Ver=\"1\">"
+				+ "<Scene Name=\"书房\" ShowType=\"0\" ScreenType=\"0\" Path=\"Houses/2/2/study.unity3d\" PointX=\"100\" PointY=\"200\" PointW=\"40\" PointH=\"40\" Ver=\"1\"/></House>"));
+			// signed out and in again: the download panel opens a second time, its queue still runs once
+			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(new[] {
+				"toggle MasterControl/objMenu/butSetting on", "click MasterControl/objSetting/buttonGRZX",
+				"click MasterControl/objSetting/objGRZXWindow/objGRZXWin/buttonQuitLogin", "click MasterControl/objHint/affirmWindow/buttonConfirm" }.Concat(PlayerRun.SignIn).Concat(new[] {
 				"toggle MasterControl/objMenu/togHouseCustomiz on", "wait 0.5",
 				"toggle " + Houses + "objBuildSelectParent/滨江一号 on", "wait 0.5", "show " + Houses + "carousel",
-				"toggle " + Houses + "carousel/objSpriteParent/2_1/Down on", "wait 4", "show DataManage/myHouseDownControl",
+				"toggle " + Houses + "carousel/objSpriteParent/2_2/Down on",
+				"toggle " + Houses + "carousel/objSpriteParent/2_1/Down on", "wait 3", "show DataManage/myHouseDownControl", "wait 2", "show DataManage/myHouseDownControl",
 				"toggle " + Houses + "objBuildSelectParent/全部 on", "wait 0.5",
 				"click " + Houses + "carousel/objSpriteParent/1_1/Delete", "wait 0.1", "click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 0.5",
 				"click " + Houses + "carousel/objSpriteParent/2_1/picture", "wait 1", "show " + Houses + "objHousePicWindow",
 				"click " + Houses + "objHousePicWindow/buttonClose", "wait 0.5", "show " + Houses + "objHousePicWindow",
 				"click " + Houses + "carousel/objSpriteParent/2_1/picture", "wait 1",
-				"click " + Houses + "objHousePicWindow/imagePic/餐厅", "wait 2", "show MasterControl/objSceneExperience", "log value.Path="));
+				"click " + Houses + "objHousePicWindow/imagePic/餐厅", "wait 2", "show MasterControl/objSceneExperience", "log value.Path=" }).ToArray()));
 			string[] shows = screen.Split(Houses + "carousel  <EnhanceProManager>\n");
 			Assert.Contains(Houses + "carousel/objSpriteParent/2_1/name  text=\"B户型\"", shows[1]);
 			Assert.DoesNotContain(Houses + "carousel/objSpriteParent/1_1", shows[1]);
 			Assert.Contains("objSpriteDown(Clone)/name  text=\"滨江一号-B户型\"", screen);
 			Assert.Contains("objSpriteDown(Clone)/Slider  slider=100", screen);
+			Assert.Single(run.Log.Split('\n'), l => l.StartsWith("xiazaiwancheng"));
+			Assert.Equal(3, run.Log.Split('\n').Count(l => l.StartsWith("加载!http") && l.EndsWith("/Houses/2/2/study.unity3d")));
 			Assert.Contains(Houses + "objHousePicWindow/imagePic  image=", screen);
 			Assert.Contains(Houses + "objHousePicWindow/imagePic/卫生间/name  text=\"卫生间\"", screen);
 			Assert.Contains("! no active object " + Houses + "objHousePicWindow\n", screen);
