@@ -28,6 +28,8 @@ public class CompanyCultureDown : MonoBehaviour
 
     DataDownTask dataDownTask;
     private int intAllDownload = 2;
+    //下载失败的次数, 第三次失败后放弃该画册
+    private int intLoadError = 0;
 
     void Start()
     {
@@ -255,9 +257,15 @@ public class CompanyCultureDown : MonoBehaviour
             cb(www.bytes);//url路径
         }
         //重载方法
-        else
+        else if (++intLoadError < 3)
         {
             StartDownload(thisvalue);
+        }
+        //第三次失败后回到等待状态, 下载下一个
+        else
+        {
+            intDownProgress = 0;
+            SendMessageUpwards("DownNextCompany", thisvalue + 1);
         }
     }
 
@@ -278,6 +286,11 @@ public class CompanyCultureDown : MonoBehaviour
     void OnEnable()
     {
         EventDispatcher.instance.APIEvent += GetProductServer;
+        //再次启用时重新订阅OnDisable取消的完成事件(首次由Start订阅)
+        if (dataDownTask != null)
+        {
+            dataDownTask.TackFinishEvent += DownloadFinish;
+        }
     }
 
     void OnDisable()

@@ -178,7 +178,9 @@ IEnumerator LoadData(string url, System.Action<byte[]> cb)
 			cb(www.bytes);
 			yield break;
 		}
-		SetDataNumber ();
+		//产品配置文件下载失败时回到等待状态, 下载下一个
+		intDownProgress = 0;
+		SendMessageUpwards("DownNextCompany", thisvalue + 1);
 	}
 
 	void Update()
@@ -196,6 +198,10 @@ IEnumerator LoadData(string url, System.Action<byte[]> cb)
 	void OnEnable()
 	{
 		EventDispatcher.instance.APIEvent += GetProductServer;
+		//再次启用时重新订阅OnDisable取消的完成事件(首次由Start订阅)
+		if (dataDownTask != null) {
+			dataDownTask.TackFinishEvent += DownloadFinish;
+		}
 	}
 	
 	void OnDisable()

@@ -31,6 +31,10 @@ public class CultureTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
+			// a second album whose profile the server lacks, queued once the first is deleted: given up after three tries
+			run.ServerNodes("res/CZTC/AllCompanyCultureSXZSXT.xml", "1", new[] { "2" });
+			string all = Path.Combine(run.ServerData, "res", "CZTC", "AllCompanyCultureSXZSXT.xml");
+			File.WriteAllLines(all, File.ReadAllLines(all).Select(l => l.Contains(" ID=\"2\"") ? l.Replace("一佳企业文化", "旧企业文化").Replace("YJNC", "NOPE") : l));
 			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(DownloadAlbum).Concat(new[]
 			{
 				"toggle " + Manage + "toggleLocalCompanyCultureManage on",
@@ -52,6 +56,11 @@ public class CultureTests
 			Assert.DoesNotContain("CompanyNum=\"YJNC\"", File.ReadAllText(Path.Combine(run.Documents, "CZTC", "CompanyCulture.xml")));
 			Assert.False(Directory.Exists(Path.Combine(run.Documents, "CompanyCulture", "YJNC")));
 			Assert.DoesNotContain("YJNC", File.ReadAllText(Path.Combine(run.Documents, "CompanyCultureDownFile.xml")));
+
+			run.Run("Main", true, "wait 3", "click MasterControl/objMenu/OpenCompanyCultureManage",
+				"toggle " + Manage + "toggleDownloadCompanyCultureManage on", "toggle " + Manage + "objSpriteCompanyParent/2/Down on", "wait 4");
+			Assert.Contains("NOPE", File.ReadAllText(Path.Combine(run.Documents, "CompanyCultureDownFile.xml")));
+			Assert.Equal(3, run.Log.Split('\n').Count(l => l.StartsWith("加载!http") && l.EndsWith("/CompanyCulture/NOPE/NOPEAlbum.xml")));
 		}
 	}
 

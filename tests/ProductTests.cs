@@ -60,11 +60,16 @@ public class ProductTests
 	{
 		using (PlayerRun run = new PlayerRun())
 		{
+			// a company 3 whose catalogue the server lacks, queued first: it is skipped and the other two still come
+			run.ServerNodes("res/CZTC/AllCompanyInfoXJTC.xml", "1", new[] { "3" });
+			string all = Path.Combine(run.ServerData, "res", "CZTC", "AllCompanyInfoXJTC.xml");
+			File.WriteAllLines(all, File.ReadAllLines(all).Select(l => l.Contains(" ID=\"3\"") ? l.Replace("一佳瓷砖", "无效瓷砖").Replace("CompanyNum=\"YJNC\"", "CompanyNum=\"NOPE\"") : l));
 			string password = Manage + "objPasswordWindow/";
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("click MasterControl/objMenu/OpenProductManage", "wait 1",
 				"toggle " + Manage + "objSpriteCompanyParent/1/Select on", "click " + Manage + "buttonDelete", "wait 1",
 				"click MasterControl/objHint/affirmWindow/buttonConfirm", "wait 1", "show " + Manage + "objSpriteCompanyParent",
 				"toggle " + Manage + "tabs/toggleDownloadProductManage on", "wait 1",
+				"toggle " + Manage + "objSpriteCompanyParent/3/Down on",
 				"toggle " + Manage + "objSpriteCompanyParent/1/Down on",
 				"toggle " + Manage + "objSpriteCompanyParent/2/Down on",
 				"type " + password + "inputPassword wrong", "click " + password + "buttonConfirmPassword", "show MasterControl/objHint",
@@ -88,7 +93,11 @@ public class ProductTests
 			Assert.True(File.Exists(Path.Combine(run.Documents, "products", "KKTC", "effect", "K001", "0.jpg")));
 			Assert.True(File.Exists(Path.Combine(run.Documents, "products", "YJNC", "mini", "P003.png")));
 			Assert.True(File.Exists(Path.Combine(run.Documents, "CZTC", "Logo", "KKTC.png")));
-			Assert.DoesNotContain("<Node", File.ReadAllText(Path.Combine(run.Documents, "CompanyInfoDownFile.xml")));
+			string queued = File.ReadAllText(Path.Combine(run.Documents, "CompanyInfoDownFile.xml"));
+			Assert.DoesNotContain("CompanyNum=\"YJNC\"", queued);
+			Assert.DoesNotContain("CompanyNum=\"KKTC\"", queued);
+			Assert.Contains("CompanyNum=\"NOPE\"", queued);
+			Assert.DoesNotContain("CompanyNum=\"NOPE\"", companies);
 		}
 	}
 
