@@ -284,9 +284,9 @@ public class DefaultDataDown : MonoBehaviour {
 			if (string.IsNullOrEmpty (www.error)) {
 				cb (www.bytes);
 			} else {
-				// Any failed request restarts the whole profile chain from the top; the restart
-				// repeats for as long as the request keeps failing.
-				DownProfile ();
+				// A failed request asks whether to restart the whole profile chain from the top
+				// (ContinueDownload true) or to quit.
+				MasterControl.OpenHint ("NETWORK_ERROR1", gameObject, "ContinueDownload");
 				Debug.Log (www.error);	
             }
       }

@@ -781,9 +781,9 @@ public class UpdateDataDown : MonoBehaviour
         }
         else
         {
-            // A failed request restarts the whole chain from the first stage instead of reporting
-            // to the caller.
-            OpenUpdateDataDown(); 
+            // A failed request asks whether to restart the whole chain from the first stage
+            // (ContinueDownload true) or to quit.
+            MasterControl.OpenHint("NETWORK_ERROR1", gameObject, "ContinueDownload");
             Debug.Log(www.error);
         }
     }

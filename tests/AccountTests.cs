@@ -69,6 +69,9 @@ public class AccountTests
 			Assert.Equal(loginWindow, screen.Contains(Login + "loginWindow/buttonConfirm"));
 			// within the time the start goes on to the home page (OpenHomePage, here to its first-run download)
 			Assert.Equal(!loginWindow, run.Log.Contains("PlayerPrefs.HasKey-AlreadyData"));
+			// which, with no server, asks once whether to retry or quit instead of requesting again and again
+			Assert.Equal(!loginWindow, screen.Contains("affirmInfo  text=\"" + PlayerRun.Hint("NETWORK_ERROR1") + "\""));
+			Assert.True(run.Log.Split('\n').Count(l => l.StartsWith("加载!http")) <= 1);
 			// and that start's open time is kept for the next start's clock check
 			string openTime = File.ReadAllLines(Path.Combine(run.Documents, "keychain.txt"))[1];
 			Assert.Equal(!loginWindow, openTime != "" && Convert.ToDateTime(openTime) > DateTime.Now.AddMinutes(-5));
