@@ -208,15 +208,18 @@ public class ChackUpdate : MonoBehaviour {
                             ChackHint();
                             break;
                         case 1:
+                            MasterControl.LoadingFinish();
                             MasterControl.OpenHint("LOGIN_VERIFY");
                             break;
                         default:
+                            MasterControl.LoadingFinish();
                             MasterControl.OpenHint("SYSTEM_ERROR");
                             break;
                     }
                 }
                 else
                 {
+                    MasterControl.LoadingFinish();
                     MasterControl.OpenHint("NETWORK_ERROR");
                 }
 
@@ -232,7 +235,7 @@ public class ChackUpdate : MonoBehaviour {
         isAuto = true;
         if (UserHelper.instance.sessionID != string.Empty)
         {
-            strSoftwareUpdateInfo = string.Empty;
+            strResourceUpdateInfo = string.Empty;
             ChackHint();
         }
 
@@ -313,6 +316,14 @@ public class ChackUpdate : MonoBehaviour {
                         break;
                 }
             }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
+                }
+            }
         }));
     }
 
@@ -376,9 +387,13 @@ public class ChackUpdate : MonoBehaviour {
             }
             else
             {
-                // A null reply here closes the loading screen; in ChackHint and most other steps a
-                // null reply leaves it open.
+                // A null reply closes the loading screen and, for a manual check, shows the error,
+                // as in the other steps.
                 MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
+                }
             }
         }));
     }
@@ -439,6 +454,14 @@ public class ChackUpdate : MonoBehaviour {
                             MasterControl.OpenHint("CHACK_IS_ERROR");
                         }
                         break;
+                }
+            }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
                 }
             }
         }));
@@ -643,6 +666,14 @@ public class ChackUpdate : MonoBehaviour {
                         break;
                 }
             }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
+                }
+            }
         }));
     }
     //企业信息配置
@@ -703,6 +734,14 @@ public class ChackUpdate : MonoBehaviour {
                             MasterControl.OpenHint("CHACK_IS_ERROR");
                         }
                         break;
+                }
+            }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
                 }
             }
         }));
@@ -772,6 +811,14 @@ public class ChackUpdate : MonoBehaviour {
                         break;
                 }
             }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
+                }
+            }
         }));
     }
 
@@ -830,6 +877,14 @@ public class ChackUpdate : MonoBehaviour {
                             MasterControl.OpenHint("CHACK_IS_ERROR");
                         }
                         break;
+                }
+            }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
                 }
             }
         }));
@@ -933,6 +988,14 @@ public class ChackUpdate : MonoBehaviour {
                         break;
                 }
             }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
+                }
+            }
         }));
     }
 
@@ -996,6 +1059,14 @@ public class ChackUpdate : MonoBehaviour {
                         break;
                 }
             }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
+                }
+            }
         }));
     }
 
@@ -1057,6 +1128,14 @@ public class ChackUpdate : MonoBehaviour {
                             MasterControl.OpenHint("CHACK_IS_ERROR");
                         }
                         break;
+                }
+            }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
                 }
             }
         }));
@@ -1125,6 +1204,14 @@ public class ChackUpdate : MonoBehaviour {
                                 MasterControl.OpenHint("CHACK_IS_ERROR");
                             }
                             break;
+                    }
+                }
+                else
+                {
+                    MasterControl.LoadingFinish();
+                    if (!isAuto)
+                    {
+                        MasterControl.OpenHint("CHACK_IS_ERROR");
                     }
                 }
             }));
@@ -1209,6 +1296,14 @@ public class ChackUpdate : MonoBehaviour {
                         break;
                 }
             }
+            else
+            {
+                MasterControl.LoadingFinish();
+                if (!isAuto)
+                {
+                    MasterControl.OpenHint("CHACK_IS_ERROR");
+                }
+            }
         }));
     }
     // 资源更新流程函数 结束函数
@@ -1272,7 +1367,7 @@ public class ChackUpdate : MonoBehaviour {
 
     /// <summary>
     /// Downloads url and passes the bytes to cb; on an error cb is never called, so the chain
-    /// waiting on it stops there.
+    /// waiting on it stops there, closing the loading screen as the steps' error branches do.
     /// </summary>
     private IEnumerator LoadData(string url, Action<byte[]> cb)
     {
@@ -1294,6 +1389,11 @@ public class ChackUpdate : MonoBehaviour {
         else
         {
             Debug.Log(www.error);
+            MasterControl.LoadingFinish();
+            if (!isAuto)
+            {
+                MasterControl.OpenHint("CHACK_IS_ERROR");
+            }
         }
         // Disposes the request after cb returns; cb must copy or use the bytes before then.
         www.Dispose();

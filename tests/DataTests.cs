@@ -89,6 +89,19 @@ public class DataTests
 			Assert.Contains(Tiles + "1/Text  text=\"现代客厅二\"", screen);
 			Assert.Contains("<Root ver=\"2\"", File.ReadAllText(Path.Combine(run.Documents, "Paves.xml")));
 			Assert.False(File.Exists(Path.Combine(run.Documents, "_Paves.xml")));
+
+			// a failed check closes the loading screen and says so: an album the server lists but lacks at its path, then no server at all
+			File.WriteAllText(Path.Combine(run.Documents, "CZTC", "CompanyCulture.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><Root ver=\"1\">"
+				+ "<Node ID=\"9\" Name=\"旧企业文化\" CompanyNum=\"ZZ\" IndustryName=\"瓷砖\" IsNew=\"0\" Ver=\"1\" LogoPicPath=\"\" Password=\"\"/></Root>");
+			Directory.CreateDirectory(Path.Combine(res, "A"));
+			File.WriteAllText(Path.Combine(res, "A", "ZZAlbum.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><Root ver=\"1\"></Root>");
+			foreach (bool server in new[] { true, false })
+			{
+				screen = run.Run("Main", server, "wait 3", "toggle MasterControl/objMenu/butSetting on", "click " + Setting + "buttonZYGX", "wait 2",
+					"show MasterControl/objLoading", "show MasterControl/objHint/warnInfo");
+				Assert.Contains("! no active object MasterControl/objLoading\n", screen);
+				Assert.Contains("warnInfo  text=\"" + PlayerRun.Hint("CHACK_IS_ERROR") + "\"", screen);
+			}
 		}
 	}
 
