@@ -24,7 +24,9 @@ public class DataManage : MonoBehaviour
 
     public static DataManage instance {
         get {
-            if (_instance == null) {
+            // Compared by reference: an instance made with new has no native object, so Unity's
+            // == null would stay true and every access would build it again.
+            if (object.ReferenceEquals(_instance, null)) {
                 // The instance is built with new rather than added as a component, so it runs no
                 // Unity callbacks such as Start. All the shared download lists are replaced before
                 // ReadDownData fills them, because the Read methods clear these lists and would
