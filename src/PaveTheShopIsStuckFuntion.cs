@@ -1586,15 +1586,20 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 
 		}else{
 			print(_pathStr + "&&&&&&&&&&&&&&&&&&&&" + _productWWW.error);
+			// No template is kept after a failed load, so ApplyCube asks for a template first.
+			texTemplateBig = null;
 		}
 
 		_productWWW.Dispose();
 		
-		if(limit == 1)
+		if(limit == 1 && texNewTemplateBig != null)
 		{
 			imageTemplateBig.sprite = Sprite.Create(texNewTemplateBig,new Rect(0,0,texNewTemplateBig.width,texNewTemplateBig.height),new Vector2(0.5f,0.5f));
 		}
-		print(texTemplateBig.height+"and"+texTemplateBig.width);
+		if(texTemplateBig != null)
+		{
+			print(texTemplateBig.height+"and"+texTemplateBig.width);
+		}
 		objMaterialGroup.SetActive(true);
 		MasterControl.LoadingFinish();
 
@@ -1603,7 +1608,7 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 
 	/// <summary>
 	/// Loads the seam image for the current template and applies it at once; AddSeam then saves and
-	/// closes.
+	/// closes, or ApplyPic alone when the seam image failed to load.
 	/// </summary>
 	IEnumerator LoadSeamTemplateBigPic(string _pathStr)
 	{
@@ -1624,7 +1629,13 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 		_productWWW.Dispose();
 		_tex = null;
 		Destroy(_tex);
-		AddSeam ();
+		// Without a seam picture the pattern is applied as it is.
+		if(texSeamTemplateBig != null)
+		{
+			AddSeam ();
+		}else{
+			ApplyPic();
+		}
 		yield return Resources.UnloadUnusedAssets();
 	}
 	//加载带拼缝的大图

@@ -123,18 +123,21 @@ public class ExperienceTests
 				"toggle " + Tools + "toggleAddZF " + seam, "click " + Tools + window + "/apply", "wait 1",
 			};
 			// the second template has no big picture: the loading ends and apply asks for a template; the third has no seam: applied without it
-			System.Func<string, string, string[]> missing = (toggle, window) => new[]
+			System.Func<string, string, string, string[]> missing = (toggle, window, first) => new[]
 			{
 				"click " + Exp + "toggleCutPaveFuntion", "wait 0.5", "toggle " + Tools + toggle + " off", "toggle " + Tools + toggle + " on", "wait 0.5",
 				"click " + Tools + "objContent/1", "wait 0.5", "show MasterControl/objLoading", "click " + Tools + window + "/apply", "wait 0.5", "show MasterControl/objHint/warnInfo",
-				"click " + Tools + "objContent/2", "wait 0.5", "click " + Tools + window + "/material0", "click " + list + "白色墙砖YJNC_P003", "wait 1",
+				"click " + Tools + "objContent/2", "wait 0.5", "click " + Tools + window + "/material0", "click " + list + first, "wait 1",
 				"toggle " + Tools + "toggleAddZF on", "click " + Tools + window + "/apply", "wait 1", "show MasterControl/objLoading",
 			};
-			// copies of template 1: 4 and 5 cube, 6 and 7 spelling; 4 and 6 without the big picture, 5 and 7 without the seam (a folder path loads nothing)
+			// copies of template 1: 4 and 5 cube, 6 and 7 spelling, 8 and 9 the shop (with template 3's pictures); 4, 6 and 8 without the big
+			// picture, 5, 7 and 9 without the seam (a folder path loads nothing)
 			string paves = Path.Combine(run.ServerData, "res", "Paves.xml");
-			run.ServerNodes("res/Paves.xml", "1", new[] { "4", "5", "6", "7" });
-			File.WriteAllLines(paves, File.ReadAllLines(paves).Select(l => l.Contains("ID=\"6\"") || l.Contains("ID=\"7\"") ? l.Replace("Type=\"1\"", "Type=\"2\"") : l)
-				.Select(l => l.Contains("ID=\"4\"") || l.Contains("ID=\"6\"") ? l.Replace("template.png", "") : l.Contains("ID=\"5\"") || l.Contains("ID=\"7\"") ? l.Replace("seam.png", "") : l));
+			run.ServerNodes("res/Paves.xml", "1", new[] { "4", "5", "6", "7", "8", "9" });
+			File.WriteAllLines(paves, File.ReadAllLines(paves).Select(l => l.Contains("ID=\"6\"") || l.Contains("ID=\"7\"") ? l.Replace("Type=\"1\"", "Type=\"2\"")
+					: l.Contains("ID=\"8\"") || l.Contains("ID=\"9\"") ? l.Replace("Type=\"1\"", "Type=\"3\"").Replace("Paves/1/", "Paves/3/") : l)
+				.Select(l => l.Contains("ID=\"4\"") || l.Contains("ID=\"6\"") || l.Contains("ID=\"8\"") ? l.Replace("template.png", "")
+					: l.Contains("ID=\"5\"") || l.Contains("ID=\"7\"") || l.Contains("ID=\"9\"") ? l.Replace("seam.png", "") : l));
 			// 21 wall tiles: the panel's page is 20
 			run.ServerNodes("res/products/YJNC/YJNC_Product.xml", "YJNC_P003", Enumerable.Range(10, 19).Select(i => "YJNC_P0" + i));
 			string screen = run.Run("Main", true, InScene(pave("togglePaveCube", "objCubeWindow", "米白大理石YJNC_P001", "灰色木纹YJNC_P002", "off")
@@ -142,7 +145,8 @@ public class ExperienceTests
 				.Concat(new[] { "click " + Products + "objSpriteTreeParent/墙砖", "wait 0.5", "show " + list + "白色墙砖YJNC_P028",
 					"drag " + list + "白色墙砖YJNC_P027 0 300", "wait 1", "show " + list + "白色墙砖YJNC_P028/Text" })
 				.Concat(pave("toggleTheShopIsStuckSpelling", "objTheShopIsStuckWindow", "米黄腰线YJNC_P004", "白色墙砖YJNC_P003", "off"))
-				.Concat(missing("togglePaveCube", "objCubeWindow")).Concat(missing("togglePaveSpelling", "objSpellingWindow")).ToArray()));
+				.Concat(missing("togglePaveCube", "objCubeWindow", "白色墙砖YJNC_P003")).Concat(missing("togglePaveSpelling", "objSpellingWindow", "白色墙砖YJNC_P003"))
+				.Concat(missing("toggleTheShopIsStuckSpelling", "objTheShopIsStuckWindow", "米黄腰线YJNC_P004")).ToArray()));
 			byte[] p1 = { 115, 112, 105, 255 }, p2 = { 65, 55, 45, 255 };
 			// cube: template blue 0 is slot 0 (P001), blue 51 slot 1 (P002), tiled at 1:1
 			ImageResult cube = Png(Path.Combine(run.Documents, "Undo", "0.png"));
@@ -161,11 +165,14 @@ public class ExperienceTests
 			Assert.Contains("! no active object " + list + "白色墙砖YJNC_P028\n", screen);
 			Assert.Contains(list + "白色墙砖YJNC_P028/Text  text=", screen);
 			// a template without its big picture: the loading ends and apply asks for a template; without its seam the pattern
-			// (P003 in slot 0) is saved as it is
-			Assert.Equal(4, screen.Split("! no active object MasterControl/objLoading").Length - 1);
-			Assert.Equal(2, screen.Split("warnInfo  text=\"" + PlayerRun.Hint("FIRST_ADD_MOBANG") + "\"").Length - 1);
+			// (P003 in slot 0; in the shop's, P004) is saved as it is
+			Assert.Equal(6, screen.Split("! no active object MasterControl/objLoading").Length - 1);
+			Assert.Equal(3, screen.Split("warnInfo  text=\"" + PlayerRun.Hint("FIRST_ADD_MOBANG") + "\"").Length - 1);
+			// the warning's text stays on screen until it is closed, so the log tells that each apply asked
+			Assert.Equal(3, run.Log.Split(PlayerRun.Hint("FIRST_ADD_MOBANG")).Length - 1);
 			Assert.Equal(new byte[] { 122, 122, 122, 255 }, Pixel(Png(Path.Combine(run.Documents, "Undo", "3.png")), 21, 5));
 			Assert.Equal(new byte[] { 122, 122, 122, 255 }, Pixel(Png(Path.Combine(run.Documents, "Undo", "4.png")), 21, 5));
+			Assert.Equal(new byte[] { 100, 85, 60, 255 }, Pixel(Png(Path.Combine(run.Documents, "Undo", "5.png")), 21, 5));
 			Assert.DoesNotContain("ArgumentOutOfRangeException", run.Log);
 			Assert.DoesNotContain("NullReferenceException", run.Log);
 		}
