@@ -38,6 +38,8 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	int intTemplateWidth, intTemplateHeight;
 	GameObject[] objTemplates;
 	Texture2D[] texTemplateMini;
+	//正在加载的mini图数量
+	int intMiniPicLoading;
 	Texture2D texTemplateBig, texNewTemplateBig, texSeamTemplateBig;
 	public Toggle toggleAddZF;
 	public Texture2D userTemplateBig;
@@ -1361,8 +1363,8 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Waits a frame for each thumbnail not yet loaded, then builds the list. A slot still empty
-	/// after its frame is not waited on again, so a failed load shows a blank button.
+	/// Waits while thumbnail loads are still running, then builds the list. A failed load never
+	/// fills its slot, so the wait ends with the loads, not with the slots; its button stays blank.
 	/// </summary>
 	IEnumerator ListenerPicLoad()
 	{
@@ -1370,7 +1372,10 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 		{
 			if(texTemplateMini[i] == null)
 			{
-				yield return 0;
+				while(intMiniPicLoading > 0)
+				{
+					yield return 0;
+				}
 				continue;
 			}
 		}
@@ -1418,6 +1423,7 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	void LoadAllMiniPic()
 	{
 		texTemplateMini = new Texture2D[listCubePaves.Count];
+		intMiniPicLoading = 0;
 
 		for(int i = 0; i < listCubePaves.Count; i++)
 		{
@@ -1469,6 +1475,7 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	//加载选中小图
 	IEnumerator LoadTemplateMiniPic(string _pathStr,int _numMiniPic)
 	{
+		intMiniPicLoading++;
 		Texture2D _tex = new Texture2D(2, 2, TextureFormat.ARGB32, false);
 		_tex.filterMode = FilterMode.Trilinear;
 		_tex.mipMapBias = -0.5f;
@@ -1483,6 +1490,7 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 		}else{
 			print(_pathStr + "&&&&&&&&&&&&&&&&&&&&" + _productWWW.error);
 		}
+		intMiniPicLoading--;
 
 		_productWWW.Dispose();
 		_tex = null;
