@@ -40,6 +40,8 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	Texture2D[] texTemplateMini;
 	//正在加载的mini图数量
 	int intMiniPicLoading;
+	//上次打开时内容区加长的高度
+	int intContentGrow;
 	Texture2D texTemplateBig, texNewTemplateBig, texSeamTemplateBig;
 	public Toggle toggleAddZF;
 	public Texture2D userTemplateBig;
@@ -1387,8 +1389,11 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	{
 		Vector2 _vector2 = rectContent.offsetMin;
 		// The scroll content grows by one row height per two templates plus a fixed margin; 7
-		// templates give 7/2 = 3 rows, 3 * 55 + 23 = 188.
-		_vector2.y -= listCubePaves.Count/2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+		// templates give 7/2 = 3 rows, 3 * 55 + 23 = 188; the previous opening's growth is taken
+		// back first.
+		_vector2.y += intContentGrow;
+		intContentGrow = listCubePaves.Count/2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+		_vector2.y -= intContentGrow;
 		rectContent.offsetMin = _vector2;
 
 		objTemplates = new GameObject[listCubePaves.Count];
