@@ -38,6 +38,10 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	int intTemplateWidth, intTemplateHeight;
 	GameObject[] objTemplates;
 	Texture2D[] texTemplateMini;
+	//正在加载的mini图数量
+	int intMiniPicLoading;
+	//上次打开时内容区加长的高度
+	int intContentGrow;
 	Texture2D texTemplateBig, texNewTemplateBig, texSeamTemplateBig;
 	public Toggle toggleAddZF;
 	public Texture2D userTemplateBig;
@@ -1361,8 +1365,8 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Waits a frame for each thumbnail not yet loaded, then builds the list. A slot still empty
-	/// after its frame is not waited on again, so a failed load shows a blank button.
+	/// Waits while thumbnail loads are still running, then builds the list. A failed load never
+	/// fills its slot, so the wait ends with the loads, not with the slots; its button stays blank.
 	/// </summary>
 	IEnumerator ListenerPicLoad()
 	{
@@ -1370,7 +1374,10 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 		{
 			if(texTemplateMini[i] == null)
 			{
-				yield return 0;
+				while(intMiniPicLoading > 0)
+				{
+					yield return 0;
+				}
 				continue;
 			}
 		}
@@ -1382,8 +1389,11 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	{
 		Vector2 _vector2 = rectContent.offsetMin;
 		// The scroll content grows by one row height per two templates plus a fixed margin; 7
-		// templates give 7/2 = 3 rows, 3 * 55 + 23 = 188.
-		_vector2.y -= listCubePaves.Count/2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+		// templates give 7/2 = 3 rows, 3 * 55 + 23 = 188; the previous opening's growth is taken
+		// back first.
+		_vector2.y += intContentGrow;
+		intContentGrow = listCubePaves.Count/2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
+		_vector2.y -= intContentGrow;
 		rectContent.offsetMin = _vector2;
 
 		objTemplates = new GameObject[listCubePaves.Count];
@@ -1418,6 +1428,7 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	void LoadAllMiniPic()
 	{
 		texTemplateMini = new Texture2D[listCubePaves.Count];
+		intMiniPicLoading = 0;
 
 		for(int i = 0; i < listCubePaves.Count; i++)
 		{
@@ -1469,6 +1480,7 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	//加载选中小图
 	IEnumerator LoadTemplateMiniPic(string _pathStr,int _numMiniPic)
 	{
+		intMiniPicLoading++;
 		Texture2D _tex = new Texture2D(2, 2, TextureFormat.ARGB32, false);
 		_tex.filterMode = FilterMode.Trilinear;
 		_tex.mipMapBias = -0.5f;
@@ -1483,6 +1495,7 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 		}else{
 			print(_pathStr + "&&&&&&&&&&&&&&&&&&&&" + _productWWW.error);
 		}
+		intMiniPicLoading--;
 
 		_productWWW.Dispose();
 		_tex = null;
@@ -1586,15 +1599,20 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 
 		}else{
 			print(_pathStr + "&&&&&&&&&&&&&&&&&&&&" + _productWWW.error);
+			// No template is kept after a failed load, so ApplyCube asks for a template first.
+			texTemplateBig = null;
 		}
 
 		_productWWW.Dispose();
 		
-		if(limit == 1)
+		if(limit == 1 && texNewTemplateBig != null)
 		{
 			imageTemplateBig.sprite = Sprite.Create(texNewTemplateBig,new Rect(0,0,texNewTemplateBig.width,texNewTemplateBig.height),new Vector2(0.5f,0.5f));
 		}
-		print(texTemplateBig.height+"and"+texTemplateBig.width);
+		if(texTemplateBig != null)
+		{
+			print(texTemplateBig.height+"and"+texTemplateBig.width);
+		}
 		objMaterialGroup.SetActive(true);
 		MasterControl.LoadingFinish();
 
@@ -1603,7 +1621,7 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 
 	/// <summary>
 	/// Loads the seam image for the current template and applies it at once; AddSeam then saves and
-	/// closes.
+	/// closes, or ApplyPic alone when the seam image failed to load.
 	/// </summary>
 	IEnumerator LoadSeamTemplateBigPic(string _pathStr)
 	{
@@ -1624,7 +1642,13 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 		_productWWW.Dispose();
 		_tex = null;
 		Destroy(_tex);
-		AddSeam ();
+		// Without a seam picture the pattern is applied as it is.
+		if(texSeamTemplateBig != null)
+		{
+			AddSeam ();
+		}else{
+			ApplyPic();
+		}
 		yield return Resources.UnloadUnusedAssets();
 	}
 	//加载带拼缝的大图
