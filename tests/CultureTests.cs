@@ -32,9 +32,7 @@ public class CultureTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			// a second album whose profile the server lacks, queued once the first is deleted: given up after three tries
-			run.ServerNodes("res/CZTC/AllCompanyCultureSXZSXT.xml", "1", new[] { "2" });
-			string all = Path.Combine(run.ServerData, "res", "CZTC", "AllCompanyCultureSXZSXT.xml");
-			File.WriteAllLines(all, File.ReadAllLines(all).Select(l => l.Contains(" ID=\"2\"") ? l.Replace("一佳企业文化", "旧企业文化").Replace("YJNC", "NOPE") : l));
+			run.ServerNodes("res/CZTC/AllCompanyCultureSXZSXT.xml", "1", new[] { "2" }, l => l.Replace("一佳企业文化", "旧企业文化").Replace("YJNC", "NOPE"));
 			string screen = run.Run("Main", true, PlayerRun.SignIn.Concat(DownloadAlbum).Concat(new[]
 			{
 				"toggle " + Manage + "toggleLocalCompanyCultureManage on",

@@ -38,9 +38,7 @@ public class ExperienceTests
 		{
 			// a model product (a copy of 灰色木纹 with a bundle), whose bundle the second start no longer finds on the device
 			string products = Path.Combine(run.ServerData, "res", "products", "YJNC");
-			run.ServerNodes("res/products/YJNC/YJNC_Product.xml", "YJNC_P002", new[] { "YJNC_P099" });
-			File.WriteAllLines(Path.Combine(products, "YJNC_Product.xml"), File.ReadAllLines(Path.Combine(products, "YJNC_Product.xml"))
-				.Select(l => l.Contains("\"YJNC_P099\"") ? l.Replace("texture/P002.png", "model/P099.unity3d") : l));
+			run.ServerNodes("res/products/YJNC/YJNC_Product.xml", "YJNC_P002", new[] { "YJNC_P099" }, l => l.Replace("texture/P002.png", "model/P099.unity3d"));
 			Directory.CreateDirectory(Path.Combine(products, "model"));
 			File.WriteAllText(Path.Combine(products, "model", "P099.unity3d"), "bundle");
 			string screen = run.Run("Main", true, InScene("show " + Products + "objSpriteTreeParent",
@@ -132,12 +130,12 @@ public class ExperienceTests
 			};
 			// copies of template 1: 4 and 5 cube, 6 and 7 spelling, 8 and 9 the shop (with template 3's pictures); 4, 6 and 8 without the big
 			// picture, 5, 7 and 9 without the seam (a folder path loads nothing)
-			string paves = Path.Combine(run.ServerData, "res", "Paves.xml");
-			run.ServerNodes("res/Paves.xml", "1", new[] { "4", "5", "6", "7", "8", "9" });
-			File.WriteAllLines(paves, File.ReadAllLines(paves).Select(l => l.Contains("ID=\"6\"") || l.Contains("ID=\"7\"") ? l.Replace("Type=\"1\"", "Type=\"2\"")
-					: l.Contains("ID=\"8\"") || l.Contains("ID=\"9\"") ? l.Replace("Type=\"1\"", "Type=\"3\"").Replace("Paves/1/", "Paves/3/") : l)
-				.Select(l => l.Contains("ID=\"4\"") || l.Contains("ID=\"6\"") || l.Contains("ID=\"8\"") ? l.Replace("template.png", "")
-					: l.Contains("ID=\"5\"") || l.Contains("ID=\"7\"") || l.Contains("ID=\"9\"") ? l.Replace("seam.png", "") : l));
+			run.ServerNodes("res/Paves.xml", "1", new[] { "4", "5", "6", "7", "8", "9" }, l =>
+			{
+				string copy = l.Contains("ID=\"6\"") || l.Contains("ID=\"7\"") ? l.Replace("Type=\"1\"", "Type=\"2\"")
+					: l.Contains("ID=\"8\"") || l.Contains("ID=\"9\"") ? l.Replace("Type=\"1\"", "Type=\"3\"").Replace("Paves/1/", "Paves/3/") : l;
+				return copy.Replace(l.Contains("ID=\"4\"") || l.Contains("ID=\"6\"") || l.Contains("ID=\"8\"") ? "template.png" : "seam.png", "");
+			});
 			// 21 wall tiles: the panel's page is 20
 			run.ServerNodes("res/products/YJNC/YJNC_Product.xml", "YJNC_P003", Enumerable.Range(10, 19).Select(i => "YJNC_P0" + i));
 			string screen = run.Run("Main", true, InScene(pave("togglePaveCube", "objCubeWindow", "米白大理石YJNC_P001", "灰色木纹YJNC_P002", "off")

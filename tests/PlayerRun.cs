@@ -83,14 +83,14 @@ public sealed class PlayerRun : IDisposable
 		return SignIn.Concat(commands).ToArray();
 	}
 
-	/// <summary>Gives the server stand-in's data file (FILE under its data/) copies of the node with ID id, under the ids given, after its last node.</summary>
-	public void ServerNodes(string file, string id, System.Collections.Generic.IEnumerable<string> ids)
+	/// <summary>Gives the server stand-in's data file (FILE under its data/) copies of the node with ID id, under the ids given, after its last node; change, if given, edits each copy's line.</summary>
+	public void ServerNodes(string file, string id, System.Collections.Generic.IEnumerable<string> ids, Func<string, string> change = null)
 	{
 		string[] lines = File.ReadAllLines(Path.Combine(Root, "stubs", "Server", "data", file));
 		string node = lines.First(l => l.Contains(" ID=\"" + id + "\""));
 		int last = Array.FindLastIndex(lines, l => l.Contains("<Node"));
 		Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(ServerData, file)));
-		File.WriteAllLines(Path.Combine(ServerData, file), lines.Take(last + 1).Concat(ids.Select(i => node.Replace(" ID=\"" + id + "\"", " ID=\"" + i + "\""))).Concat(lines.Skip(last + 1)));
+		File.WriteAllLines(Path.Combine(ServerData, file), lines.Take(last + 1).Concat(ids.Select(i => node.Replace(" ID=\"" + id + "\"", " ID=\"" + i + "\"")).Select(change ?? (l => l))).Concat(lines.Skip(last + 1)));
 	}
 
 	/// <summary>Gives the server stand-in's data file (FILE under its data/, or the copy already given) with from replaced by to.</summary>

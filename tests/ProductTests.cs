@@ -64,9 +64,7 @@ public class ProductTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			// a company 3 whose catalogue the server lacks, queued first: it is skipped and the other two still come
-			run.ServerNodes("res/CZTC/AllCompanyInfoXJTC.xml", "1", new[] { "3" });
-			string all = Path.Combine(run.ServerData, "res", "CZTC", "AllCompanyInfoXJTC.xml");
-			File.WriteAllLines(all, File.ReadAllLines(all).Select(l => l.Contains(" ID=\"3\"") ? l.Replace("一佳瓷砖", "无效瓷砖").Replace("CompanyNum=\"YJNC\"", "CompanyNum=\"NOPE\"") : l));
+			run.ServerNodes("res/CZTC/AllCompanyInfoXJTC.xml", "1", new[] { "3" }, l => l.Replace("一佳瓷砖", "无效瓷砖").Replace("CompanyNum=\"YJNC\"", "CompanyNum=\"NOPE\""));
 			string password = Manage + "objPasswordWindow/";
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn("click MasterControl/objMenu/OpenProductManage", "wait 1",
 				"toggle " + Manage + "objSpriteCompanyParent/1/Select on", "click " + Manage + "buttonDelete", "wait 1",

@@ -54,9 +54,7 @@ public class SceneLibraryTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			// a scene 4 whose package the server lacks, queued first: it is given up after three tries and scene 3 still comes
-			run.ServerNodes("res/CZTC/AllCommonScenesSXZSXTAD.xml", "3", new[] { "4" });
-			string all = Path.Combine(run.ServerData, "res", "CZTC", "AllCommonScenesSXZSXTAD.xml");
-			File.WriteAllLines(all, File.ReadAllLines(all).Select(l => l.Contains(" ID=\"4\"") ? l.Replace("CommonScenes/3/scene.unity3d", "CommonScenes/4/scene.unity3d") : l));
+			run.ServerNodes("res/CZTC/AllCommonScenesSXZSXTAD.xml", "3", new[] { "4" }, l => l.Replace("CommonScenes/3/scene.unity3d", "CommonScenes/4/scene.unity3d"));
 			string screen = run.Run("Main", true, PlayerRun.AfterSignIn(
 				"click MasterControl/objMenu/OpenSceneManage", "wait 0.5",
 				"toggle " + Scenes + "DownloadScene on", "wait 0.5",

@@ -27,9 +27,7 @@ public class StartTests
 		using (PlayerRun run = new PlayerRun())
 		{
 			// a default scene 5 whose picture the server lacks: the file is dropped after three tries and the download still ends
-			run.ServerNodes("res/CZTC/DefaultCommonScenesSXZSXTAD.xml", "2", new[] { "5" });
-			string scenes = Path.Combine(run.ServerData, "res", "CZTC", "DefaultCommonScenesSXZSXTAD.xml");
-			File.WriteAllLines(scenes, File.ReadAllLines(scenes).Select(l => l.Contains(" ID=\"5\"") ? l.Replace("CommonScenes/2/pic.png", "CommonScenes/5/pic.png") : l));
+			run.ServerNodes("res/CZTC/DefaultCommonScenesSXZSXTAD.xml", "2", new[] { "5" }, l => l.Replace("CommonScenes/2/pic.png", "CommonScenes/5/pic.png"));
 			run.Run("Main", true, PlayerRun.SignIn);
 			Assert.Equal(3, run.Log.Split('\n').Count(l => l.StartsWith("Error: 加载!http") && l.Contains("/CommonScenes/5/pic.png")));
 			string[] keychain = File.ReadAllLines(Path.Combine(run.Documents, "keychain.txt"));
