@@ -433,12 +433,12 @@ public class UserHelper  {
 	}
 
 	public IEnumerator AdviceLimit(string sessionID, string content, Action<string> cb){
-		string strResetPSW = APIHelper.APIURL
+		string strAdvice = APIHelper.APIURL
 			+ APIHelper.apiAdviceLimit + "sessionID=" + sessionID + "&content=" 
 				+ System.Uri.EscapeUriString(content)+ "&SoftwareCode=" + APIHelper.apiSoftwareCode ;
 		
-		Debug.Log (strResetPSW);
-		WWW www = new WWW(strResetPSW);
+		Debug.Log (strAdvice);
+		WWW www = new WWW(strAdvice);
 		
 		yield return www;
 		if (www.error == null) {		
@@ -460,11 +460,11 @@ public class UserHelper  {
 	/// <param name="cb"></param>
 	/// <returns></returns>
 	public IEnumerator ServicePhoneLimit(string sessionID,Action<string> cb){
-		string strResetPSW = APIHelper.APIURL
+		string strServicePhone = APIHelper.APIURL
 			+ APIHelper.apiServicePhoneLimit + "sessionID=" + sessionID+ "&SoftwareCode=" + APIHelper.apiSoftwareCode ;
 		
-		Debug.Log (strResetPSW);
-		WWW www = new WWW(strResetPSW);
+		Debug.Log (strServicePhone);
+		WWW www = new WWW(strServicePhone);
 		
 		yield return www;
 		if (www.error == null) {		
