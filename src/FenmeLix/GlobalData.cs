@@ -621,12 +621,12 @@ namespace FenmeLix
                 XmlNode NodeHouse = root.SelectSingleNode("House");
                 XmlNodeList xmlNodesHouse = NodeHouse.ChildNodes;
                 bool bReturn;
-                foreach (XmlNode NodeSkin in xmlNodesHouse)
+                foreach (XmlNode Node in xmlNodesHouse)
                 {
                     PictureStruct structTemp = new PictureStruct();
-                    bReturn = int.TryParse(((XmlElement)NodeSkin).GetAttribute("ID"), out structTemp.ID);
-                    structTemp.Path = ((XmlElement)NodeSkin).GetAttribute("Path");
-                    bReturn = int.TryParse(((XmlElement)NodeSkin).GetAttribute("Ver"), out structTemp.Ver);
+                    bReturn = int.TryParse(((XmlElement)Node).GetAttribute("ID"), out structTemp.ID);
+                    structTemp.Path = ((XmlElement)Node).GetAttribute("Path");
+                    bReturn = int.TryParse(((XmlElement)Node).GetAttribute("Ver"), out structTemp.Ver);
                     if (structTemp.Ver == 0)
                     {
                         Debug.LogError(structTemp.Ver);
@@ -635,12 +635,12 @@ namespace FenmeLix
                 }
                 XmlNode NodeTC = root.SelectSingleNode("TC");
                 XmlNodeList xmlNodesTC = NodeTC.ChildNodes;
-                foreach (XmlNode NodeConsite in xmlNodesTC)
+                foreach (XmlNode Node in xmlNodesTC)
                 {
                     PictureStruct structTemp = new PictureStruct();
-                    bReturn = int.TryParse(((XmlElement)NodeConsite).GetAttribute("ID"), out structTemp.ID);
-                    structTemp.Path = ((XmlElement)NodeConsite).GetAttribute("Path");
-                    bReturn = int.TryParse(((XmlElement)NodeConsite).GetAttribute("Ver"), out structTemp.Ver);
+                    bReturn = int.TryParse(((XmlElement)Node).GetAttribute("ID"), out structTemp.ID);
+                    structTemp.Path = ((XmlElement)Node).GetAttribute("Path");
+                    bReturn = int.TryParse(((XmlElement)Node).GetAttribute("Ver"), out structTemp.Ver);
                     if (structTemp.Ver == 0)
                     {
                         Debug.LogError(structTemp.Ver);
