@@ -1598,12 +1598,12 @@ namespace FenmeLix
         /// Reads a single product file into the given list, which it clears first. Series are not
         /// read here, so the type lists are left as they are.
         /// </summary>
-        public static void ReadProduct(string value, ref List<ProductShowStruct> _listAllProduct)
+        public static void ReadProduct(string value, ref List<ProductShowStruct> tempList)
         {
             // listInformation is shared and replaced by every product file read. After
             // ReadAllProduct it holds only the last company's field definitions.
             listInformation.Clear();
-            _listAllProduct.Clear();
+            tempList.Clear();
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             // Load is outside the try, so a missing or malformed file throws to the caller rather
@@ -1723,7 +1723,7 @@ namespace FenmeLix
                         structTemp.ProductPath = string.Empty;
                     }
 
-                    _listAllProduct.Add(structTemp);
+                    tempList.Add(structTemp);
                 }
             }
             catch (Exception exception)
