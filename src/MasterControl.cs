@@ -1014,7 +1014,7 @@ public static void LoadingFinish()
     /// <summary>
     /// 打开计算器
     /// </summary>
-    public void ObjCalculator()
+    public void OpenCalculator()
     {
         objSetting.SetActive(false);
         objBdcp.SetActive(false);

@@ -79,7 +79,7 @@ public class MenuControl : MonoBehaviour
         Debug.Log("打开场景体验");
         if (value == true)
         {
-            masterControl.ObjCalculator();
+            masterControl.OpenCalculator();
         }
     }
 
