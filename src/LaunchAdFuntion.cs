@@ -93,15 +93,15 @@ public class LaunchAdFuntion : MonoBehaviour
 		tex.filterMode = FilterMode.Trilinear;
 		tex.mipMapBias = -0.5f;
 		tex.anisoLevel = 9;
-		WWW productWWW = new WWW (path);
-		yield return productWWW;
-		if (productWWW.error == null) {
-			productWWW.LoadImageIntoTexture (tex);
+		WWW adWWW = new WWW (path);
+		yield return adWWW;
+		if (adWWW.error == null) {
+			adWWW.LoadImageIntoTexture (tex);
 			adImage.sprite = Sprite.Create (tex, new Rect (0, 0, tex.width, tex.height), new Vector2 (0.5f, 0.5f));
 				
 		}
 		enterButton.gameObject.SetActive (true);
-		productWWW.Dispose ();
+		adWWW.Dispose ();
 		tex = null;
 		Destroy (tex);
 		yield return Resources.UnloadUnusedAssets ();
