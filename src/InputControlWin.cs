@@ -18,14 +18,14 @@ public class InputControlWin : MonoBehaviour,IPointerDownHandler {
 		GetComponent<InputField>().onEndEdit.AddListener(DeSelectInput);
 	}
 	
-	void DeSelectInput(string a){
+	void DeSelectInput(string text){
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             iTween.MoveTo(objwin.gameObject, iTween.Hash("position", rectHide.position, "time", _time));
         }
 	}
 	    
-	public void OnPointerDown (PointerEventData arg0) {
+	public void OnPointerDown (PointerEventData eventData) {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             iTween.MoveTo(objwin.gameObject, iTween.Hash("position", rectShow.position, "time", _time));
