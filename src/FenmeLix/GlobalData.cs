@@ -621,12 +621,12 @@ namespace FenmeLix
                 XmlNode NodeHouse = root.SelectSingleNode("House");
                 XmlNodeList xmlNodesHouse = NodeHouse.ChildNodes;
                 bool bReturn;
-                foreach (XmlNode NodeSkin in xmlNodesHouse)
+                foreach (XmlNode Node in xmlNodesHouse)
                 {
                     PictureStruct structTemp = new PictureStruct();
-                    bReturn = int.TryParse(((XmlElement)NodeSkin).GetAttribute("ID"), out structTemp.ID);
-                    structTemp.Path = ((XmlElement)NodeSkin).GetAttribute("Path");
-                    bReturn = int.TryParse(((XmlElement)NodeSkin).GetAttribute("Ver"), out structTemp.Ver);
+                    bReturn = int.TryParse(((XmlElement)Node).GetAttribute("ID"), out structTemp.ID);
+                    structTemp.Path = ((XmlElement)Node).GetAttribute("Path");
+                    bReturn = int.TryParse(((XmlElement)Node).GetAttribute("Ver"), out structTemp.Ver);
                     if (structTemp.Ver == 0)
                     {
                         Debug.LogError(structTemp.Ver);
@@ -635,12 +635,12 @@ namespace FenmeLix
                 }
                 XmlNode NodeTC = root.SelectSingleNode("TC");
                 XmlNodeList xmlNodesTC = NodeTC.ChildNodes;
-                foreach (XmlNode NodeConsite in xmlNodesTC)
+                foreach (XmlNode Node in xmlNodesTC)
                 {
                     PictureStruct structTemp = new PictureStruct();
-                    bReturn = int.TryParse(((XmlElement)NodeConsite).GetAttribute("ID"), out structTemp.ID);
-                    structTemp.Path = ((XmlElement)NodeConsite).GetAttribute("Path");
-                    bReturn = int.TryParse(((XmlElement)NodeConsite).GetAttribute("Ver"), out structTemp.Ver);
+                    bReturn = int.TryParse(((XmlElement)Node).GetAttribute("ID"), out structTemp.ID);
+                    structTemp.Path = ((XmlElement)Node).GetAttribute("Path");
+                    bReturn = int.TryParse(((XmlElement)Node).GetAttribute("Ver"), out structTemp.Ver);
                     if (structTemp.Ver == 0)
                     {
                         Debug.LogError(structTemp.Ver);
@@ -1598,12 +1598,12 @@ namespace FenmeLix
         /// Reads a single product file into the given list, which it clears first. Series are not
         /// read here, so the type lists are left as they are.
         /// </summary>
-        public static void ReadProduct(string value, ref List<ProductShowStruct> _listAllProduct)
+        public static void ReadProduct(string value, ref List<ProductShowStruct> tempList)
         {
             // listInformation is shared and replaced by every product file read. After
             // ReadAllProduct it holds only the last company's field definitions.
             listInformation.Clear();
-            _listAllProduct.Clear();
+            tempList.Clear();
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             // Load is outside the try, so a missing or malformed file throws to the caller rather
@@ -1723,7 +1723,7 @@ namespace FenmeLix
                         structTemp.ProductPath = string.Empty;
                     }
 
-                    _listAllProduct.Add(structTemp);
+                    tempList.Add(structTemp);
                 }
             }
             catch (Exception exception)
