@@ -83,8 +83,8 @@ public class LocalProduct : MonoBehaviour {
     public void SaveImagemini()
     {
         Texture2D texture2 = image1;
-        float a = texture2.width / 256f;
-        TextureScale.Bilinear(texture2, (int)(texture2.width / a), (int)(texture2.height / a));
+        float scale = texture2.width / 256f;
+        TextureScale.Bilinear(texture2, (int)(texture2.width / scale), (int)(texture2.height / scale));
 
         byte[] imgBytes1 = texture2.EncodeToPNG();
         string textructPathName1 = path1.Substring(path1.LastIndexOf("/") + 1);
