@@ -185,7 +185,7 @@ public class LocalProduct : MonoBehaviour {
             XmlNodeList xnl = xn.SelectNodes("Product");
             if (xnl != null)
             {
-                foreach (XmlNode argg in xnl)
+                foreach (XmlNode products in xnl)
                 {
                     XmlElement nodexml = xmlDoc.CreateElement("Node");
                     //根据本地产品产生的时间戳id来命名图片
@@ -214,7 +214,7 @@ public class LocalProduct : MonoBehaviour {
                     nodexml.SetAttribute("ProductPath", path2);
                     nodexml.SetAttribute("MiniPath", path3);
                     nodexml.SetAttribute("EffectPicturePath", string.Empty);
-                    argg.AppendChild(nodexml);
+                    products.AppendChild(nodexml);
                 }
             }
             else
