@@ -83,8 +83,8 @@ public class LocalProduct : MonoBehaviour {
     public void SaveImagemini()
     {
         Texture2D texture2 = image1;
-        float a = texture2.width / 256f;
-        TextureScale.Bilinear(texture2, (int)(texture2.width / a), (int)(texture2.height / a));
+        float scale = texture2.width / 256f;
+        TextureScale.Bilinear(texture2, (int)(texture2.width / scale), (int)(texture2.height / scale));
 
         byte[] imgBytes1 = texture2.EncodeToPNG();
         string textructPathName1 = path1.Substring(path1.LastIndexOf("/") + 1);
@@ -185,7 +185,7 @@ public class LocalProduct : MonoBehaviour {
             XmlNodeList xnl = xn.SelectNodes("Product");
             if (xnl != null)
             {
-                foreach (XmlNode argg in xnl)
+                foreach (XmlNode products in xnl)
                 {
                     XmlElement nodexml = xmlDoc.CreateElement("Node");
                     //根据本地产品产生的时间戳id来命名图片
@@ -214,7 +214,7 @@ public class LocalProduct : MonoBehaviour {
                     nodexml.SetAttribute("ProductPath", path2);
                     nodexml.SetAttribute("MiniPath", path3);
                     nodexml.SetAttribute("EffectPicturePath", string.Empty);
-                    argg.AppendChild(nodexml);
+                    products.AppendChild(nodexml);
                 }
             }
             else
