@@ -469,7 +469,7 @@ public class ChackUpdate : MonoBehaviour {
     // 更新检查区域信息
     private void ChackUpdateCommonScenes()
     {
-        int num = 0;
+        int changedSceneCount = 0;
         GlobalData.ReadCommonScenes(APIHelper.strProfileAllCommonScenes, ref GlobalData._listCommonScenes);
         GlobalData.ReadCommonScenes(APIHelper.strProfileCommonScenes, ref GlobalData.listCommonScenes);
         foreach (CommonScenesStruct listMyHouse in GlobalData.listCommonScenes)
@@ -480,7 +480,7 @@ public class ChackUpdate : MonoBehaviour {
                 {
                     if (listMyHouse.Ver < _curHouse.Ver)
                     {
-                        num++;
+                        changedSceneCount++;
                     }
                     // Stops at the first match, so when IDs repeat only the first server entry is
                     // compared.
@@ -489,10 +489,10 @@ public class ChackUpdate : MonoBehaviour {
             }
         }
 
-        if (num > 0)
+        if (changedSceneCount > 0)
         {
             isHaveResourceUpdate = true;
-            strResourceUpdateInfo += "- 本地有" + num + "个场景资源需要更新!";
+            strResourceUpdateInfo += "- 本地有" + changedSceneCount + "个场景资源需要更新!";
         }
         // 判断是否需要更新应用启动画面
         ChackAdUpdata();
@@ -892,7 +892,7 @@ public class ChackUpdate : MonoBehaviour {
     // 更新检查定制信息
     private void ChackUpdateCustomizeScenes()
     {
-        int num = 0;
+        int changedHouseCount = 0;
         // The server list and the local list are read into separate globals: the underscore names
         // hold the server data.
         GlobalData.ReadCustomizeScenes(APIHelper.strProfileAllCustomizeScenes, ref GlobalData._listBuildCustomize, ref GlobalData._listHouseCustomize, ref GlobalData._listScenesCustomize);
@@ -907,17 +907,17 @@ public class ChackUpdate : MonoBehaviour {
                 {
                     if (listMyHouse.Ver < _curHouse.Ver)
                     {
-                        num++;
+                        changedHouseCount++;
                     }
                     break;
                 }
             }
         }
 
-        if (num > 0)
+        if (changedHouseCount > 0)
         {
             isHaveResourceUpdate = true;
-            strResourceUpdateInfo += "- 本地有" + num + "个户型资源需要更新!\n";
+            strResourceUpdateInfo += "- 本地有" + changedHouseCount + "个户型资源需要更新!\n";
         }
         // 判断是否需要更新行业类别
         ChackIndustryTypes();
