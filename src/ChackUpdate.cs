@@ -472,13 +472,13 @@ public class ChackUpdate : MonoBehaviour {
         int changedSceneCount = 0;
         GlobalData.ReadCommonScenes(APIHelper.strProfileAllCommonScenes, ref GlobalData._listCommonScenes);
         GlobalData.ReadCommonScenes(APIHelper.strProfileCommonScenes, ref GlobalData.listCommonScenes);
-        foreach (CommonScenesStruct listMyHouse in GlobalData.listCommonScenes)
+        foreach (CommonScenesStruct localScene in GlobalData.listCommonScenes)
         {
-            foreach (CommonScenesStruct _curHouse in GlobalData._listCommonScenes)
+            foreach (CommonScenesStruct serverScene in GlobalData._listCommonScenes)
             {
-                if (listMyHouse.ID == _curHouse.ID)
+                if (localScene.ID == serverScene.ID)
                 {
-                    if (listMyHouse.Ver < _curHouse.Ver)
+                    if (localScene.Ver < serverScene.Ver)
                     {
                         changedSceneCount++;
                     }
@@ -897,15 +897,15 @@ public class ChackUpdate : MonoBehaviour {
         // hold the server data.
         GlobalData.ReadCustomizeScenes(APIHelper.strProfileAllCustomizeScenes, ref GlobalData._listBuildCustomize, ref GlobalData._listHouseCustomize, ref GlobalData._listScenesCustomize);
         GlobalData.ReadCustomizeScenes(APIHelper.strProfileCustomizeScenes, ref GlobalData.listBuildCustomize, ref GlobalData.listHouseCustomize, ref GlobalData.listScenesCustomize);
-        foreach (HouseCustomizeStruct listMyHouse in GlobalData.listHouseCustomize)
+        foreach (HouseCustomizeStruct localHouse in GlobalData.listHouseCustomize)
         {
-            foreach (HouseCustomizeStruct _curHouse in GlobalData._listHouseCustomize)
+            foreach (HouseCustomizeStruct serverHouse in GlobalData._listHouseCustomize)
             {
                 // A house matches only when both ID and BuildID match; the comparison works the
                 // same way as for scenes.
-                if (listMyHouse.ID == _curHouse.ID && listMyHouse.BuildID == _curHouse.BuildID)
+                if (localHouse.ID == serverHouse.ID && localHouse.BuildID == serverHouse.BuildID)
                 {
-                    if (listMyHouse.Ver < _curHouse.Ver)
+                    if (localHouse.Ver < serverHouse.Ver)
                     {
                         changedHouseCount++;
                     }
