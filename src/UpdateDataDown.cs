@@ -115,12 +115,12 @@ public class UpdateDataDown : MonoBehaviour
         {
             for (int i = 0; i < GlobalData.listCompanyInfo.Count; i++)
             {
-                bool isNotFind = false;
+                bool isFound = false;
                 for (int j = 0; j < GlobalData._listCompanyInfo.Count; j++)
                 {
                     if (GlobalData.listCompanyInfo[i].ID == GlobalData._listCompanyInfo[j].ID)
                     {
-                        isNotFind = true;
+                        isFound = true;
                         if (GlobalData.listCompanyInfo[i].Ver < GlobalData._listCompanyInfo[j].Ver)
                         {
                             AddDownTask(APIHelper.APIProductURL, GlobalData._listCompanyInfo[j].LogoPicPath);
@@ -130,7 +130,7 @@ public class UpdateDataDown : MonoBehaviour
                 }
 
                 // A local company with no server entry is deleted locally.
-                if (!isNotFind)
+                if (!isFound)
                 {
                     GlobalData.DeleteCompanyInfo(GlobalData.listCompanyInfo[i]);
                 }
@@ -410,13 +410,13 @@ public class UpdateDataDown : MonoBehaviour
         {
             for (int i = 0; i < GlobalData.listCompanyCulture.Count; i++)
             {
-                bool isNotFind = false;
+                bool isFound = false;
 
                 for (int j = 0; j < GlobalData._listCompanyCulture.Count; j++)
                 {
                     if (GlobalData.listCompanyCulture[i].ID == GlobalData._listCompanyCulture[j].ID)
                     {
-                        isNotFind = true;
+                        isFound = true;
                         if (GlobalData.listCompanyCulture[i].Ver < GlobalData._listCompanyCulture[j].Ver)
                         {
                             AddDownTask(APIHelper.APIProductURL, GlobalData._listCompanyCulture[j].LogoPicPath);
@@ -425,7 +425,7 @@ public class UpdateDataDown : MonoBehaviour
                     }
                 }
 
-                if (!isNotFind)
+                if (!isFound)
                 {
                     GlobalData.DeleteCompanyInfo(GlobalData.listCompanyCulture[i]);
                 }
