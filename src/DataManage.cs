@@ -107,10 +107,10 @@ public class DataManage : MonoBehaviour
             document.Load(filePath);
 
             XmlNode _root = document.SelectSingleNode("Root");
-            XmlNodeList _productTypeNodes = _root.ChildNodes;
-            if (_productTypeNodes.Count > 0){
-                Debug.Log("读取正在下载的场景列表" + _productTypeNodes.Count);
-                foreach (XmlNode node in _productTypeNodes){
+            XmlNodeList nodesList = _root.ChildNodes;
+            if (nodesList.Count > 0){
+                Debug.Log("读取正在下载的场景列表" + nodesList.Count);
+                foreach (XmlNode node in nodesList){
                     CommonScenesStruct temp;
 					temp = new CommonScenesStruct();
                     // int.Parse throws on a missing or non-numeric attribute. The catch then stops
