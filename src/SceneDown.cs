@@ -239,7 +239,7 @@ public class SceneDown : MonoBehaviour
                     {
                         FindObjectOfType<SceneManage>().objSpriteSceneParent.transform.FindChild(commonScenesStruct.ID.ToString()).transform.FindChild("Downing").GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
                     }
-                    FindObjectOfType<SceneManage>().objSpriteSceneParent.transform.FindChild(commonScenesStruct.ID.ToString()).transform.FindChild("Downing").GetComponent<Image>().fillAmount = 1 - (float)www.progress;
+                    FindObjectOfType<SceneManage>().objSpriteSceneParent.transform.FindChild(commonScenesStruct.ID.ToString()).transform.FindChild("Downing").GetComponent<Image>().fillAmount = 1 - www.progress;
                 }
             }
         }
@@ -251,7 +251,7 @@ public class SceneDown : MonoBehaviour
         {
             // Each file counts for half of the bar: with intAllDownload = 2, a first file at 40%
             // gives 20, and once intNewDown is 1 the second file at 40% gives 70.
-            slider.value = ((float)www.progress / intAllDownload + (float)intNewDown * 1 / intAllDownload) * 100;
+            slider.value = (www.progress / intAllDownload + (float)intNewDown * 1 / intAllDownload) * 100;
             textDownInfo.text = slider.value + "%";
         }
     }
