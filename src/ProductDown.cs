@@ -187,7 +187,7 @@ IEnumerator LoadData(string url, System.Action<byte[]> cb)
 	{
 		if (dataDownTask.www != null) {
 			Progress.value = dataDownTask.www.progress*100.0f;
-			slider.value = (float)dataDownTask.AllProgress*100.0f;
+			slider.value = dataDownTask.AllProgress*100.0f;
 			textDownInfo.text = slider.value+"%";
 		}else
 		{
