@@ -28,7 +28,7 @@ public class CompanyCultureDownControl : MonoBehaviour
     {
         listSpriteDown.Clear();
         DestroyChildObj(objGrid);
-        foreach (CompanyInfoStruct strCompanyAlbum in GlobalData.listDownCompanyCulture)
+        foreach (CompanyInfoStruct companyInfo in GlobalData.listDownCompanyCulture)
         {
             GameObject objNew = Instantiate(objSpriteDown) as GameObject;
             objNew.SetActive(true);
@@ -39,7 +39,7 @@ public class CompanyCultureDownControl : MonoBehaviour
             {
                 _CompanyCultureDown = objNew.AddComponent<CompanyCultureDown>();
             }
-            _CompanyCultureDown.companyInfoStruct = strCompanyAlbum;
+            _CompanyCultureDown.companyInfoStruct = companyInfo;
             _CompanyCultureDown.name = objNew.transform.FindChild("name").GetComponent<Text>();
             _CompanyCultureDown.slider = objNew.transform.FindChild("Slider").gameObject.GetComponent<Slider>();
             _CompanyCultureDown.textDownInfo = objNew.transform.FindChild("Info").gameObject.GetComponent<Text>();
