@@ -51,12 +51,12 @@ public class ProductDown : MonoBehaviour
 			}
 			UserHelper.instance.ParseGetProductServer (resultTxt,ref resultType,ref ServerUrl);
 			switch (resultType) {
-			case 0:
+			case (int)APIFunc.APIReturnCode.ApiReturn_Suess:
 				if (ServerUrl != string.Empty) {
 					DownProductProfile ();
 				}
 				break;
-			case 1:
+			case (int)APIFunc.APIReturnCode.ApiReturn_OtherError:
 				Debug.LogError ("!!!!!");
 				break;
 			default:
