@@ -309,12 +309,12 @@ public class UpdateDataDown : MonoBehaviour
                         // so later stages and the home page are never reached.
                         case 1:
                             Debug.Log("检查更新出错!");
-                            MasterControl.OpenHint("CHACK_IS_ERROR", 1);
+                            MasterControl.OpenHint("CHACK_IS_ERROR", GeneralHint.YESONLY);
                             MasterControl.LoadingFinish();
                             break;
                         default:
                             MasterControl.LoadingFinish();
-                            MasterControl.OpenHint("CHACK_IS_ERROR", 1);
+                            MasterControl.OpenHint("CHACK_IS_ERROR", GeneralHint.YESONLY);
                             break;
                     }
                 }
