@@ -51,12 +51,12 @@ public class ProductDown : MonoBehaviour
 			}
 			UserHelper.instance.ParseGetProductServer (resultTxt,ref resultType,ref ServerUrl);
 			switch (resultType) {
-			case 0:
+			case (int)APIFunc.APIReturnCode.ApiReturn_Suess:
 				if (ServerUrl != string.Empty) {
 					DownProductProfile ();
 				}
 				break;
-			case 1:
+			case (int)APIFunc.APIReturnCode.ApiReturn_OtherError:
 				Debug.LogError ("!!!!!");
 				break;
 			default:
@@ -187,7 +187,7 @@ IEnumerator LoadData(string url, System.Action<byte[]> cb)
 	{
 		if (dataDownTask.www != null) {
 			Progress.value = dataDownTask.www.progress*100.0f;
-			slider.value = (float)dataDownTask.AllProgress*100.0f;
+			slider.value = dataDownTask.AllProgress*100.0f;
 			textDownInfo.text = slider.value+"%";
 		}else
 		{
