@@ -33,7 +33,7 @@ public class EffectShow : MonoBehaviour
 	{
 		DestroyChildObj (effectSpriteGrid);
 		for (int i = 0; i < productShowStruct.EffectPicturePath.Length; i++) {
-            GameObject aSprite = (GameObject)(Instantiate (effectSprite) as GameObject);
+            GameObject aSprite = Instantiate (effectSprite) as GameObject;
 			aSprite.transform.SetParent (effectSpriteGrid.transform, false);
             aSprite.transform.SetAsLastSibling();
 
