@@ -307,7 +307,7 @@ public class ProductShow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             }
             // A new texture and sprite are made on every navigation. The old ones become
             // unreferenced and are released by the UnloadUnusedAssets calls.
-            objBigProductShow.GetComponent<Image>().sprite = Sprite.Create(tex, new Rect(0f, 0f, (float)tex.width, (float)tex.height), new Vector2(0.5f, 0.5f));
+            objBigProductShow.GetComponent<Image>().sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
             if (CompareImageTex(tex))
             {
@@ -367,7 +367,7 @@ public class ProductShow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if (productWWW.error == null)
         {
             productWWW.LoadImageIntoTexture(tex);
-            imageEffectMiniPicture.sprite = Sprite.Create(tex, new Rect(0f, 0f, (float)tex.width, (float)tex.height), new Vector2(0.5f, 0.5f));
+            imageEffectMiniPicture.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         }
         tex = null;
         Destroy(tex);
