@@ -127,12 +127,12 @@ public class ProductManage : MonoBehaviour {
 			if(i == 0 )
 			{
 				sprite.GetComponent<Toggle>().isOn = true;
-				LanguageChange name;
-				if((name = sprite.transform.Find("Label").GetComponent<LanguageChange>())== null)
+				LanguageChange languageChange;
+				if((languageChange = sprite.transform.Find("Label").GetComponent<LanguageChange>())== null)
 				{
-					name = sprite.transform.Find("Label").gameObject.AddComponent<LanguageChange>();
+					languageChange = sprite.transform.Find("Label").gameObject.AddComponent<LanguageChange>();
 				}
-				name.intNodeID = 152;
+				languageChange.intNodeID = 152;
 			}else{
 				sprite.GetComponent<Toggle>().isOn = false;
 			}
