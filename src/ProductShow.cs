@@ -511,13 +511,13 @@ public class ProductShow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             DestroyChildObj(objSpriteNewProductShowParent);    //kill子对象
             listNewSpriteNewProductShow.Clear();
         }
-        int ss = (value) * UpdataPage;
+        int startIndex = (value) * UpdataPage;
         // The end index is capped at the list count. Example: page 1 of 45 items covers indices 30
         // to 44.
-        int cc = ((value + 1) * UpdataPage) > listNewProductShow.Count ? listNewProductShow.Count : ((value + 1) * UpdataPage);
+        int endIndex = ((value + 1) * UpdataPage) > listNewProductShow.Count ? listNewProductShow.Count : ((value + 1) * UpdataPage);
 
 
-        for (int i = ss; i < cc; i++)
+        for (int i = startIndex; i < endIndex; i++)
         {
             GameObject gameObjectShow = Instantiate(objSpriteNewProductShow) as GameObject;    //创建预制对象
             //再设置父对象
