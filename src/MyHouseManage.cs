@@ -164,16 +164,16 @@ public class MyHouseManage : MonoBehaviour
 
         foreach (var item in listNewShowBuildStruct)
         {
-            GameObject tempObj1 = Instantiate(objSpriteBuildName) as GameObject;
-            tempObj1.SetActive(true);
-            tempObj1.transform.SetParent(objSpriteParent.transform, false);
-            tempObj1.transform.FindChild("Text").GetComponent<Text>().text = item.Name;
-            tempObj1.name = item.Name;
+            GameObject tempBuildNameObj = Instantiate(objSpriteBuildName) as GameObject;
+            tempBuildNameObj.SetActive(true);
+            tempBuildNameObj.transform.SetParent(objSpriteParent.transform, false);
+            tempBuildNameObj.transform.FindChild("Text").GetComponent<Text>().text = item.Name;
+            tempBuildNameObj.name = item.Name;
 
-            GameObject obj1 = Instantiate(objGridHouse) as GameObject;
-            obj1.SetActive(true);
-            obj1.transform.SetParent(objSpriteParent.transform, false);
-            obj1.name = item.Name + "Grid";
+            GameObject tempGridObj = Instantiate(objGridHouse) as GameObject;
+            tempGridObj.SetActive(true);
+            tempGridObj.transform.SetParent(objSpriteParent.transform, false);
+            tempGridObj.name = item.Name + "Grid";
 
             foreach (var itemHouse in listNewShowHouseStruct)
             {
@@ -183,7 +183,7 @@ public class MyHouseManage : MonoBehaviour
                     obj.SetActive(true);
                     obj.name = itemHouse.BuildID + "_" + itemHouse.ID;
                     listObjShowHouse.Add(obj);
-                    obj.transform.SetParent(obj1.transform, false);
+                    obj.transform.SetParent(tempGridObj.transform, false);
                     obj.transform.FindChild("style").GetComponent<Text>().text = itemHouse.StyleType;
 
                     if (itemHouse.IsNew == 0)
