@@ -766,10 +766,10 @@ public class MyHouseManage : MonoBehaviour
             obj.transform.FindChild("name").gameObject.GetComponent<Text>().text = item.Name;
 
 
-            RectTransform imageTransform1 = obj.transform as RectTransform;
+            RectTransform pointRect = obj.transform as RectTransform;
             // PointX and PointY are local offsets from the plan image's pivot. For example (100,
             // -50) puts the point 100 units right of and 50 below the pivot.
-            imageTransform1.localPosition = new Vector3(item.PointX, item.PointY, 0);
+            pointRect.localPosition = new Vector3(item.PointX, item.PointY, 0);
 
             obj.GetComponent<OnClickSetInfo>().sceneCustomizeInfoNode = item;
         }
