@@ -203,8 +203,7 @@ public class SearchProductManageScript : MonoBehaviour
     {
         if (value)
         {
-            int statu = CommFuns.ExamineNetwork();
-            if (statu == 0)
+            if (CommFuns.ExamineNetwork() == 0)
             {
                 MasterControl.OpenHint("NETWORK_ERROR1", 1);
                 return;
