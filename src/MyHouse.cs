@@ -124,7 +124,7 @@ public class MyHouse : MonoBehaviour
 		WWW sceWWW = new WWW (path);
 		yield return sceWWW;
 		if (sceWWW.assetBundle != null && sceWWW.assetBundle.mainAsset != null) {
-			AssetBundleRequest abr = sceWWW.assetBundle.LoadAsync ("scene", typeof(GameObject));
+			sceWWW.assetBundle.LoadAsync ("scene", typeof(GameObject));
 				
 		} else {
 			Debug.Log (sceWWW.error);
