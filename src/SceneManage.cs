@@ -486,7 +486,7 @@ public class SceneManage : MonoBehaviour
         listIndustryStrs.Clear();
         listFunStrs.Clear();
         listStyleStrs.Clear();
-        bool value = false;
+        bool isListed = false;
         listIndustryStrs.Add(allType);
         listFunStrs.Add(allType);
         listStyleStrs.Add(allType);
@@ -498,16 +498,16 @@ public class SceneManage : MonoBehaviour
 
         foreach (CommonScenesStruct a in Templist2)
         {
-            value = false;
+            isListed = false;
             for (int b = 0; b < listFunStrs.Count; b++)
             {
                 if (listFunStrs[b] == a.FunctionType)
                 {
-                    value = true;
+                    isListed = true;
                     break;
                 }
             }
-            if (value == false)
+            if (isListed == false)
             {
                 listFunStrs.Add(a.FunctionType);
             }
@@ -515,16 +515,16 @@ public class SceneManage : MonoBehaviour
 
         foreach (CommonScenesStruct a in Templist2)
         {
-            value = false;
+            isListed = false;
             for (int b = 0; b < listStyleStrs.Count; b++)
             {
                 if (listStyleStrs[b] == a.StyleType)
                 {
-                    value = true;
+                    isListed = true;
                     break;
                 }
             }
-            if (value == false)
+            if (isListed == false)
             {
                 listStyleStrs.Add(a.StyleType);
             }
