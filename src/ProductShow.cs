@@ -307,7 +307,7 @@ public class ProductShow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             }
             // A new texture and sprite are made on every navigation. The old ones become
             // unreferenced and are released by the UnloadUnusedAssets calls.
-            objBigProductShow.GetComponent<Image>().sprite = Sprite.Create(tex, new Rect(0f, 0f, (float)tex.width, (float)tex.height), new Vector2(0.5f, 0.5f));
+            objBigProductShow.GetComponent<Image>().sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
             if (CompareImageTex(tex))
             {
@@ -367,7 +367,7 @@ public class ProductShow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if (productWWW.error == null)
         {
             productWWW.LoadImageIntoTexture(tex);
-            imageEffectMiniPicture.sprite = Sprite.Create(tex, new Rect(0f, 0f, (float)tex.width, (float)tex.height), new Vector2(0.5f, 0.5f));
+            imageEffectMiniPicture.sprite = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         }
         tex = null;
         Destroy(tex);
@@ -511,13 +511,13 @@ public class ProductShow : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             DestroyChildObj(objSpriteNewProductShowParent);    //kill子对象
             listNewSpriteNewProductShow.Clear();
         }
-        int ss = (value) * UpdataPage;
+        int startIndex = (value) * UpdataPage;
         // The end index is capped at the list count. Example: page 1 of 45 items covers indices 30
         // to 44.
-        int cc = ((value + 1) * UpdataPage) > listNewProductShow.Count ? listNewProductShow.Count : ((value + 1) * UpdataPage);
+        int endIndex = ((value + 1) * UpdataPage) > listNewProductShow.Count ? listNewProductShow.Count : ((value + 1) * UpdataPage);
 
 
-        for (int i = ss; i < cc; i++)
+        for (int i = startIndex; i < endIndex; i++)
         {
             GameObject gameObjectShow = Instantiate(objSpriteNewProductShow) as GameObject;    //创建预制对象
             //再设置父对象
