@@ -526,7 +526,7 @@ public class ProductControl : MonoBehaviour
                 listNewObjProductType [i].transform.FindChild ("Background").GetComponent<Image> ().color = colorLayer [FenmeLix.GlobalData.listTypes [i].Layer - 1];
                 listNewObjProductType [i].transform.GetComponent<OnClickSetInfo> ().productTypeNode = FenmeLix.GlobalData.listTypes [i];
             } else {
-                listNewObjProductType [i] = (GameObject)(Instantiate (objSpriteTreeButton) as GameObject);
+                listNewObjProductType [i] = Instantiate (objSpriteTreeButton) as GameObject;
                 listNewObjProductType [i].transform.SetParent (objSpriteTreeParent.transform, false);
                 listNewObjProductType [i].transform.SetAsLastSibling ();
                 listNewObjProductType [i].name = FenmeLix.GlobalData.listTypes [i].Name;
