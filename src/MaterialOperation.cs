@@ -383,8 +383,8 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 		v2.y *= height;
 		
 		
-		return (Mathf.Atan((float)v1.y / (float)v1.x) -
-		        Mathf.Atan((float)v2.y / (float)v2.x)) / Mathf.PI * 180;
+		return (Mathf.Atan(v1.y / v1.x) -
+		        Mathf.Atan(v2.y / v2.x)) / Mathf.PI * 180;
 	}
 	
 	/// <summary>
