@@ -232,7 +232,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 	void CollectDelegate()
 	{
 		// Group 0 tiles register nothing and are handled one at a time.
-		if (nowGroupNum != 0) {
+		if (nowGroupNum != intGroup.none) {
 			allSetTexture [(int)nowGroupNum] += SetTexture;//收集当前群组中所有瓷砖的方法
 			allUVRotate [(int)nowGroupNum] += NewUVRotate;//收集当前群组中所有UVRotate 的方法
 			if (classify_model == FenmeLix.Classify_Model.bodaxian) {
@@ -785,7 +785,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 	public void SetTextureControl()
 	{
 		// isGroupPave forces single-tile paving even when the tile is in a group.
-		if (nowGroupNum == 0 || MasterControl.isGroupPave == true) {
+		if (nowGroupNum == intGroup.none || MasterControl.isGroupPave == true) {
 			SetTexture ();
 		} else {
 			allSetTexture[(int)nowGroupNum] ();
@@ -858,7 +858,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 					// their UVs instead.
 					this.transform.localRotation = Quaternion.Euler(this.transform.localRotation.eulerAngles + new Vector3(0, 0, 45));
 				}
-				else if(nowGroupNum == 0 || MasterControl.isGroupPave == true)
+				else if(nowGroupNum == intGroup.none || MasterControl.isGroupPave == true)
 				{
 					degree = degree + 45;
 					degree = degree % 360;
