@@ -449,12 +449,12 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 				if (classify_model == Classify_Model.huapian) {//判断是不是花片
 					Debug.Log (new Vector3 (width * MeshScale / 1000, height * MeshScale / 1000, 1) + "  "+mesh.bounds.size);
 					gameObject.transform.localScale = new Vector3 (width * MeshScale / 1000 / mesh.bounds.size.x, height * MeshScale / 1000 / mesh.bounds.size.y, 1);
-					GameObject gameObjectMasterControl = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
+					GameObject objSceneExperience = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
 					HPFuntion.intSize_Width = width;
 					HPFuntion.intSize_Long = height;
-					gameObjectMasterControl.GetComponent<SceneExperience> ().objHPWindow.GetComponent<HPFuntion> ().sliderWidth.value = width;
-					gameObjectMasterControl.GetComponent<SceneExperience> ().objHPWindow.GetComponent<HPFuntion> ().sliderLong.value = height;
-					gameObjectMasterControl.GetComponent<SceneExperience> ().OpenHPWindow ();
+					objSceneExperience.GetComponent<SceneExperience> ().objHPWindow.GetComponent<HPFuntion> ().sliderWidth.value = width;
+					objSceneExperience.GetComponent<SceneExperience> ().objHPWindow.GetComponent<HPFuntion> ().sliderLong.value = height;
+					objSceneExperience.GetComponent<SceneExperience> ().OpenHPWindow ();
 					mesh = gameObject.GetComponent<MeshFilter> ().mesh;
 					vector2ScaleValue.x = 1000 * transform.localScale.x;
 					vector2ScaleValue.y = 1000 * transform.localScale.y;
@@ -799,7 +799,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
     /// <param name="data"></param>
     public void OnPointerDown(PointerEventData data)
     {
-		GameObject gameObjectMasterControl = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
+		GameObject objSceneExperience = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
 		if(MasterControl.boolHPButton == true)
 		{
 			//------UGUI 点击落到世界坐标------
@@ -816,23 +816,23 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 			if(this.tag == "HP")
 			{
 				GlobalData.objHPGameObject = this.gameObject;
-				gameObjectMasterControl.GetComponent<SceneExperience>().OpenHPWindow();
+				objSceneExperience.GetComponent<SceneExperience>().OpenHPWindow();
 			}
 			else
 			{
 				GlobalData.objHPGameObject = null;
-				gameObjectMasterControl.GetComponent<SceneExperience>().CloseHPWindow();
+				objSceneExperience.GetComponent<SceneExperience>().CloseHPWindow();
 			}
 /////铺设瓷砖调整矢量/////
 			if(classify_model == Classify_Model.yaoxian)
 			{
 				nowChangeRectY = allChangeRectY[(int)nowGroupNum];
 				sceneExperience.OpenUpDown(this); 
-				gameObjectMasterControl.GetComponent<SceneExperience>().SetYaoxianControl(true);
+				objSceneExperience.GetComponent<SceneExperience>().SetYaoxianControl(true);
 			}
 			else
 			{
-				gameObjectMasterControl.GetComponent<SceneExperience>().SetYaoxianControl(false);
+				objSceneExperience.GetComponent<SceneExperience>().SetYaoxianControl(false);
 			}
 /////铺贴材质对象处理/////
 			if(classify_model == Classify_Model.jiaohua && GlobalData.texCurrentProduct != null && GlobalData.texCurrentProduct.width != GlobalData.texCurrentProduct.height)
