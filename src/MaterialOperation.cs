@@ -951,8 +951,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 			if(classify_model == FenmeLix.Classify_Model.huapian && this.tag == "HP")
 			{
 
-				Vector3 Xyz = worldPosition - oldPos;
-				MoveObj(Xyz);
+				MoveObj(worldPosition - oldPos);
 			}
 			else
 			{
