@@ -174,7 +174,7 @@ public class HPFuntion : MonoBehaviour {
 				// panel.
 				isSetWindow = true;
 				if(GlobalData.objHPGameObject != null){
-						MaterialOperation getTemp = GlobalData.objHPGameObject.GetComponent<MaterialOperation>();
+						MaterialOperation materialOperation = GlobalData.objHPGameObject.GetComponent<MaterialOperation>();
 						// 约束先关，滑块载入本花片的宽高时不按上一个花片的比例互相改写；比例算好后再按花片设回
 						toggleScaleConstraint.isOn = false;
 						sliderWidth.value = GlobalData.objHPGameObject.transform.localScale.x * 1000;
@@ -184,8 +184,8 @@ public class HPFuntion : MonoBehaviour {
                         // Zero length would make this ratio infinite or NaN.
                         fscale = sliderWidth.value / sliderLong.value;
                         Debug.Log(sliderWidth.value + "   " + sliderLong.value);
-						toggleScaleConstraint.isOn = getTemp.boolScaleConstraint;
-						if(getTemp.classify_model == Classify_Model.huapian){
+						toggleScaleConstraint.isOn = materialOperation.boolScaleConstraint;
+						if(materialOperation.classify_model == Classify_Model.huapian){
 								toggleStretch.isOn = true;
 								toggleTiled.isOn = false;
 						}
