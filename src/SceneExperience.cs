@@ -533,7 +533,7 @@ public class SceneExperience : MonoBehaviour
     //创建一个HP窗口
     public void CreateHP(Vector3 V3Position,Vector3 V3Normal,bool isHP,int HPWidth,int HPHeight)
     {
-        GameObject SceneExperience =GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
+        GameObject objSceneExperience =GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
 
         GameObject objNewObject = GameObject.CreatePrimitive(PrimitiveType.Quad);
         objNewObject.renderer.material.shader = Shader.Find("Transparent/Cutout/Diffuse");
@@ -554,7 +554,7 @@ public class SceneExperience : MonoBehaviour
         materialOperation.width = HPWidth;
         materialOperation.height = HPHeight;
         GlobalData.objHPGameObject = objNewObject;
-        SceneExperience.GetComponent<SceneExperience>().toggleHPFuntion.isOn = false;
+        objSceneExperience.GetComponent<SceneExperience>().toggleHPFuntion.isOn = false;
 
         toggleHPFuntion.isOn = false;
         OpenHPWindow();
