@@ -119,8 +119,8 @@ public class SurfaceBackground : MonoBehaviour {
 
                 if (camers != null)
                 {
-                    GameObject obj = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
-                    TBDragTarget tbTarget = obj.GetComponent<SceneExperience>().objCameraResponse.GetComponent<TBDragTarget>();
+                    GameObject objSceneExperience = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
+                    TBDragTarget tbTarget = objSceneExperience.GetComponent<SceneExperience>().objCameraResponse.GetComponent<TBDragTarget>();
                     // Sends drag and pinch input to the camera now active.
                     tbTarget.dragViewTarget = camers[value].GetComponent<TBDragView>();
                     tbTarget.pinchZoomTarget = camers[value].GetComponent<TBPinchZoom>();
