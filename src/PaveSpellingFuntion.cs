@@ -440,14 +440,14 @@ public class PaveSpellingFuntion : MonoBehaviour
 	//显示模版列表
 	void ShowTemplate()
 	{
-		Vector2 sizeDelta = rectContent.offsetMin;
+		Vector2 offsetMin = rectContent.offsetMin;
 		// Thumbnails sit two per row, and the integer division drops a trailing odd one. For
 		// example, 7 templates give 3*55+23 = 188 of extra content height. The previous
 		// opening's growth is taken back first.
-		sizeDelta.y += intContentGrow;
+		offsetMin.y += intContentGrow;
 		intContentGrow = listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
-		sizeDelta.y -= intContentGrow;
-		rectContent.offsetMin = sizeDelta;
+		offsetMin.y -= intContentGrow;
+		rectContent.offsetMin = offsetMin;
 
 		objTemplates = new GameObject[listCubePaves.Count];
 		for (int i = 0; i < listCubePaves.Count; i++)
