@@ -446,13 +446,13 @@ public class PaveCubeFuntion : MonoBehaviour
     //显示模板组
     void ShowTemplate()
     {
-        Vector2 v2 = rectContent.offsetMin;
+        Vector2 offsetMin = rectContent.offsetMin;
         // Grows the scroll content downward by one row of 55 per two templates plus 23, e.g. 5
         // templates give 2*55+23 = 133; the previous opening's growth is taken back first.
-        v2.y += intContentGrow;
+        offsetMin.y += intContentGrow;
         intContentGrow = listCubePaves.Count / 2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
-        v2.y -= intContentGrow;
-        rectContent.offsetMin = v2;
+        offsetMin.y -= intContentGrow;
+        rectContent.offsetMin = offsetMin;
 
         objTemplates = new GameObject[listCubePaves.Count];
         for (int i = 0; i < listCubePaves.Count; i++)
