@@ -1387,14 +1387,14 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 
 	void ShowTemplate()
 	{
-		Vector2 _vector2 = rectContent.offsetMin;
+		Vector2 offsetMin = rectContent.offsetMin;
 		// The scroll content grows by one row height per two templates plus a fixed margin; 7
 		// templates give 7/2 = 3 rows, 3 * 55 + 23 = 188; the previous opening's growth is taken
 		// back first.
-		_vector2.y += intContentGrow;
+		offsetMin.y += intContentGrow;
 		intContentGrow = listCubePaves.Count/2 * TEMPLATE_SIZE + TEMPLATE_OFFSET;
-		_vector2.y -= intContentGrow;
-		rectContent.offsetMin = _vector2;
+		offsetMin.y -= intContentGrow;
+		rectContent.offsetMin = offsetMin;
 
 		objTemplates = new GameObject[listCubePaves.Count];
 		for(int i = 0; i < listCubePaves.Count; i ++)
