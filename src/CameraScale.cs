@@ -27,10 +27,10 @@ public class CameraScale : MonoBehaviour
         float CanvasHeight = 768;    //将canvas的高度在这里设为常量，更改的话在这里改
 
         float BackWidth = 0;      //最终背景图的高度
-        if (Convert.ToSingle(Screen.height) / Screen.width > Convert.ToSingle(CanvasHeight) / CanvasWidth) //如果手机的宽高比小于为设置的基础宽高比，则说明为窄屏
+        if (Convert.ToSingle(Screen.height) / Screen.width > CanvasHeight / CanvasWidth) //如果手机的宽高比小于为设置的基础宽高比，则说明为窄屏
         {
             isNarrow = true;
-            BackWidth = Mathf.RoundToInt(Convert.ToSingle(CanvasWidth) / Screen.width * Screen.height);        //以Canvas的宽度固定值来设背景宽度，然后求背景的高度就显得很简单
+            BackWidth = Mathf.RoundToInt(CanvasWidth / Screen.width * Screen.height);        //以Canvas的宽度固定值来设背景宽度，然后求背景的高度就显得很简单
             for (int i = 0; i < CS.Count; i++)        //将全部的cavasScales的宽度一致（UI宽度和长度一致）
             {
                 CS[i].matchWidthOrHeight = 0;
