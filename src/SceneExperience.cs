@@ -126,7 +126,7 @@ public class SceneExperience : MonoBehaviour
             {
                 fenxck.SetActive(false);
                 MasterControl.LoadingFinish();
-                MasterControl.OpenHint("BCTP_CG",1);
+                MasterControl.OpenHint("BCTP_CG",GeneralHint.YESONLY);
                 Debug.Log("短信已发送" + values);
             }
             else
@@ -201,7 +201,7 @@ public class SceneExperience : MonoBehaviour
         {
             fenxck.SetActive(false);
             MasterControl.LoadingFinish();
-            MasterControl.OpenHint(www.error+"111",1);
+            MasterControl.OpenHint(www.error+"111",GeneralHint.YESONLY);
             Debug.Log(www.error);
         }
         else
@@ -242,7 +242,7 @@ public class SceneExperience : MonoBehaviour
                 {
                     fenxck.SetActive(false);
                     MasterControl.LoadingFinish();
-                    MasterControl.OpenHint("BCTP_CG", 1);
+                    MasterControl.OpenHint("BCTP_CG", GeneralHint.YESONLY);
                     Debug.Log("短信已发送" + dx);
                 }
                 else
