@@ -579,7 +579,7 @@ public class ProductControl : MonoBehaviour
         } else {
             // 没有匹配时恢复原列表，与仍在显示的缩略图一致
             listNewProduct.AddRange (listOldProduct);
-            MasterControl.OpenHint ("SEARCH_PRODUCTSHOW_IS_NULL", 1);
+            MasterControl.OpenHint ("SEARCH_PRODUCTSHOW_IS_NULL", GeneralHint.YESONLY);
         }
     }
     //选择产品
