@@ -400,7 +400,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 			int picSize_X = GlobalData.curentProductStruct.PicSizeW != 0 ? GlobalData.curentProductStruct.PicSizeW : GlobalData.texCurrentProduct.width;
 			int picSize_Y = GlobalData.curentProductStruct.PicSizeH != 0 ? GlobalData.curentProductStruct.PicSizeH : GlobalData.texCurrentProduct.height;
 			if (!WhetherPaste()) {
-				MasterControl.OpenHint ("PAVE_LIMIT_ERROR", 1);
+				MasterControl.OpenHint ("PAVE_LIMIT_ERROR", GeneralHint.YESONLY);
 				return;
 			}
 			if (GameObject.FindWithTag ("surface")!=null)//设置表面反射形式
@@ -438,7 +438,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 				height = GlobalData.curentProductStruct.PicSizeH != 0 ? GlobalData.curentProductStruct.PicSizeH : GlobalData.texCurrentProduct.height;
 	//判断铺设参数修改是否允许铺设			
 				if (!WhetherPaste()) {
-					MasterControl.OpenHint ("PAVE_LIMIT_ERROR", 1);
+					MasterControl.OpenHint ("PAVE_LIMIT_ERROR", GeneralHint.YESONLY);
 					return;
 				}
 				bChangedTexture = true;
@@ -837,7 +837,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 /////铺贴材质对象处理/////
 			if(classify_model == Classify_Model.jiaohua && GlobalData.texCurrentProduct != null && GlobalData.texCurrentProduct.width != GlobalData.texCurrentProduct.height)
 			{
-				MasterControl.OpenHint("JIAO_HUA_XIAN_ZHI", 1);
+				MasterControl.OpenHint("JIAO_HUA_XIAN_ZHI", GeneralHint.YESONLY);
 			}
 			else if(GetComponent<Renderer>()!=null && GlobalData.texCurrentProduct!=null && MasterControl.intCMRFunID == 1)
 			{
