@@ -346,7 +346,7 @@ public class CutFuntion : MonoBehaviour
         // shown and nothing changes.
         if (objProductPic.GetComponent<RawImage>().texture == null || FenmeLix.GlobalData.texCurrentProduct == null)
         {
-            MasterControl.OpenHint("FIRST_ADD_PRODUCT", 1);
+            MasterControl.OpenHint("FIRST_ADD_PRODUCT", GeneralHint.YESONLY);
             return;
         }
 
