@@ -169,7 +169,7 @@ public class PaveCubeFuntion : MonoBehaviour
         // Nothing can be applied until a big template has loaded.
         if (texTemplateBig == null)
         {
-            MasterControl.OpenHint("FIRST_ADD_MOBANG", 1);
+            MasterControl.OpenHint("FIRST_ADD_MOBANG", GeneralHint.YESONLY);
             return;
         }
         MasterControl.StartLoading();
