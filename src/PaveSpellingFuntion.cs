@@ -145,7 +145,7 @@ public class PaveSpellingFuntion : MonoBehaviour
 	{
 		if(texTemplateBig == null)
 		{
-			MasterControl.OpenHint("FIRST_ADD_MOBANG", 1);
+			MasterControl.OpenHint("FIRST_ADD_MOBANG", GeneralHint.YESONLY);
 			return;
 		}
 		MasterControl.StartLoading();
