@@ -178,7 +178,7 @@ public class PaveTheShopIsStuckFuntion : MonoBehaviour
 	{
 		if(texTemplateBig == null)
 		{
-			MasterControl.OpenHint("FIRST_ADD_MOBANG", 1);
+			MasterControl.OpenHint("FIRST_ADD_MOBANG", GeneralHint.YESONLY);
 		}else{
 			MasterControl.StartLoading();
 			imageTemplateBig.sprite = null;
