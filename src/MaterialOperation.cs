@@ -232,7 +232,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 	void CollectDelegate()
 	{
 		// Group 0 tiles register nothing and are handled one at a time.
-		if (nowGroupNum != 0) {
+		if (nowGroupNum != intGroup.none) {
 			allSetTexture [(int)nowGroupNum] += SetTexture;//收集当前群组中所有瓷砖的方法
 			allUVRotate [(int)nowGroupNum] += NewUVRotate;//收集当前群组中所有UVRotate 的方法
 			if (classify_model == FenmeLix.Classify_Model.bodaxian) {
@@ -383,8 +383,8 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 		v2.y *= height;
 		
 		
-		return (Mathf.Atan((float)v1.y / (float)v1.x) -
-		        Mathf.Atan((float)v2.y / (float)v2.x)) / Mathf.PI * 180;
+		return (Mathf.Atan(v1.y / v1.x) -
+		        Mathf.Atan(v2.y / v2.x)) / Mathf.PI * 180;
 	}
 	
 	/// <summary>
@@ -400,7 +400,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 			int picSize_X = GlobalData.curentProductStruct.PicSizeW != 0 ? GlobalData.curentProductStruct.PicSizeW : GlobalData.texCurrentProduct.width;
 			int picSize_Y = GlobalData.curentProductStruct.PicSizeH != 0 ? GlobalData.curentProductStruct.PicSizeH : GlobalData.texCurrentProduct.height;
 			if (!WhetherPaste()) {
-				MasterControl.OpenHint ("PAVE_LIMIT_ERROR", 1);
+				MasterControl.OpenHint ("PAVE_LIMIT_ERROR", GeneralHint.YESONLY);
 				return;
 			}
 			if (GameObject.FindWithTag ("surface")!=null)//设置表面反射形式
@@ -438,7 +438,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 				height = GlobalData.curentProductStruct.PicSizeH != 0 ? GlobalData.curentProductStruct.PicSizeH : GlobalData.texCurrentProduct.height;
 	//判断铺设参数修改是否允许铺设			
 				if (!WhetherPaste()) {
-					MasterControl.OpenHint ("PAVE_LIMIT_ERROR", 1);
+					MasterControl.OpenHint ("PAVE_LIMIT_ERROR", GeneralHint.YESONLY);
 					return;
 				}
 				bChangedTexture = true;
@@ -449,12 +449,12 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 				if (classify_model == Classify_Model.huapian) {//判断是不是花片
 					Debug.Log (new Vector3 (width * MeshScale / 1000, height * MeshScale / 1000, 1) + "  "+mesh.bounds.size);
 					gameObject.transform.localScale = new Vector3 (width * MeshScale / 1000 / mesh.bounds.size.x, height * MeshScale / 1000 / mesh.bounds.size.y, 1);
-					GameObject gameObjectMasterControl = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
+					GameObject objSceneExperience = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
 					HPFuntion.intSize_Width = width;
 					HPFuntion.intSize_Long = height;
-					gameObjectMasterControl.GetComponent<SceneExperience> ().objHPWindow.GetComponent<HPFuntion> ().sliderWidth.value = width;
-					gameObjectMasterControl.GetComponent<SceneExperience> ().objHPWindow.GetComponent<HPFuntion> ().sliderLong.value = height;
-					gameObjectMasterControl.GetComponent<SceneExperience> ().OpenHPWindow ();
+					objSceneExperience.GetComponent<SceneExperience> ().objHPWindow.GetComponent<HPFuntion> ().sliderWidth.value = width;
+					objSceneExperience.GetComponent<SceneExperience> ().objHPWindow.GetComponent<HPFuntion> ().sliderLong.value = height;
+					objSceneExperience.GetComponent<SceneExperience> ().OpenHPWindow ();
 					mesh = gameObject.GetComponent<MeshFilter> ().mesh;
 					vector2ScaleValue.x = 1000 * transform.localScale.x;
 					vector2ScaleValue.y = 1000 * transform.localScale.y;
@@ -785,7 +785,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 	public void SetTextureControl()
 	{
 		// isGroupPave forces single-tile paving even when the tile is in a group.
-		if (nowGroupNum == 0 || MasterControl.isGroupPave == true) {
+		if (nowGroupNum == intGroup.none || MasterControl.isGroupPave == true) {
 			SetTexture ();
 		} else {
 			allSetTexture[(int)nowGroupNum] ();
@@ -799,7 +799,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
     /// <param name="data"></param>
     public void OnPointerDown(PointerEventData data)
     {
-		GameObject gameObjectMasterControl = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
+		GameObject objSceneExperience = GameObject.FindWithTag("MasterControl").GetComponent<MasterControl>().objSceneExperience;
 		if(MasterControl.boolHPButton == true)
 		{
 			//------UGUI 点击落到世界坐标------
@@ -816,28 +816,28 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 			if(this.tag == "HP")
 			{
 				GlobalData.objHPGameObject = this.gameObject;
-				gameObjectMasterControl.GetComponent<SceneExperience>().OpenHPWindow();
+				objSceneExperience.GetComponent<SceneExperience>().OpenHPWindow();
 			}
 			else
 			{
 				GlobalData.objHPGameObject = null;
-				gameObjectMasterControl.GetComponent<SceneExperience>().CloseHPWindow();
+				objSceneExperience.GetComponent<SceneExperience>().CloseHPWindow();
 			}
 /////铺设瓷砖调整矢量/////
 			if(classify_model == Classify_Model.yaoxian)
 			{
 				nowChangeRectY = allChangeRectY[(int)nowGroupNum];
 				sceneExperience.OpenUpDown(this); 
-				gameObjectMasterControl.GetComponent<SceneExperience>().SetYaoxianControl(true);
+				objSceneExperience.GetComponent<SceneExperience>().SetYaoxianControl(true);
 			}
 			else
 			{
-				gameObjectMasterControl.GetComponent<SceneExperience>().SetYaoxianControl(false);
+				objSceneExperience.GetComponent<SceneExperience>().SetYaoxianControl(false);
 			}
 /////铺贴材质对象处理/////
 			if(classify_model == Classify_Model.jiaohua && GlobalData.texCurrentProduct != null && GlobalData.texCurrentProduct.width != GlobalData.texCurrentProduct.height)
 			{
-				MasterControl.OpenHint("JIAO_HUA_XIAN_ZHI", 1);
+				MasterControl.OpenHint("JIAO_HUA_XIAN_ZHI", GeneralHint.YESONLY);
 			}
 			else if(GetComponent<Renderer>()!=null && GlobalData.texCurrentProduct!=null && MasterControl.intCMRFunID == 1)
 			{
@@ -858,7 +858,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 					// their UVs instead.
 					this.transform.localRotation = Quaternion.Euler(this.transform.localRotation.eulerAngles + new Vector3(0, 0, 45));
 				}
-				else if(nowGroupNum == 0 || MasterControl.isGroupPave == true)
+				else if(nowGroupNum == intGroup.none || MasterControl.isGroupPave == true)
 				{
 					degree = degree + 45;
 					degree = degree % 360;
@@ -951,8 +951,7 @@ public class MaterialOperation : MonoBehaviour ,IPointerDownHandler , IDragHandl
 			if(classify_model == FenmeLix.Classify_Model.huapian && this.tag == "HP")
 			{
 
-				Vector3 Xyz = worldPosition - oldPos;
-				MoveObj(Xyz);
+				MoveObj(worldPosition - oldPos);
 			}
 			else
 			{
