@@ -118,14 +118,14 @@ public class GameMain : MonoSingleton<GameMain>
             {
                 yield break ;
             }
-            // File names end in "_<n>.png". For "Image_3.png", num is "3" and the sprite goes to
+            // File names end in "_<n>.png". For "Image_3.png", indexText is "3" and the sprite goes to
             // content child 3, whatever i is.
-            int num1 = filePaths[i].LastIndexOf( "_" ) ;
-            int num2 = filePaths[i].LastIndexOf( "." ) ;
-            string num = filePaths[i].Substring( num1 + 1 , num2 - num1 - 1 ) ;
+            int underscoreIndex = filePaths[i].LastIndexOf( "_" ) ;
+            int dotIndex = filePaths[i].LastIndexOf( "." ) ;
+            string indexText = filePaths[i].Substring( underscoreIndex + 1 , dotIndex - underscoreIndex - 1 ) ;
             //读取截图
             print( filePaths[i] ) ;
-            print( num ) ;
+            print( indexText ) ;
             www = new UnityEngine.WWW( "file://" + filePaths[i] ) ;
             yield return www ;
             if ( www != null && string.IsNullOrEmpty( www.error ) )
@@ -136,7 +136,7 @@ public class GameMain : MonoSingleton<GameMain>
 
                 Sprite sprite = Sprite.Create( texture , new Rect( 0 , 0 , texture.width , texture.height ) , new Vector2( 0.5f , 0.5f ) ) ;
                 //赋值Sprite  
-                FindObjectOfType<ScrollRect>().content.GetChild( System.Convert.ToInt32( num ) ).GetComponent<Image>().sprite = sprite ;
+                FindObjectOfType<ScrollRect>().content.GetChild( System.Convert.ToInt32( indexText ) ).GetComponent<Image>().sprite = sprite ;
                 startTime = Time.time - startTime ;
             }
         }
