@@ -100,15 +100,15 @@ public class ScrollRectManager : MonoBehaviour , IBeginDragHandler , IEndDragHan
     {
         // Only active children count as pages.
         int count = rect.content.childCount ;
-        int count1 = 0 ;
+        int activeCount = 0 ;
         for ( int i = 0 ; i < count ; i++ )
         {
             if ( rect.content.GetChild( i ).gameObject.activeSelf )
             {
-                count1++ ;
+                activeCount++ ;
             }
         }
-        count = count1 ;
+        count = activeCount ;
         // Rebuilt only when the count changes; with zero children the list is emptied.
         if ( pages.Count != count )
         {
