@@ -424,7 +424,7 @@ public class Build : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerU
         UICamera = eventData.pressEventCamera;
         // 将UI坐标系的坐标转换到世界坐标系
         Vector3 globalMousePos;
-        RectTransformUtility.ScreenPointToWorldPointInRectangle(rect, (Vector2)eventData.position, UICamera, out globalMousePos);
+        RectTransformUtility.ScreenPointToWorldPointInRectangle(rect, eventData.position, UICamera, out globalMousePos);
 
         // 设置为当前面板的子物体
         floor.transform.SetParent(gameObject.transform);
