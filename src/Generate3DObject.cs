@@ -148,8 +148,8 @@ public class Generate3DObject : MonoBehaviour
 			// value is only printed.
 			float scalefactor=wall_Widths_World[i]/direction.magnitude;
 			// Midpoint of the segment, e.g. anchors (0,0,0) and (4,0,0) place the wall at (2,0,0).
-			Vector3 scalevector=wall_StartAnchorPos[i]+direction.normalized*(direction.magnitude*0.5f);
-			GameObject build=Instantiate(wallPrefab,scalevector,Quaternion.identity) as GameObject;
+			Vector3 midpoint=wall_StartAnchorPos[i]+direction.normalized*(direction.magnitude*0.5f);
+			GameObject build=Instantiate(wallPrefab,midpoint,Quaternion.identity) as GameObject;
 			// Saved width maps to local X and saved height to local Z; local Y is fixed at 3.
 			build.transform.localScale=new Vector3(wall_Widths_World[i],3,wall_Heights_World[i]);
 			print(scalefactor);
@@ -209,8 +209,8 @@ public class Generate3DObject : MonoBehaviour
 		{
 			//方向量=对象B的坐标 - 对象A的坐标
 			Vector3 direction=floor_EndAnchorPos[i]-floor_StartAnchorPos[i];
-			Vector3 scalevector=floor_StartAnchorPos[i]+direction.normalized*direction.magnitude*0.5f;
-			GameObject build=Instantiate(floorPrefab,scalevector,Quaternion.identity) as GameObject;
+			Vector3 midpoint=floor_StartAnchorPos[i]+direction.normalized*direction.magnitude*0.5f;
+			GameObject build=Instantiate(floorPrefab,midpoint,Quaternion.identity) as GameObject;
 			Vector3 floorLocalPos=build.transform.localPosition;
 			// Floors sit one unit below the walls' base; furniture uses the same -1 offset.
 			floorLocalPos.y=-1f;
