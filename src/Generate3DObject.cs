@@ -278,7 +278,7 @@ public class Generate3DObject : MonoBehaviour
 		{
 			// Furniture is placed at its start anchor, not at the midpoint used for walls and
 			// floors.
-			Vector3 wallSpace=furniture_StartAnchorPos[i];
+			Vector3 furniturePos=furniture_StartAnchorPos[i];
 			print("3DObjects/"+furniture_names[i]);
 			furnitureObj=Resources.Load("3DObjects/"+furniture_names[i]) as GameObject;
 			//如果等于空就跳过
@@ -301,7 +301,7 @@ public class Generate3DObject : MonoBehaviour
 				print("真实世界比例"+furnitureX);
 				print("真实世界比例"+furnitureY);
 				
-				build=Instantiate(furnitureObj,wallSpace,Quaternion.identity) as GameObject;
+				build=Instantiate(furnitureObj,furniturePos,Quaternion.identity) as GameObject;
 				if(build!=null)
 				{
 					build.transform.localRotation=Quaternion.Euler(0,180f,0);
