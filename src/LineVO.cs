@@ -143,14 +143,14 @@ public class LineVO
     /// <returns></returns>
     public bool ExcludeTest(LineVO vo)
     {
-        Vector3[] A = new Vector3[] { vo.startPoint, vo.endPoint };
-        Vector3[] B = new Vector3[] { this.startPoint, this.endPoint };
+        Vector3[] voPoints = new Vector3[] { vo.startPoint, vo.endPoint };
+        Vector3[] ownPoints = new Vector3[] { this.startPoint, this.endPoint };
        // Bounding-box overlap: boxes that do not overlap can never cross, which saves the cross
        // products.
-       return (ArrayHelper.Max(A,p=>p.x).x >= ArrayHelper.Min(B,p=>p.x).x
-            && ArrayHelper.Max(B, p => p.x).x >= ArrayHelper.Min(A, p => p.x).x
-            && ArrayHelper.Max(A, p => p.y).y >= ArrayHelper.Min(B, p => p.y).y
-            &&ArrayHelper.Max(B, p => p.y).y >= ArrayHelper.Min(A, p => p.y).y);
+       return (ArrayHelper.Max(voPoints,p=>p.x).x >= ArrayHelper.Min(ownPoints,p=>p.x).x
+            && ArrayHelper.Max(ownPoints, p => p.x).x >= ArrayHelper.Min(voPoints, p => p.x).x
+            && ArrayHelper.Max(voPoints, p => p.y).y >= ArrayHelper.Min(ownPoints, p => p.y).y
+            &&ArrayHelper.Max(ownPoints, p => p.y).y >= ArrayHelper.Min(voPoints, p => p.y).y);
     }
 
     public void CalcCross(LineVO vo)
