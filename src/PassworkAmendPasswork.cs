@@ -49,7 +49,7 @@ public class PassworkAmendPasswork : MonoBehaviour {
                 MasterControl.LoadingFinish();
                 if (data == null)
                 {
-                    MasterControl.OpenHint("NETWORK_ERROR", 1);
+                    MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                 }
                 else
                 {
@@ -65,10 +65,10 @@ public class PassworkAmendPasswork : MonoBehaviour {
                             break;
                         case 1:
                             grzxFuntion.OpenFuntion();
-                            MasterControl.OpenHint("LOGIN_VERIFY", 1);
+                            MasterControl.OpenHint("LOGIN_VERIFY", GeneralHint.YESONLY);
                             break;
                         default:
-                            MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                            MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                             break;
                     }
                 }
@@ -80,19 +80,19 @@ public class PassworkAmendPasswork : MonoBehaviour {
     {
         if (!CommFuns.IsPasswork(inputOldPassword.text))
         {
-            MasterControl.OpenHint("PASSWORK_OLD_ERROR", 1);
+            MasterControl.OpenHint("PASSWORK_OLD_ERROR", GeneralHint.YESONLY);
             return;
         }
 
         if (!CommFuns.IsPasswork(inputFieldNewPassword.text))
         {
-            MasterControl.OpenHint("PASSWORK_ERROR", 1);
+            MasterControl.OpenHint("PASSWORK_ERROR", GeneralHint.YESONLY);
             return;
         }
 
         if (inputFieldNewPassword.text != inputFieldNewPasswordAffirm.text)
         {
-            MasterControl.OpenHint("PASSWORK_ERROR1", 1);
+            MasterControl.OpenHint("PASSWORK_ERROR1", GeneralHint.YESONLY);
             return;
         }
 
@@ -102,7 +102,7 @@ public class PassworkAmendPasswork : MonoBehaviour {
             MasterControl.LoadingFinish();
             if (data == null)
             {
-                MasterControl.OpenHint("NETWORK_ERROR", 1);
+                MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
             }
             else
             {
@@ -116,15 +116,15 @@ public class PassworkAmendPasswork : MonoBehaviour {
                         break;
                     case 1:
                         Debug.Log("原始密码错误");
-                        MasterControl.OpenHint("REGISTER_ERROR", 1);
+                        MasterControl.OpenHint("REGISTER_ERROR", GeneralHint.YESONLY);
                         break;
                     case 2:
                         Debug.Log("会话ID错误或者过期");
-                        MasterControl.OpenHint("REGISTER_ERROR", 1);
+                        MasterControl.OpenHint("REGISTER_ERROR", GeneralHint.YESONLY);
                         break;
                     default:
                         Debug.Log("其他错误");
-                        MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                        MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                         break;
                 }
             }

@@ -57,12 +57,12 @@ public class PhoneAmendPasswork : MonoBehaviour {
                 InputPhone(inputFieldPhone.text);
                 if (!isTruePhone)
                 {
-                    MasterControl.OpenHint("PHONE_ERROR", 1);
+                    MasterControl.OpenHint("PHONE_ERROR", GeneralHint.YESONLY);
                 }
             }
             else
             {
-                MasterControl.OpenHint("NETWORK_ERROR", 1);
+                MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
             }
             return;
         }
@@ -78,7 +78,7 @@ public class PhoneAmendPasswork : MonoBehaviour {
                     MasterControl.LoadingFinish();
                     if (data == null)
                     {
-                        MasterControl.OpenHint("NETWORK_ERROR", 1);
+                        MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                     }
                     else
                     {
@@ -87,13 +87,13 @@ public class PhoneAmendPasswork : MonoBehaviour {
                         switch (res)
                         {
                             case 0:
-                                MasterControl.OpenHint("SMS_SEND_SUCCESS", 1);
+                                MasterControl.OpenHint("SMS_SEND_SUCCESS", GeneralHint.YESONLY);
                                 break;
                             case 1:
-                                MasterControl.OpenHint("SMS_SEND_ERROR1", 1);
+                                MasterControl.OpenHint("SMS_SEND_ERROR1", GeneralHint.YESONLY);
                                 break;
                             default:
-                                MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                 break;
                         }
                     }
@@ -109,19 +109,19 @@ public class PhoneAmendPasswork : MonoBehaviour {
         }
         if (inputFieldVerificationCode.text.Length < 6)
         {
-            MasterControl.OpenHint("CODE_LENTH_ERROR", 1);
+            MasterControl.OpenHint("CODE_LENTH_ERROR", GeneralHint.YESONLY);
             return;
         }
 
         if (!CommFuns.IsPasswork(inputFieldPassword.text))
         {
-            MasterControl.OpenHint("PASSWORK_ERROR", 1);
+            MasterControl.OpenHint("PASSWORK_ERROR", GeneralHint.YESONLY);
             return;
         }
 
         if (inputFieldPassword.text != inputFieldPasswordAffirm.text)
         {
-            MasterControl.OpenHint("PASSWORK_ERROR1", 1);
+            MasterControl.OpenHint("PASSWORK_ERROR1", GeneralHint.YESONLY);
             return;
         }
 
@@ -131,7 +131,7 @@ public class PhoneAmendPasswork : MonoBehaviour {
             MasterControl.LoadingFinish();
             if (data == null)
             {
-                MasterControl.OpenHint("NETWORK_ERROR", 1);
+                MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
             }
             else
             {
@@ -140,7 +140,7 @@ public class PhoneAmendPasswork : MonoBehaviour {
                 switch (res)
                 {
                     case 0:
-                        MasterControl.OpenHint("PASSWORK_AMEND_SUCESS", 1);
+                        MasterControl.OpenHint("PASSWORK_AMEND_SUCESS", GeneralHint.YESONLY);
                         UserHelper.instance.curUser.strPhone = inputFieldPhone.text;
                         UserHelper.instance.curUser.strPSWMD5 = Crypt.MD5Hash(inputFieldPassword.text);
                         UserHelper.instance.SaveLoacalUser();
@@ -148,10 +148,10 @@ public class PhoneAmendPasswork : MonoBehaviour {
                         loginControl.OpenLoginFun();
                         break;
                     case 1:
-                        MasterControl.OpenHint("REGISTER_ERROR", 1);
+                        MasterControl.OpenHint("REGISTER_ERROR", GeneralHint.YESONLY);
                         break;
                     default:
-                        MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                        MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                         break;
                 }
             }
@@ -179,7 +179,7 @@ public class PhoneAmendPasswork : MonoBehaviour {
                     MasterControl.LoadingFinish();
                     if (data == null)
                     {
-                        MasterControl.OpenHint("NETWORK_ERROR", 1);
+                        MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                     }
                     else
                     {
@@ -199,7 +199,7 @@ public class PhoneAmendPasswork : MonoBehaviour {
                                 objFalsePhone.SetActive(false);
                                 break;
                             default:
-                                MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                 break;
                         }
                     }
@@ -208,7 +208,7 @@ public class PhoneAmendPasswork : MonoBehaviour {
             else if (value != string.Empty)
             {
                 inputFieldPhone.text = string.Empty;
-                MasterControl.OpenHint("PHONE_ERROR", 1);
+                MasterControl.OpenHint("PHONE_ERROR", GeneralHint.YESONLY);
             }
         }
         else

@@ -910,7 +910,7 @@ namespace FenmeLix
                 {
                     if (!CommFuns.DeleteFile(outerWritePath + value.Path))
                     {
-                        MasterControl.OpenHint("DELETE_File_REEOR", 1);//删除文件出错                       
+                        MasterControl.OpenHint("DELETE_File_REEOR", GeneralHint.YESONLY);//删除文件出错                       
                     }
                 }
 
@@ -1069,7 +1069,7 @@ namespace FenmeLix
                 {
                     if (!CommFuns.DeleteFile(outerWritePath + "products/" + value.CompanyNum))
                     {
-                        MasterControl.OpenHint("DELETE_File_REEOR", 1);//删除文件出错  
+                        MasterControl.OpenHint("DELETE_File_REEOR", GeneralHint.YESONLY);//删除文件出错  
                     }
                 }
                 XmlDocument xmlDoc = new XmlDocument();
@@ -1109,7 +1109,7 @@ namespace FenmeLix
                 {
                     if (!CommFuns.DeleteFile(outerWritePath + "CompanyCulture/" + value.CompanyNum))
                     {
-                        MasterControl.OpenHint("DELETE_File_REEOR", 1);//删除文件出错  
+                        MasterControl.OpenHint("DELETE_File_REEOR", GeneralHint.YESONLY);//删除文件出错  
                     }
                 }
                 XmlDocument xmlDoc = new XmlDocument();
