@@ -42,24 +42,24 @@ public class GRZLFuntion : MonoBehaviour
 		if(CommFuns.ExamineNetwork() < 1)
 		{
 			Debug.Log("网络连接错误!");
-			MasterControl.OpenHint ("NETWORK_ERROR",1);
+			MasterControl.OpenHint ("NETWORK_ERROR",GeneralHint.YESONLY);
 			return;
 		}
 
 		if(inputNameEdit.text == string.Empty)
 		{
-			MasterControl.OpenHint("NAME_IS_NULL",1);
+			MasterControl.OpenHint("NAME_IS_NULL",GeneralHint.YESONLY);
 			return;
 		}
 
 		if(inputAddrEdit.text == string.Empty && inputAddrEdit.text.Length < 6)
 		{
-			MasterControl.OpenHint("ADDR_IS_NULL",1);
+			MasterControl.OpenHint("ADDR_IS_NULL",GeneralHint.YESONLY);
 			return;
 		}
 		if(inputNameEdit.text == UserHelper.instance.curUser.strName && inputAddrEdit.text == UserHelper.instance.curUser.strAdr)
 		{
-			MasterControl.OpenHint("INFO_IS_NOT_CHANGE",1);
+			MasterControl.OpenHint("INFO_IS_NOT_CHANGE",GeneralHint.YESONLY);
 			return;
 		}
 
@@ -71,7 +71,7 @@ public class GRZLFuntion : MonoBehaviour
 			StartCoroutine (UserHelper.instance.LogInLimit (PlayerPrefs.GetString ("UserName"), PlayerPrefs.GetString ("UserPasswork"), delegate(string data) {
 				MasterControl.LoadingFinish();
 				if (data == null) {
-                    MasterControl.OpenHint("NETWORK_ERROR",1);
+                    MasterControl.OpenHint("NETWORK_ERROR",GeneralHint.YESONLY);
 					return;
 				} else {
 					int result = 2;
@@ -83,10 +83,10 @@ public class GRZLFuntion : MonoBehaviour
                         break;
                     case 1:	// Password error
                         Debug.Log("Login in ERORR");
-                        MasterControl.OpenHint("LOGIN_VERIFY", 1);
+                        MasterControl.OpenHint("LOGIN_VERIFY", GeneralHint.YESONLY);
 						break;
 					default:
-                        MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                        MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
 						break;
 					}
 				}
@@ -103,7 +103,7 @@ public class GRZLFuntion : MonoBehaviour
 		StartCoroutine (UserHelper.instance.UpdateUserInfoLimit (UserHelper.instance.sessionID, inputNameEdit.text, inputAddrEdit.text, delegate(string data) {
             MasterControl.LoadingFinish();
             if (data == null) {
-                MasterControl.OpenHint("NETWORK_ERROR",1);
+                MasterControl.OpenHint("NETWORK_ERROR",GeneralHint.YESONLY);
 				return;
 			} else {
 				int version = 0;
@@ -111,18 +111,18 @@ public class GRZLFuntion : MonoBehaviour
                 UserHelper.instance.ParseUpdateUserInfo(data, ref result, ref version);
                 switch (result) {
 				case 0:
-                    MasterControl.OpenHint("INFO_CHANGE_SUCCESS", 1);
+                    MasterControl.OpenHint("INFO_CHANGE_SUCCESS", GeneralHint.YESONLY);
                     UserHelper.instance.curUser.strName = inputNameEdit.text;
 					UserHelper.instance.curUser.strAdr = inputAddrEdit.text;
                     UserHelper.instance.curUser.nVer = version;
                     UserHelper.instance.SaveLoacalUser();
 					break;
 				case 1:
-                    MasterControl.OpenHint("INFO_CHANGE_ERROR", 1);
+                    MasterControl.OpenHint("INFO_CHANGE_ERROR", GeneralHint.YESONLY);
 					break;
 
 				default:
-                    MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                    MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
 					break;
 				}
 			}

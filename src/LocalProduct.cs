@@ -55,11 +55,11 @@ public class LocalProduct : MonoBehaviour {
             }
             else
             {
-                MasterControl.OpenHint("BDCP_HWTJTP", 1);
+                MasterControl.OpenHint("BDCP_HWTJTP", GeneralHint.YESONLY);
             }
         }
         else {
-            MasterControl.OpenHint("BDCP_WMM", 1);
+            MasterControl.OpenHint("BDCP_WMM", GeneralHint.YESONLY);
         }
     }
     public void SaveImagebig()
@@ -221,7 +221,7 @@ public class LocalProduct : MonoBehaviour {
             {
             }
             xmlDoc.Save(strPath);
-            MasterControl.OpenHint("BDCP_SCCG", 1);
+            MasterControl.OpenHint("BDCP_SCCG", GeneralHint.YESONLY);
             cpName.text = string.Empty;
 
             wide.text = string.Empty;

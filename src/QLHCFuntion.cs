@@ -15,7 +15,7 @@ public class QLHCFuntion : MonoBehaviour
 		
 		ClearSceneThumbnail ();
 		MasterControl.LoadingFinish ();
-        MasterControl.OpenHint("CLEAR_DATA", 1);
+        MasterControl.OpenHint("CLEAR_DATA", GeneralHint.YESONLY);
 	}
 
 	public void ClearSceneThumbnail()

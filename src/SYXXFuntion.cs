@@ -69,11 +69,11 @@ public class SYXXFuntion : MonoBehaviour
                     Address = inputAddress.text,
                     Remark = inputRemark.text }))
             {
-                MasterControl.OpenHint("SAVE_SUCCEED", 1);
+                MasterControl.OpenHint("SAVE_SUCCEED", GeneralHint.YESONLY);
 			}
 			else
 			{
-				MasterControl.OpenHint("SAVE_ERROR",1);
+				MasterControl.OpenHint("SAVE_ERROR",GeneralHint.YESONLY);
 			} 
 		}
 	}

@@ -15,14 +15,14 @@ public class XXFKFuntion : MonoBehaviour {
 	private void SendInfo()
 	{
 		if (inputText.text == string.Empty) {
-			MasterControl.OpenHint("INPUT_INFO_NULL_ERROR",1);
+			MasterControl.OpenHint("INPUT_INFO_NULL_ERROR",GeneralHint.YESONLY);
 			return;
 		}
 		MasterControl.StartLoading();
 		StartCoroutine (UserHelper.instance.AdviceLimit (UserHelper.instance.sessionID, inputText.text, delegate(string data) {
 			MasterControl.LoadingFinish();
 			if (data == null) {
-				MasterControl.OpenHint("NETWORK_ERROR",1);
+				MasterControl.OpenHint("NETWORK_ERROR",GeneralHint.YESONLY);
 				return;
 			} else {
 				int result = 2;
@@ -31,15 +31,15 @@ public class XXFKFuntion : MonoBehaviour {
 				case 0:
 					Debug.Log ("Login in Sucess");
 					settingControl.OpenFunction ();
-					MasterControl.OpenHint("ADVICE_SUCESS",1);
+					MasterControl.OpenHint("ADVICE_SUCESS",GeneralHint.YESONLY);
 					break;
 				case 1:
-					MasterControl.OpenHint("ADVICE_ERROR",1);
+					MasterControl.OpenHint("ADVICE_ERROR",GeneralHint.YESONLY);
 					break;
 				
 				default:
 					settingControl.OpenFunction ();
-					MasterControl.OpenHint("SYSTEM_ERROR",1);
+					MasterControl.OpenHint("SYSTEM_ERROR",GeneralHint.YESONLY);
 					break;
 				}
 			}
@@ -54,7 +54,7 @@ public class XXFKFuntion : MonoBehaviour {
 			StartCoroutine (UserHelper.instance.LogInLimit (PlayerPrefs.GetString ("UserName"), PlayerPrefs.GetString ("UserPasswork"), delegate(string data) {
 				MasterControl.LoadingFinish ();
 				if (data == null) {
-					MasterControl.OpenHint ("NETWORK_ERROR", 1);
+					MasterControl.OpenHint ("NETWORK_ERROR", GeneralHint.YESONLY);
 					return;
 				} else {
 					int result = 2;					
@@ -66,10 +66,10 @@ public class XXFKFuntion : MonoBehaviour {
 						break;
 					case 1:	// Password error
 						settingControl.OpenFunction ();
-						MasterControl.OpenHint ("LOGIN_VERIFY", 1);
+						MasterControl.OpenHint ("LOGIN_VERIFY", GeneralHint.YESONLY);
 						break;
 					default:
-						MasterControl.OpenHint ("SYSTEM_ERROR", 1);
+						MasterControl.OpenHint ("SYSTEM_ERROR", GeneralHint.YESONLY);
 						break;
 					}
 				}

@@ -56,7 +56,7 @@ public class YXBDControl : MonoBehaviour
             MasterControl.LoadingFinish();
             if (data == null) 
 			{
-                MasterControl.OpenHint("NETWORK_ERROR",1);
+                MasterControl.OpenHint("NETWORK_ERROR",GeneralHint.YESONLY);
 				return;
 			} else {
 				int result = 2;
@@ -78,10 +78,10 @@ public class YXBDControl : MonoBehaviour
                         Debug.Log("Login in ERORR");
 					}
 					
-					MasterControl.OpenHint("LOGIN_VERIFY",1);
+					MasterControl.OpenHint("LOGIN_VERIFY",GeneralHint.YESONLY);
 					break;
 				default:
-					MasterControl.OpenHint("SYSTEM_ERROR",1);
+					MasterControl.OpenHint("SYSTEM_ERROR",GeneralHint.YESONLY);
 					break;
 				}
 			}

@@ -43,11 +43,11 @@ public class YXBDNew : MonoBehaviour {
     {
         if(!isTrueEmail)
         {
-            MasterControl.OpenHint("INPUT_EMAIL_ERROR", 1);
+            MasterControl.OpenHint("INPUT_EMAIL_ERROR", GeneralHint.YESONLY);
         }
         else if(!CommFuns.IsNumber(inputEmailCode.text)|| inputEmailCode.text.Length!=6)
         {
-            MasterControl.OpenHint("CODE_LENTH_ERROR", 1);
+            MasterControl.OpenHint("CODE_LENTH_ERROR", GeneralHint.YESONLY);
         }
         else
         {
@@ -63,7 +63,7 @@ public class YXBDNew : MonoBehaviour {
                         MasterControl.LoadingFinish();
                         if (data == null)
                         {
-                            MasterControl.OpenHint("NETWORK_ERROR", 1);
+                            MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                         }
                         else
                         {
@@ -75,18 +75,18 @@ public class YXBDNew : MonoBehaviour {
                                 case 0:
                                     Debug.Log("绑定成功!");
                                     PlayerPrefs.DeleteKey("VerifyMail");
-                                    MasterControl.OpenHint("EMAIL_BIND_SUCCESS", 1);
+                                    MasterControl.OpenHint("EMAIL_BIND_SUCCESS", GeneralHint.YESONLY);
                                     break;
                                 case 1:
                                     Debug.Log("绑定失败!验证码不正确");
-                                    MasterControl.OpenHint("SMS_VERIFY_ERROR", 1);
+                                    MasterControl.OpenHint("SMS_VERIFY_ERROR", GeneralHint.YESONLY);
                                     break;
                                 case 2:
                                     Debug.Log("邮箱已经被绑定，不能再绑定该邮箱！");
-                                    MasterControl.OpenHint("EMAIL_BIND_ERROE", 1);
+                                    MasterControl.OpenHint("EMAIL_BIND_ERROE", GeneralHint.YESONLY);
                                     break;
                                 default:
-                                    MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                    MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                     break;
                             }
                         }
@@ -106,12 +106,12 @@ public class YXBDNew : MonoBehaviour {
                 InputEmail(inputEmail.text);
                 if (!isTrueEmail)
                 {
-                    MasterControl.OpenHint("EMAIL_ERROR", 1);
+                    MasterControl.OpenHint("EMAIL_ERROR", GeneralHint.YESONLY);
                 }
             }
             else
             {
-                MasterControl.OpenHint("NETWORK_ERROR", 1);
+                MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
             }
            
         }
@@ -129,7 +129,7 @@ public class YXBDNew : MonoBehaviour {
                             MasterControl.LoadingFinish();
                             if (data == null)
                             {
-                                MasterControl.OpenHint("NETWORK_ERROR", 1);
+                                MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                             }
                             else
                             {
@@ -143,13 +143,13 @@ public class YXBDNew : MonoBehaviour {
                                         toggleNewGainCode.interactable = false;
                                         Debug.Log("发送邮件成功!");
                                         PlayerPrefs.SetString("VerifyMail",inputEmail.text);
-                                        MasterControl.OpenHint("SMS_SEND_SUCCESS", 1);
+                                        MasterControl.OpenHint("SMS_SEND_SUCCESS", GeneralHint.YESONLY);
                                         break;
                                     case 1:
-                                        MasterControl.OpenHint("SMS_SEND_ERROR1", 1);
+                                        MasterControl.OpenHint("SMS_SEND_ERROR1", GeneralHint.YESONLY);
                                         break;
                                     default:
-                                        MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                        MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                         break;
                                 }
                             }
@@ -181,7 +181,7 @@ public class YXBDNew : MonoBehaviour {
                     MasterControl.LoadingFinish();
                     if (data == null)
                     {
-                        MasterControl.OpenHint("NETWORK_ERROR", 1);
+                        MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                     }
                     else
                     {
@@ -202,7 +202,7 @@ public class YXBDNew : MonoBehaviour {
                                 objFalseEmail.SetActive(true);
                                 break;
                             default:
-                                MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                 break;
                         }
                     }

@@ -79,7 +79,7 @@ public class ZHBDControl : MonoBehaviour
                         MasterControl.LoadingFinish();
                         if (data == null)
                         {
-                            MasterControl.OpenHint("NETWORK_ERROR", 1);
+                            MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                         }
                         else
                         {
@@ -94,10 +94,10 @@ public class ZHBDControl : MonoBehaviour
                                     break;
                                 case 1:
                                     Debug.Log("Login in ERORR");
-                                    MasterControl.OpenHint("LOGIN_VERIFY", 1);
+                                    MasterControl.OpenHint("LOGIN_VERIFY", GeneralHint.YESONLY);
                                     break;
                                 default:
-                                    MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                    MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                     break;
                             }
 

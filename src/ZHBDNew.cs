@@ -48,12 +48,12 @@ public class ZHBDNew : MonoBehaviour
                 InputNewPhone(inputNewPhone.text);
                 if (!isTruePhone)
                 {
-                    MasterControl.OpenHint("PHONE_ERROR", 1);
+                    MasterControl.OpenHint("PHONE_ERROR", GeneralHint.YESONLY);
                 }
             }
             else
             {
-                MasterControl.OpenHint("NETWORK_ERROR", 1);
+                MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
             }
         }
         else
@@ -70,7 +70,7 @@ public class ZHBDNew : MonoBehaviour
                             MasterControl.LoadingFinish();
                             if (data == null)
                             {
-                                MasterControl.OpenHint("NETWORK_ERROR", 1);
+                                MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                             }
                             else
                             {
@@ -80,14 +80,14 @@ public class ZHBDNew : MonoBehaviour
                                 {
                                     case 0:
                                         
-                                        MasterControl.OpenHint("SMS_SEND_SUCCESS", 1);
+                                        MasterControl.OpenHint("SMS_SEND_SUCCESS", GeneralHint.YESONLY);
                                         break;
                                     case 1:
-                                        MasterControl.OpenHint("PHONE_ALREADY_USE", 1);
+                                        MasterControl.OpenHint("PHONE_ALREADY_USE", GeneralHint.YESONLY);
                                         break;
                                     default:
                                         Debug.Log("系统错误");
-                                        MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                        MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                         break;
                                 }
                             }
@@ -114,11 +114,11 @@ public class ZHBDNew : MonoBehaviour
     {
         if (!isTruePhone)
         {
-            MasterControl.OpenHint("INPUT_PHONE_ERROR", 1);
+            MasterControl.OpenHint("INPUT_PHONE_ERROR", GeneralHint.YESONLY);
         }
         else if (!CommFuns.IsNumber(inputNewTestCode.text) || inputNewTestCode.text.Length != 6)
         {
-            MasterControl.OpenHint("CODE_LENTH_ERROR", 1);
+            MasterControl.OpenHint("CODE_LENTH_ERROR", GeneralHint.YESONLY);
         }
         else
         {
@@ -134,7 +134,7 @@ public class ZHBDNew : MonoBehaviour
                         MasterControl.LoadingFinish();
                         if (data == null)
                         {
-                            MasterControl.OpenHint("NETWORK_ERROR", 1);
+                            MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                         }
                         else
                         {
@@ -143,7 +143,7 @@ public class ZHBDNew : MonoBehaviour
                             switch (theReturn)
                             {
                                 case 0:
-                                    MasterControl.OpenHint("PHONE_CHANGE_SUCCESS", 1);
+                                    MasterControl.OpenHint("PHONE_CHANGE_SUCCESS", GeneralHint.YESONLY);
                                     UserHelper.instance.AmendLoacalUser(UserHelper.instance.curUser.strPhone, inputNewPhone.text);
                                     UserHelper.instance.curUser.strPhone = inputNewPhone.text;
                                     CommFuns.SetCurUser(inputNewPhone.text,
@@ -151,11 +151,11 @@ public class ZHBDNew : MonoBehaviour
                                     zhbdControl.OpenFuntion();
                                     break;
                                 case 1:
-                                    MasterControl.OpenHint("PHONE_CHANGE_ERROR", 1);
+                                    MasterControl.OpenHint("PHONE_CHANGE_ERROR", GeneralHint.YESONLY);
                                     break;
                                 default:
                                     Debug.Log("系统错误");
-                                    MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                    MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                     break;
                             }
                         }
@@ -183,7 +183,7 @@ public class ZHBDNew : MonoBehaviour
                             MasterControl.LoadingFinish();
                             if (data == null)
                             {
-                                MasterControl.OpenHint("NETWORK_ERROR", 1);
+                                MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                             }
                             else
                             {
@@ -202,7 +202,7 @@ public class ZHBDNew : MonoBehaviour
                                         objFalseOldPhone.SetActive(true);
                                         break;
                                     default:
-                                        MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                        MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                         break;
                                 }
                             }
@@ -215,7 +215,7 @@ public class ZHBDNew : MonoBehaviour
                 if(value!=string.Empty)
                 {
                     inputNewPhone.text = string.Empty;
-                    MasterControl.OpenHint("PHONE_ERROR", 1);
+                    MasterControl.OpenHint("PHONE_ERROR", GeneralHint.YESONLY);
                 }  
             }
         }

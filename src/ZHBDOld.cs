@@ -35,11 +35,11 @@ public class ZHBDOld : MonoBehaviour {
     {
         if (inputOldPhone.text==string.Empty)
         {
-            MasterControl.OpenHint("INPUT_PHONE_NULL", 1);
+            MasterControl.OpenHint("INPUT_PHONE_NULL", GeneralHint.YESONLY);
         }
         else if (!CommFuns.IsNumber(inputOldTestCode.text) || inputOldTestCode.text.Length != 6)
         {
-            MasterControl.OpenHint("CODE_LENTH_ERROR", 1);
+            MasterControl.OpenHint("CODE_LENTH_ERROR", GeneralHint.YESONLY);
         }
         else
         {
@@ -52,7 +52,7 @@ public class ZHBDOld : MonoBehaviour {
                     MasterControl.LoadingFinish();
                     if (data == null)
                     {
-                        MasterControl.OpenHint("NETWORK_ERROR", 1);
+                        MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                     }
                     else
                     {
@@ -61,17 +61,17 @@ public class ZHBDOld : MonoBehaviour {
                         switch (theReturn)
                         {
                             case -1:
-                                MasterControl.OpenHint("SMS_VERIFY_FAILURE", 1);
+                                MasterControl.OpenHint("SMS_VERIFY_FAILURE", GeneralHint.YESONLY);
                                 break;
                             case 0:
                                 zhbdControl.OPenZHBDNewFuntion();
                                 break;
                             case 1:
-                                MasterControl.OpenHint("SMS_VERIFY_ERROR", 1);
+                                MasterControl.OpenHint("SMS_VERIFY_ERROR", GeneralHint.YESONLY);
                                 break;
                             default:
                                 Debug.Log("系统错误");
-                                MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                 break;
                         }
                     }
@@ -96,7 +96,7 @@ public class ZHBDOld : MonoBehaviour {
                     MasterControl.LoadingFinish();
                     if (data == null)
                     {
-                        MasterControl.OpenHint("NETWORK_ERROR", 1);
+                        MasterControl.OpenHint("NETWORK_ERROR", GeneralHint.YESONLY);
                     }
                     else
                     {
@@ -105,14 +105,14 @@ public class ZHBDOld : MonoBehaviour {
                         switch (theReturn)
                         {
                             case 0:
-                                MasterControl.OpenHint("SMS_SEND_SUCCESS", 1);
+                                MasterControl.OpenHint("SMS_SEND_SUCCESS", GeneralHint.YESONLY);
                                 break;
                             case 1:
-                                MasterControl.OpenHint("PHONE_ALREADY_USE", 1);
+                                MasterControl.OpenHint("PHONE_ALREADY_USE", GeneralHint.YESONLY);
                                 break;
                             default:
                                 Debug.Log("系统错误");
-                                MasterControl.OpenHint("SYSTEM_ERROR", 1);
+                                MasterControl.OpenHint("SYSTEM_ERROR", GeneralHint.YESONLY);
                                 break;
                         }
                     }
