@@ -112,7 +112,7 @@ public class CompanyCultureManage : MonoBehaviour {
     {
         if(listSelectDeleteCompany.Count == 0)
         {
-            MasterControl.OpenHint("SELECT_DELETE_IS_ZERO",1);
+            MasterControl.OpenHint("SELECT_DELETE_IS_ZERO",GeneralHint.YESONLY);
         }
         else
         {
@@ -137,11 +137,11 @@ public class CompanyCultureManage : MonoBehaviour {
             {
                 if (!GlobalData.DeleteCompanyCulture(listSelectDeleteCompany[i]))
                 {
-                    MasterControl.OpenHint("DELETE_File_REEOR", 1);
+                    MasterControl.OpenHint("DELETE_File_REEOR", GeneralHint.YESONLY);
                 }
                 else
                 {
-                    MasterControl.OpenHint("DELETE_File_SUCCESS", 1);
+                    MasterControl.OpenHint("DELETE_File_SUCCESS", GeneralHint.YESONLY);
                 }
             }
             listSelectDeleteCompany.Clear();
@@ -208,7 +208,7 @@ public class CompanyCultureManage : MonoBehaviour {
         {
             if (CommFuns.ExamineNetwork()==0)
             {
-                MasterControl.OpenHint("NETWORK_ERROR1", 1);
+                MasterControl.OpenHint("NETWORK_ERROR1", GeneralHint.YESONLY);
                 toggleLocalCompanyCultureManage.isOn = true;
             }
             else
@@ -465,7 +465,7 @@ public class CompanyCultureManage : MonoBehaviour {
         //判断是否已经有文化画册了  如果有不让下  必须全款删除以后ItemPool中的值才能应该等于0.
         if (GlobalData.listDownCompanyCulture.Count>0 || GlobalData.listCompanyCulture.Count>0)
         {
-            MasterControl.OpenHint("IS_HAVE_CULTURE",1);
+            MasterControl.OpenHint("IS_HAVE_CULTURE",GeneralHint.YESONLY);
             SetShowCompanyState();
         }
         //判断是否需要输入密码

@@ -515,14 +515,14 @@ public class MyHouseManage : MonoBehaviour
         // leaves every list unchanged.
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
-            MasterControl.OpenHint("NETWORK_ERROR1",1);
+            MasterControl.OpenHint("NETWORK_ERROR1",GeneralHint.YESONLY);
             return;
         }
 
         if (!FindObjectOfType<CheckStorage>().IsStorageEnough)
         {
             //空间不足
-            MasterControl.OpenHint("STORAGE_WARNING", 1);
+            MasterControl.OpenHint("STORAGE_WARNING", GeneralHint.YESONLY);
             return;
         }
 
@@ -563,7 +563,7 @@ public class MyHouseManage : MonoBehaviour
         // An empty selection gets a hint instead of the confirmation prompt.
         if (listSelectDeleteHouse.Count == 0)
         {
-            MasterControl.OpenHint("SELECT_DELETE_IS_ZERO",1);
+            MasterControl.OpenHint("SELECT_DELETE_IS_ZERO",GeneralHint.YESONLY);
             return;
         }
 
@@ -582,12 +582,12 @@ public class MyHouseManage : MonoBehaviour
             // profile update fails.
             if (listDeleteAffirm.FindAll(item => !GlobalData.DeleteHouse(item, APIHelper.strProfileCustomizeScenes)).Count > 0)
             {
-                MasterControl.OpenHint("DELETE_File_REEOR", 1);
+                MasterControl.OpenHint("DELETE_File_REEOR", GeneralHint.YESONLY);
             }
             else
             {
                 listDeleteAffirm.ForEach(item => GlobalData.DeleteHouseFile(item));
-                MasterControl.OpenHint("DELETE_File_SUCCESS", 1);
+                MasterControl.OpenHint("DELETE_File_SUCCESS", GeneralHint.YESONLY);
             }
             // Runs whether the delete succeeded or not, so the tiles always match the reread
             // profile.

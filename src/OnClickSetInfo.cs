@@ -167,7 +167,7 @@ public class OnClickSetInfo : MonoBehaviour {
         // nothing is sent, whatever the toggle state.
         if (CommFuns.ExamineNetwork() == 0)
         {
-            MasterControl.OpenHint("NETWORK_ERROR1", 1);
+            MasterControl.OpenHint("NETWORK_ERROR1", GeneralHint.YESONLY);
         }
         else if (transform.GetComponent<Toggle>().isOn)
         {

@@ -85,7 +85,7 @@ public class ProductManage : MonoBehaviour {
 
 	public void DeleteCompany(){
 		if (listSelectDeleteCompany.Count == 0) {
-			MasterControl.OpenHint ("SELECT_DELETE_IS_ZERO", 1);
+			MasterControl.OpenHint ("SELECT_DELETE_IS_ZERO", GeneralHint.YESONLY);
 			return;
 		}
 		MasterControl.OpenHint ("SELECT_DELETE_AFFIRM",gameObject,"DeleteCompanyAffirm");
@@ -102,10 +102,10 @@ public class ProductManage : MonoBehaviour {
 			for(int i=0;i<listSelectDeleteCompany.Count;i++){
 				if(!GlobalData.DeleteCompanyInfo(listSelectDeleteCompany[i]))
 				{
-					MasterControl.OpenHint("DELETE_File_REEOR",1);
+					MasterControl.OpenHint("DELETE_File_REEOR",GeneralHint.YESONLY);
 				}else
 				{
-					MasterControl.OpenHint("DELETE_File_SUCCESS",1);
+					MasterControl.OpenHint("DELETE_File_SUCCESS",GeneralHint.YESONLY);
 				}
 			}
 			listSelectDeleteCompany.Clear ();
@@ -165,7 +165,7 @@ public class ProductManage : MonoBehaviour {
 		if (value) {
 			if(CommFuns.ExamineNetwork()==0)
 			{
-				MasterControl.OpenHint("NETWORK_ERROR1",1);
+				MasterControl.OpenHint("NETWORK_ERROR1",GeneralHint.YESONLY);
 				toggleLocalProductManage.isOn = true;
 				return;
 			}

@@ -679,7 +679,7 @@ public class SceneManage : MonoBehaviour
     {
         if (listSelectDeleteScene.Count == 0)
         {
-            MasterControl.OpenHint("SELECT_DELETE_IS_ZERO", 1);
+            MasterControl.OpenHint("SELECT_DELETE_IS_ZERO", GeneralHint.YESONLY);
         }
         else
         {
@@ -698,11 +698,11 @@ public class SceneManage : MonoBehaviour
             Debug.Log("que ren shang chu ");
             if (listDeleteAffirm.FindAll(item => !GlobalData.DeleteCommonScenes(item)).Count > 0)
             {
-                MasterControl.OpenHint("DELETE_File_REEOR", 1);
+                MasterControl.OpenHint("DELETE_File_REEOR", GeneralHint.YESONLY);
             }
             else
             {
-                MasterControl.OpenHint("DELETE_File_SUCCESS", 1);
+                MasterControl.OpenHint("DELETE_File_SUCCESS", GeneralHint.YESONLY);
             }
             SetShowSceneState();
         }

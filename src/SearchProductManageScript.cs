@@ -100,7 +100,7 @@ public class SearchProductManageScript : MonoBehaviour
     {
         if (listSelectDeleteCompany.Count == 0)
         {
-            MasterControl.OpenHint("SELECT_DELETE_IS_ZERO", 1);
+            MasterControl.OpenHint("SELECT_DELETE_IS_ZERO", GeneralHint.YESONLY);
         }
         else
         {
@@ -123,11 +123,11 @@ public class SearchProductManageScript : MonoBehaviour
             {
                 if ( !GlobalData.DeleteCompanyInfo(listSelectDeleteCompany[i]) )
                 {
-                    MasterControl.OpenHint("DELETE_File_REEOR", 1);
+                    MasterControl.OpenHint("DELETE_File_REEOR", GeneralHint.YESONLY);
                 }
                 else
                 {
-                    MasterControl.OpenHint("DELETE_File_SUCCESS", 1);
+                    MasterControl.OpenHint("DELETE_File_SUCCESS", GeneralHint.YESONLY);
                 }
             }
 
@@ -205,7 +205,7 @@ public class SearchProductManageScript : MonoBehaviour
         {
             if (CommFuns.ExamineNetwork() == 0)
             {
-                MasterControl.OpenHint("NETWORK_ERROR1", 1);
+                MasterControl.OpenHint("NETWORK_ERROR1", GeneralHint.YESONLY);
                 return;
             }
             else
